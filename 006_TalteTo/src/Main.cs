@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+using MatrixAdministrator.Data;
+using GUIControls;
+using MyPage;
+using PluginInterface;
+
+namespace TalteTo
+{
+	/// <summary>
+	/// Callback signature for reporting a page error by number and description.
+	/// </summary>
+	public delegate void LinkPageErrorHandler(int intErrorNumber,string strErrorDescription);
+	public delegate void MainScreenClosingHandle();
+}

@@ -1,0 +1,831 @@
+using System;
+using System.Windows.Forms;
+using PluginInterface;
+using System.Globalization;
+using System.Collections.Generic;
+using BaseTypes;
+using Communication;
+
+namespace VelnefenMB
+{
+	public partial class ControlVelnefenMB : PluginControl
+	{
+		private void DisplayTabKarten ()  // Karten
+		{
+			m_ActualPage = EnumTabPage.Karten;
+			try // DisplayTabKarten
+			{
+				m_TxtAusgang1.Text = T("Ausgang") + " 1";
+				m_TxtAusgang2.Text = T("Ausgang") + " 2";
+				m_TxtAusgang3.Text = T("Ausgang") + " 3";
+				m_TxtAusgang4.Text = T("Ausgang") + " 4";
+				m_TxtDamping.Text = T("Daempfung");
+
+				m_LVwKarten.Columns[0].Text = T("Nr");
+				m_LVwKarten.Columns[1].Text = T("Funktion");
+				m_LVwKarten.Columns[2].Text = T("Parameter");
+				m_LVwKarten.Columns[3].Text = T("Schaltbereich");
+				m_LVwKarten.Columns[4].Text = T("Minimum") + " / " + T("Impulswert");
+				m_LVwKarten.Columns[5].Text = T("Maximum");
+				m_LVwKarten.Columns[6].Text = T("Ereigniswert");
+
+				m_BtnWrite.Text = T("Parametrieren");
+
+				m_LBxDamping.Items.Clear();
+				m_LBxDamping.Items.Add (" 0 % |  2 s");
+				m_LBxDamping.Items.Add ("50 % | 15 s");
+				m_LBxDamping.Items.Add ("75 % | 30 s");
+				m_LBxDamping.Items.Add ("83 % |  1 m");
+				m_LBxDamping.Items.Add ("95 % |  3 m");
+				m_LBxDamping.Items.Add ("99 % | 20 m");
+
+				m_Progress = GetProgressBar();
+				m_Progress.SubProgressStartValue = 0;
+				m_Progress.SubProgressEndValue = 4; // Sub1 Eingangsparameter, Sub2 Dampng, Sub3 Ereigniswerte, Sub4 Funktionen
+				m_Progress.Show ();
+
+				InfoInOut ioInfo = m_Device.GetInputOutputSettings ();
+				m_Progress.SubProgressNextStep ();   // Sub1
+
+				DisplayAusgang (ref m_TBxAusgang1, ioInfo.Ausgang [0]);	
+				DisplayAusgang (ref m_TBxAusgang2, ioInfo.Ausgang [1]);	
+				DisplayAusgang (ref m_TBxAusgang3, ioInfo.Ausgang [2]);	
+				DisplayAusgang (ref m_TBxAusgang4, ioInfo.Ausgang [3]);	
+
+				byte b = 0;
+				List <Attribute> listDamping = new List <Attribute> ();
+				int iIndex = 0;
+				listDamping.Add (VelnefenMB.Daempfung);
+				if (ConnectToDevice (true))
+				{
+					m_Device.GetAttributes (ref listDamping, new ProgressTickEvent (ProgressTick));
+					UpdateAddresses ();
+				}
+
+				b = Byte.Parse (listDamping [iIndex].Value, NumberStyles.AllowHexSpecifier);
+				if (b < 255)
+				{
+					m_LBxDamping.Enabled = true;
+					switch (b)
+					{
+					case 128:
+						b = 0;
+						break;
+					case 1:
+						b = 1;
+						break;
+					case 3:
+						b = 2;
+						break;
+					case 5:
+						b = 3;
+						break;
+					case 20:
+						b = 4;
+						break;
+					case 127:
+						b = 5;
+						break;
+					}
+					m_LBxDamping.SelectedIndex = b;
+				}
+				else
+				{
+					m_LBxDamping.SelectedIndex = -1;
+					m_LBxDamping.Enabled = false;
+				}
+				m_Progress.SubProgressNextStep ();   // Sub2
+
+				List <uint> werte = m_Device.GetEreigniswerte ();
+				m_Progress.SubProgressNextStep ();   // Sub3
+				List <FunktionAusgang> ff = m_Device.GetFunktionAusgang (); 
+				m_Progress.SubProgressNextStep ();   // Sub4
+				UpdateAddresses ();
+
+				m_LVwKarten.Items.Clear ();
+				int i = 1;
+				foreach (FunktionAusgang ausgang in ff)
+				{
+					ListViewItem line = m_LVwKarten.Items.Add ("" + i);
+					if (i <= 8)
+					{
+						ausgang.AusgangTyp = ioInfo.Ausgang [(i - 1) >> 1]; // i - 1 Index beginnt mit 0,  /2
+					}
+					else
+					{
+						ausgang.AusgangTyp = EnumAusgang.Ereigniszaehler;
+					}
+
+					if (EnumAusgang.frei == ausgang.AusgangTyp)
+					{
+						line.SubItems.Add (T("Keine"));
+						ausgang.Funktion = EnumFunktionAusgang.Keine;
+					}
+					else switch (ausgang.Funktion)
+					{
+					case EnumFunktionAusgang.Inaktiv :
+						line.SubItems.Add (T("Inaktiv"));
+						break;
+					case EnumFunktionAusgang.Impuls :
+						DisplayFunktionImpuls (ref line, ausgang, ref werte);
+						break;
+					case EnumFunktionAusgang.Alarm :
+						DisplayFunktionAlarm (ref line, ausgang, ref werte);
+						break;
+					case EnumFunktionAusgang.Grenzwert :
+						DisplayFunktionGrenzwert (ref line, ausgang, ref werte);
+						break;
+					case EnumFunktionAusgang.Bereich :
+						DisplayFunktionBereich (ref line, ausgang, ref werte);
+						break;
+					case EnumFunktionAusgang.Hysterese :
+						DisplayFunktionHysterese (ref line, ausgang, ref werte);
+						break;
+					case EnumFunktionAusgang.Analog :
+						DisplayFunktionAnalog (ref line, ausgang, ref werte);
+						break;
+					}
+					line.Tag = ausgang;
+					i ++;
+				}
+
+				m_LBxDamping.Tag = false;
+				m_BtnWrite.Text = T("Parametrieren");
+				m_BtnWrite.Enabled = false;
+			}
+			catch (Exception e)
+			{
+				LastError = "DisplayTabKarten\t" + e.ToString ();
+			}
+			finally
+			{
+				if (m_Progress != null)
+				{
+					m_Progress.Close ();
+				}
+			}
+		}
+
+		private void DisplayTabExport ()
+		{
+			m_ActualPage = EnumTabPage.Export;
+			try // DisplayTabExport
+			{
+				m_BtnWrite.Text = T("Speichern");
+				m_Device.GetAttribute (ref VelnefenMB.SekundaerAdresse);
+				UpdateAddresses ();
+
+				List <Attribute> list0 = new List <Attribute> ();
+				List <Attribute> list1 = new List <Attribute> ();
+				List <Attribute> list2 = new List <Attribute> ();
+				List <Attribute> list3 = new List <Attribute> ();
+				List <Attribute> list4 = new List <Attribute> ();
+				List <Attribute> list5 = new List <Attribute> ();
+				List <Attribute> list6 = new List <Attribute> ();
+				List <Attribute> list7 = new List <Attribute> ();
+				List <Attribute> list8 = new List <Attribute> ();
+				List <Attribute> list9 = new List <Attribute> ();
+				List <Attribute> list10 = new List <Attribute> ();
+				List <Attribute> list11 = new List <Attribute> ();
+
+				list0.Add (VelnefenMB.Energie1);
+				list0.Add (VelnefenMB.Energie2);
+				list0.Add (VelnefenMB.EnergiePos);
+				list0.Add (VelnefenMB.EnergieNeg);
+				list0.Add (VelnefenMB.Energie2_DTF);
+				list0.Add (VelnefenMB.Volumen1);
+				list0.Add (VelnefenMB.Volumen2);
+				list0.Add (VelnefenMB.VolumenPos);
+				list0.Add (VelnefenMB.VolumenNeg);
+				list0.Add (VelnefenMB.Volumen2_DTF);
+
+				list1.Add (VelnefenMB.Energie1HR);
+				list1.Add (VelnefenMB.Energie2HR);
+				list1.Add (VelnefenMB.Energie1PosHR);
+				list1.Add (VelnefenMB.Energie2NegHR);
+				list1.Add (VelnefenMB.Energie2HR_DTF);
+				list1.Add (VelnefenMB.Volumen1HR);
+				list1.Add (VelnefenMB.Volumen2HR);
+				list1.Add (VelnefenMB.Volumen1PosHR);
+				list1.Add (VelnefenMB.Volumen2NegHR);
+				list1.Add (VelnefenMB.Volumen2HR_DTF);
+
+				list2.Add (VelnefenMB.Leistung);
+				list2.Add (VelnefenMB.Leistung2);
+				list2.Add (VelnefenMB.Durchfluss);
+				list2.Add (VelnefenMB.Durchfluss2);
+				list2.Add (VelnefenMB.TemperaturVorlauf);
+				list2.Add (VelnefenMB.TemperaturRuecklauf);
+				list2.Add (VelnefenMB.TemperaturDifferenz);
+				list2.Add (VelnefenMB.TemperaturVorlaufSpitze);
+				list2.Add (VelnefenMB.TemperaturRuecklaufSpitze);
+				list2.Add (VelnefenMB.TemperaturDifferenzSpitze);
+				list2.Add (VelnefenMB.K_Faktor);
+
+				list3.Add (VelnefenMB.Stichtag1);
+				list3.Add (VelnefenMB.Stichtag1Energie1);
+				list3.Add (VelnefenMB.Stichtag1EnergiePos);
+				list3.Add (VelnefenMB.Stichtag1Energie2);
+				list3.Add (VelnefenMB.Stichtag1EnergieNeg);
+				list3.Add (VelnefenMB.Stichtag1EnergieDTF);
+				list3.Add (VelnefenMB.Stichtag1Volumen2);
+
+				list4.Add (VelnefenMB.Stichtag2);
+				list4.Add (VelnefenMB.Stichtag2Energie1);
+				list4.Add (VelnefenMB.Stichtag2EnergiePos);
+				list4.Add (VelnefenMB.Stichtag2Energie2);
+				list4.Add (VelnefenMB.Stichtag2EnergieNeg);
+				list4.Add (VelnefenMB.Stichtag2EnergieDTF);
+				list4.Add (VelnefenMB.Stichtag2Volumen2);
+
+				list5.Add (VelnefenMB.Aufzeichnung1);
+				list5.Add (VelnefenMB.Aufzeichnung2);
+				list5.Add (VelnefenMB.Aufzeichnung3);
+				list5.Add (VelnefenMB.Aufzeichnung4);
+				list5.Add (VelnefenMB.Aufzeichnung5);
+				list5.Add (VelnefenMB.Aufzeichnung6);
+				list5.Add (VelnefenMB.Aufzeichnung7);
+				list5.Add (VelnefenMB.Aufzeichnung8);
+				list5.Add (VelnefenMB.Aufzeichnung9);
+				list5.Add (VelnefenMB.Aufzeichnung10);
+				list5.Add (VelnefenMB.Aufzeichnung11);
+				list5.Add (VelnefenMB.Aufzeichnung12);
+				list5.Add (VelnefenMB.Aufzeichnung13);
+				list5.Add (VelnefenMB.Aufzeichnung14);
+				list5.Add (VelnefenMB.Aufzeichnung15);
+
+				list6.Add (VelnefenMB.PrimaerAdresse);
+				list6.Add (VelnefenMB.SekundaerAdresse);
+				list6.Add (VelnefenMB.TextFeld);
+
+				list7.Add (VelnefenMB.DatumZeit);
+				list7.Add (VelnefenMB.Betriebsstunden);
+				list7.Add (VelnefenMB.LoggerPeriode);
+				list7.Add (VelnefenMB.Integrationszeit);
+
+				list8.Add (VelnefenMB.Einbauseite);
+				list8.Add (VelnefenMB.Impulswert1);
+				list8.Add (VelnefenMB.Impulswert2);
+				list8.Add (VelnefenMB.Waermetraeger);
+				list8.Add (VelnefenMB.NamurFilter);
+				list8.Add (VelnefenMB.GeberTyp);
+
+				list9.Add (VelnefenMB.AlarmBytes);
+				list9.Add (VelnefenMB.AlarmMaske);
+
+				list10.Add (VelnefenMB.LockLevel);
+				list10.Add (VelnefenMB.VersionFW);
+				list10.Add (VelnefenMB.Herstellungsdatum);
+				list10.Add (VelnefenMB.Zugriffe);
+
+				list11.Add (VelnefenMB.TarifeingangStatus);
+				list11.Add (VelnefenMB.TarifZeit);
+
+				m_TVwExport.Nodes.Clear ();
+				TreeNode treeNode = m_TVwExport.Nodes.Add (T("Messwerte"));
+					TreeNode subNode = treeNode.Nodes.Add (T("Zählerstände"));
+					foreach (Attribute item in list0)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("ZählerständeHR"));
+					foreach (Attribute item in list1)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("Momentanwerte"));
+					foreach (Attribute item in list2)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("Stichtag1"));
+					foreach (Attribute item in list3)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("Stichtag2"));
+					foreach (Attribute item in list4)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("LoggerWerte"));
+					foreach (Attribute item in list5)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+				treeNode = m_TVwExport.Nodes.Add (T("Betriebseinstellungen"));
+					subNode = treeNode.Nodes.Add (T("ZeitEinstellungen"));
+					foreach (Attribute item in list7)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("MBusSchnittstelle"));
+					foreach (Attribute item in list6)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+
+				treeNode = m_TVwExport.Nodes.Add (T("Grundeinstellungen"));
+					subNode = treeNode.Nodes.Add (T("Eingang"));
+					foreach (Attribute item in list8)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+				treeNode = m_TVwExport.Nodes.Add (T("Tarif"));
+					subNode = treeNode;
+					foreach (Attribute item in list11)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+
+				treeNode = m_TVwExport.Nodes.Add (T("Diagnose"));
+					subNode = treeNode.Nodes.Add (T("Alarm"));
+					foreach (Attribute item in list9)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+					subNode = treeNode.Nodes.Add (T("System"));
+					foreach (Attribute item in list10)
+					{
+						if (item.Available (m_Device.GetTyp ()))
+						{
+							subNode.Nodes.Add (Attribute.Bezeichnung (item)).Tag = item;
+						}
+					}
+				m_TVwExport.Tag = false;
+				m_BtnWrite.Enabled = false;
+			}
+			catch (Exception e)
+			{
+				LastError = "DisplayTabExport\t" + e.ToString ();
+			}
+		}
+
+		private void DisplayTabCmd () // Kommandos
+		{
+			m_ActualPage = EnumTabPage.Cmd;
+			try // DisplayTabCmd
+			{
+				m_BtnWrite.Text = T("Speichern");
+
+				m_BtnCmd_Spitzenwerte.Text = T("BtnCmd_Spitzenwerte");
+				m_BtnCmd_Aufzeichnung.Text = T("BtnCmd_Aufzeichnung");
+				m_BtnCmd_LichtAn.Text = T("BtnCmd_LichtAn");
+				m_BtnCmd_LichtAus.Text = T("BtnCmd_LichtAus");
+				m_BtnCmd_Ereignis.Text = T("BtnCmd_Ereignis");
+				m_BtnCmd_Alarm.Text = T("BtnCmd_Alarm");
+				m_BtnCmd_Up.Text = T("BtnCmd_Up");
+				m_BtnCmd_Down.Text = T("BtnCmd_Down");
+				m_BtnCmd_UpDown.Text = T("BtnCmd_UpDown");
+				m_BtnCmd_Enter.Text = T("BtnCmd_Enter");
+				m_BtnCmd_Zaehler.Text = T("BtnCmd_Zaehler");
+
+				m_Device.GetAttribute (ref VelnefenMB.SekundaerAdresse);
+				UpdateAddresses ();
+
+				m_BtnWrite.Enabled = false;
+			}
+			catch (Exception e)
+			{
+				LastError = "DisplayTabCmd\t" + e.ToString ();
+			}
+			finally
+			{
+				if (m_Progress != null)
+				{
+					m_Progress.Close();
+				}
+			}
+		}
+
+		private void DisplayTabImport ()
+		{
+			m_ActualPage = EnumTabPage.Backup;
+			m_Device.GetAttribute (ref VelnefenMB.SekundaerAdresse);
+			UpdateAddresses ();
+			m_BtnSichern.Text = T("Sichern");
+			m_BtnLaden.Text = T("Laden");
+			m_BtnWrite.Text = T("");
+		}
+
+		private void DisplayTabLastError ()
+		{
+			m_ActualPage = EnumTabPage.Fehler;
+			try // DisplayTabLastError
+			{
+				m_BtnWrite.Text = T("Speichern");
+				m_EBxLastError.Text = "ControlVelnefenMB :\n" + m_LastError;
+				if (m_Device != null)
+				{
+					m_EBxLastError.Text += "\n\nVelnefenMB :\n" + m_Device.LastError;
+				}
+				m_BtnWrite.Enabled = false;
+			}
+			catch (Exception e)
+			{
+				LastError = "DisplayTabLastError\t" + e.ToString ();
+			}
+		}
+
+		private void DisplayTabDebug ()
+		{
+			m_ActualPage = EnumTabPage.Debug;
+			try // DisplayTabDebug
+			{
+				m_LblEingabe.Text = T("Eingabe");
+				m_LblAusgabe.Text = T("Ausgabe");
+				m_CBxDebugRightToLeft.Text = T("DebugRightToLeft");
+				m_LblMemoryDump.Text = T("MemoryDump");
+				LblDebugBis.Text = T("Bis");
+				m_BtnDump.Text = T("BtnDump");
+				m_BtnTest.Text = T("Test");
+				m_BtnWrite.Text = T("Konvertieren");
+
+				m_CBxDebugRightToLeft.Checked = true;
+
+
+				m_LBxDataTypes.Items.Clear ();
+				m_LBxDataTypes.Items.Add (T("MBusFormatF"));
+				m_LBxDataTypes.Items.Add (T("MBusFormatG"));
+				m_LBxDataTypes.Items.Add (T("FloatIEEE32"));
+				m_LBxDataTypes.Items.Add (T("CodePage850"));
+				m_LBxDataTypes.Items.Add (T("INTx"));
+				m_BtnWrite.Enabled = true;
+			}
+			catch (Exception e)
+			{
+				LastError = "DisplayTabDebug\t" + e.ToString ();
+			}
+		}
+
+		private void DisplayFunktionImpuls (ref ListViewItem line, FunktionAusgang ausgang, ref List <uint> werte)
+		{
+			String value = "";
+
+			switch (ausgang.Typ)
+			{
+			case EnumAusgangTyp.Energie1 :
+				value = T("Energie") + " " + T("Eingang") + " 1";
+				break;
+			case EnumAusgangTyp.Energie2 :
+				value = T("Energie") + " " + T("Eingang") + " 2";
+				break;
+			case EnumAusgangTyp.Volumen1 :
+				value = T("Volumen") + " " + T("Eingang") + " 1";
+				break;
+			case EnumAusgangTyp.Volumen2 :
+				value = T("Volumen") + " " + T("Eingang") + " 2";
+				break;
+			default:
+				value = "???";
+				break;
+			}
+
+			String einheit = " " + ausgang.Einheit;
+
+			line.SubItems.Add (T("Impulsausgang"));
+			line.SubItems.Add (value);
+			line.SubItems.Add ("");
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter1).ToString ();
+			line.SubItems.Add (value + einheit);
+			line.SubItems.Add ("");
+			if (0 < werte.Count)
+			{
+				value = werte [0].ToString ();
+				werte.RemoveAt (0);
+			}
+			else
+			{
+				value = "";
+			}
+			einheit = " " + T("Impulse");
+			line.SubItems.Add (value + einheit);
+		}
+
+		private void DisplayFunktionAlarm (ref ListViewItem line, FunktionAusgang ausgang, ref List <uint> werte)
+		{
+			String value = "";
+			String einheit = "";
+			byte maske = 0;
+
+			line.SubItems.Add (T("Alarm"));
+			line.SubItems.Add ("");
+			value = ausgang.Inversion ? T("AUS") : T("EIN");
+			einheit = " " + T("BeiAlarm");
+			line.SubItems.Add (value + einheit);
+			maske = (byte)(int.Parse (ausgang.Parameter1, NumberStyles.AllowHexSpecifier) & 0xFF);
+			value = T("BeiAlarm") + " ";
+			if ((maske & 0x01) != 0)
+			{
+				value += "1,";
+			}
+			if ((maske & 0x02) != 0)
+			{
+				value += "2,";
+			}
+			if ((maske & 0x04) != 0)
+			{
+				value += "3,";
+			}
+			if ((maske & 0x08) != 0)
+			{
+				value += "4,";
+			}
+			if ((maske & 0x10) != 0)
+			{
+				value += "5,";
+			}
+			if ((maske & 0x20) != 0)
+			{
+				value += "6,";
+			}
+			if ((maske & 0x40) != 0)
+			{
+				value += "7 ";
+			}
+			if (value [value.Length - 1] == ',')
+			{
+				value = value.Substring (0, value.Length - 1);
+			}
+			line.SubItems.Add (value);
+			line.SubItems.Add ("");
+			if (0 < werte.Count)
+			{
+				uint h = (werte [0] - werte [0] % 3600) / 3600;
+				werte [0] -= h * 3600;
+				uint m = (werte [0] - werte [0] % 60) / 60;
+				uint s = werte [0] % 60;
+				value = h.ToString () + "h " + m.ToString () + "min " + s.ToString ();
+				
+				werte.RemoveAt (0);
+			}
+			else
+			{
+				value = "";
+			}
+			line.SubItems.Add (value);
+		}
+		private void DisplayFunktionGrenzwert (ref ListViewItem line, FunktionAusgang ausgang, ref List <uint> werte)
+		{
+			String value = "";
+			String einheit = "";
+
+			line.SubItems.Add (T("Grenzwert"));
+			switch (ausgang.Typ)
+			{
+			case EnumAusgangTyp.Leistung1 :
+				value = T("Leistung") + " 1";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Leistung2 :
+				value = T("Leistung") + " 2";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Durchfluss1 :
+				value = T("") + " 1";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.Durchfluss2 :
+				value = T("") + " 2";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.deltaT :
+				value = T("TempDifferenz");
+				einheit = " K";
+				break;
+			case EnumAusgangTyp.TempKaltseite :
+				value = T("TempKaltseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.TempWarmseite :
+				value = T("TempWarmseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.AuszeitEingang1 :
+				value = T("Ausgang") + " 1 " + T("Auszeit");
+				einheit = "s";
+				break;
+			case EnumAusgangTyp.AuszeitEingang2 :
+				value = T("Ausgang") + " 2 " + T("Auszeit");
+				einheit = "s";
+				break;
+			default:
+				value = "???";
+				break;
+			}
+
+			einheit = " " + ausgang.Einheit;
+
+			line.SubItems.Add (value);
+			value = ausgang.Inversion ? T("AUS") : T("EIN");
+			value += " " + T("UeberGrenzwert");
+			line.SubItems.Add (value);
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter1).ToString ();
+			line.SubItems.Add (value + einheit);
+			line.SubItems.Add ("");
+			if (0 < werte.Count)
+			{
+				uint h = (werte [0] - werte [0] % 3600) / 3600;
+				werte [0] -= h * 3600;
+				uint m = (werte [0] - werte [0] % 60) / 60;
+				werte [0] -= m * 60;
+				uint s = werte [0];
+	
+				value = h.ToString () + "h " + m.ToString () + "min " + s.ToString ();
+				werte.RemoveAt (0);
+			}
+			else
+			{
+				value = "";
+			}
+			line.SubItems.Add (value);
+		}
+		private void DisplayFunktionBereich (ref ListViewItem line, FunktionAusgang ausgang, ref List <uint> werte)
+		{
+			String value = "";
+			String einheit = "";
+
+			line.SubItems.Add (T("Bereich"));
+			switch (ausgang.Typ)
+			{
+			case EnumAusgangTyp.Leistung1 :
+				value = T("Leistung") + " 1";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Leistung2 :
+				value = T("Leistung") + " 2";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Durchfluss1 :
+				value = T("") + " 1";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.Durchfluss2 :
+				value = T("") + " 2";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.deltaT :
+				value = T("TempDifferenz");
+				einheit = " K";
+				break;
+			case EnumAusgangTyp.TempKaltseite :
+				value = T("TempKaltseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.TempWarmseite :
+				value = T("TempWarmseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.AuszeitEingang1 :
+				value = T("Ausgang") + " 1 " + T("Auszeit");
+				einheit = "s";
+				break;
+			case EnumAusgangTyp.AuszeitEingang2 :
+				value = T("Ausgang") + " 2 " + T("Auszeit");
+				einheit = "s";
+				break;
+			default:
+				value = "???";
+				break;
+			}
+
+			einheit = " " + ausgang.Einheit;
+
+			line.SubItems.Add (value);
+			value = ausgang.Inversion ? T("AUS") : T("EIN");
+			value += " " + T("ImBereichDerGrenzwerte");
+			line.SubItems.Add (value);
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter1).ToString ();
+			line.SubItems.Add (value + einheit);
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter2).ToString ();
+			line.SubItems.Add (value + einheit);
+			if (0 < werte.Count)
+			{
+				uint h = (werte [0] - werte [0] % 3600) / 3600;
+				werte [0] -= h * 3600;
+				uint m = (werte [0] - werte [0] % 60) / 60;
+				werte [0] -= m * 60;
+				uint s = werte [0];
+	
+				value = h.ToString () + "h " + m.ToString () + "min " + s.ToString ();
+	
+				werte.RemoveAt (0);
+			}
+			else
+			{
+				value = "";
+			}
+			line.SubItems.Add (value);
+		}
+		private void DisplayFunktionHysterese (ref ListViewItem line, FunktionAusgang ausgang, ref List <uint> werte)
+		{
+			String value = "";
+			String einheit = "";
+
+			line.SubItems.Add (T("Hysterese"));
+			switch (ausgang.Typ)
+			{
+			case EnumAusgangTyp.Leistung1 :
+				value = T("Leistung") + " 1";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Leistung2 :
+				value = T("Leistung") + " 2";
+				einheit = " kW";
+				break;
+			case EnumAusgangTyp.Durchfluss1 :
+				value = T("") + " 1";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.Durchfluss2 :
+				value = T("") + " 2";
+				einheit = " m3/h";
+				break;
+			case EnumAusgangTyp.deltaT :
+				value = T("TempDifferenz");
+				einheit = " K";
+				break;
+			case EnumAusgangTyp.TempKaltseite :
+				value = T("TempKaltseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.TempWarmseite :
+				value = T("TempWarmseite");
+				einheit = " °C";
+				break;
+			case EnumAusgangTyp.AuszeitEingang1 :
+				value = T("Ausgang") + " 1 " + T("Auszeit");
+				einheit = "s";
+				break;
+			case EnumAusgangTyp.AuszeitEingang2 :
+				value = T("Ausgang") + " 2 " + T("Auszeit");
+				einheit = "s";
+				break;
+			default:
+				value = "???";
+				break;
+			}
+
+			einheit = " " + ausgang.Einheit;
+
+			line.SubItems.Add (value);
+			value = ausgang.Inversion ? T("AUS") : T("EIN");
+			value += " " + T("UeberEinUnten");
+			line.SubItems.Add (value);
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter1).ToString ();
+			line.SubItems.Add (value + einheit);
+			value = Communication.MBus.HexCodeToFloat (ausgang.Parameter2).ToString ();
+			line.SubItems.Add (value + einheit);
+			if (0 < werte.Count)
+			{
+				uint h = (werte [0] - werte [0] % 3600) / 3600;
+				werte [0] -= h * 3600;
+				uint m = (werte [0] - werte [0] % 60) / 60;
+				werte [0] -= m * 60;
+				uint s = werte [0];
+	
+				value = h.ToString () + "h " + m.ToString () + "min " + s.ToString ();
+	
+				werte.RemoveAt (0);
+			}
+			else
+			{
+				value = "";
+			}
+			line.SubItems.Add (value);
+		}
+	}
+}
