@@ -44,6 +44,7 @@ namespace DeviceDriver
 		{
 			_ddfDriverListForm.ReloadDeviceDrivers += new ReloadDeviceDriversHandler(LoadDeviceDrivers);
 			_ddfDriverListForm.DeviceDriverList = _arlAvailableDeviceDrivers;
+			AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(resolvePluginAssembly);
 		}
 		#endregion
 		
@@ -177,6 +178,23 @@ namespace DeviceDriver
 		#endregion
 
 		#region Private Functions
+
+		/// <summary>
+		/// Finds an assembly a plug-in needs in the plug-in subfolders (satellites in their culture folder).
+		/// </summary>
+		private Assembly resolvePluginAssembly(object sender, ResolveEventArgs args)
+		{
+			AssemblyName asnName = new AssemblyName(args.Name);
+			String strFile = (String.IsNullOrEmpty(asnName.CultureName) ? "" : asnName.CultureName + "\\") + asnName.Name + ".dll";
+			if (Directory.Exists(_strDeviceDriverPath))
+			{
+				foreach (String strDirectory in Directory.GetDirectories(_strDeviceDriverPath))
+				{
+					if (File.Exists(strDirectory + "\\" + strFile)) return Assembly.LoadFrom(strDirectory + "\\" + strFile);
+				}
+			}
+			return null;
+		}
 
 		/// <summary>
 		/// Any exception, including a failed load, a type that cannot be loaded, or a missing file
