@@ -13,8 +13,6 @@ using System.Windows.Forms;
 
 namespace Device
 {
-    //Signatur eines Eventhandlers für den Event LoadNewDeviceDriver.
-    public delegate void LoadNewDeviceDriverHandle(DeviceData dtdDevice);
 
     /// <summary>
     /// Verwaltet alle verfügbaren Geräte.
