@@ -116,7 +116,7 @@ namespace TALRILIAWinII
       this.ddiDeviceDriverInfo.Location = new System.Drawing.Point(3, 240);
       this.ddiDeviceDriverInfo.Name = "ddiDeviceDriverInfo";
       this.ddiDeviceDriverInfo.Size = new System.Drawing.Size(326, 20);
-      this.ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NotConfigured;
+      this.ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NOT_CONNECTED;
       this.ddiDeviceDriverInfo.TabIndex = 11;
       this.ddiDeviceDriverInfo.TabStop = false;
       // 
@@ -232,7 +232,7 @@ namespace TALRILIAWinII
         _ipiActivePlugin.Dispose();
         _ipiActivePlugin = null;
         pnlLoadedDeviceDriver.Controls.Clear();
-        ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NotConfigured;
+        ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NOT_CONNECTED;
       }
     }
 
@@ -499,7 +499,7 @@ namespace TALRILIAWinII
         _ipiActivePlugin = null;
       }
       pnlLoadedDeviceDriver.Controls.Clear();
-      ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NotConfigured;
+      ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.NOT_CONNECTED;
       // Forces a repaint before DeviceSearch blocks the UI thread, so the reset state is visible
       // during the search.
       ddiDeviceDriverInfo.Refresh();
