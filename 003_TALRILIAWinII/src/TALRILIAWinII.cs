@@ -545,6 +545,7 @@ namespace TALRILIAWinII
             _dvmDeviceManager.ConnectionSettings.Baudrate, _dvmDeviceManager.ConnectionSettings.TimeoutOffset, dvdNewDevice.PrimaryAddress,
             dvdNewDevice.SecondaryAddress, dvdNewDevice.Version, dvdNewDevice.ManufacturerCode);
           _ipiActivePlugin.connect();
+          ddiDeviceDriverInfo.State = DeviceDriver.DeviceDriverInfoState.CONNECTED;
         }
         else
         {
