@@ -21,6 +21,7 @@ namespace DRATAVIO
       bool lResult = false;
       System.IO.StreamWriter sw = null;
       System.IO.MemoryStream ms = null;
+      System.IO.StreamWriter logger = Helper.Logger;
       try
       {
         ms = new System.IO.MemoryStream(20000);
@@ -72,6 +73,12 @@ namespace DRATAVIO
       {
         results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
         results += "\r\n\r\n" + ex.ToString();
+      }
+      finally
+      {
+        // The run's log goes on in the log file, which also gets this clean-up.
+        Helper.Logger = logger;
+        Helper.Log = "\r\nCleanup " + sUpgradeCode + "\r\n" + results.TrimEnd((char)0);
       }
       return lResult;
     }
@@ -132,7 +139,7 @@ namespace DRATAVIO
             // match wins over a per-user one.
             for (int pos = 0; pos < keyValues.Length && null == sProductCode; pos++)
             {
-              if ( keyValues[pos].Equals( sUpgradeCodeC ) )
+              if ( keyValues[pos].Equals( sUpgradeCodeC, StringComparison.OrdinalIgnoreCase ) )
               {
                 rootSubUpgrade = Helper.OpenKey(subKeyUpgrade, sUpgradeCodeC);
                 if (null != rootSubUpgrade)

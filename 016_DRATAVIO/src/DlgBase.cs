@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Resources;
 using System.Reflection;
 using Microsoft.Win32;
-using Helper;
 
 namespace DRATAVIO
 {
@@ -64,7 +63,7 @@ namespace DRATAVIO
 		/// Reads the language once for all ids. On failure, entries from the failing index on
 		/// become "Error".
 		/// </summary>
-		public string[] T(string[] id) 
+		public string[] T(params string[] id)
 		{
 			string[] result = null;
 			int i = 0;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Configuration;
+using Parameter = DRATAVIO.Configuration.Parameter;
 using Microsoft.Win32;
 
 
@@ -119,16 +119,14 @@ namespace DRATAVIO
 					// still read.
 					try
 					{
-						// The file is looked for first as given, then with SOURCEDIR prepended.
-						// They are joined without a separator, so "C:\Setup\" plus "a.msi" works
-						// but "C:\Setup" gives "C:\Setupa.msi".
+						// The file is looked for first as given, then in SOURCEDIR.
 						if (null != setup.Tag && null != setup.Value
-								&& (File.Exists(setup.Value) || (null != sourceDir && File.Exists(sourceDir + setup.Value))))
+								&& (File.Exists(setup.Value) || (null != sourceDir && File.Exists(Path.Combine(sourceDir, setup.Value)))))
 						{
 							Installation installation = new Installation(setup.Tag);
 
 							installation.Title = setup.Section;
-							installation.FileName = File.Exists(setup.Value) ? Path.GetFullPath(setup.Value) : sourceDir + setup.Value;
+							installation.FileName = File.Exists(setup.Value) ? Path.GetFullPath(setup.Value) : Path.GetFullPath(Path.Combine(sourceDir, setup.Value));
 
 							installation.State = Installation.EnumState.Available;
 							// get setup attributes

@@ -23,6 +23,8 @@ namespace DRATAVIO
 				// the steps below are skipped and null is returned.
 				newState = base.Enter( predecessor, EnumAction.Unspecified );
 
+				SetActions();
+
 				RemoveOnUpdate();
 
 				CheckDependencies();
@@ -51,6 +53,24 @@ namespace DRATAVIO
 			catch( Exception ex ) { Helper.Log = ex.ToString(); }
 
 			return actionState;
+		}
+		//---------------------------------------------------------------------------
+		// The choices become the plan: a package selected for the full install or ticked on the
+		// components page is installed, a ticked installed component is removed.
+		internal void SetActions()
+		{
+			try {
+				foreach( Installation available in Logic.Available.Values ) {
+					if( Installation.EnumAction.CustomInstall == available.Action ||
+						( Installation.EnumAction.Selected == available.Action && Helper.Cfg.SettingContains( "SetupMode", "AutoInstall" ) ) )
+						available.Action = Installation.EnumAction.Install;
+				}
+				foreach( Installation existing in Logic.Existing.Values ) {
+					if( Installation.EnumAction.Uninstall == existing.Action )
+						existing.Action = Installation.EnumAction.Remove;
+				}
+			}
+			catch( Exception ex ) { Helper.Log = ex.ToString(); }
 		}
 		//---------------------------------------------------------------------------
 		internal void RemoveOnUpdate()
