@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using System.Globalization;
-using Communication.MBus;
-using VelnefenMB;
+using static Communication.MBus;
+using static VelnefenMB.VelnefenMB;
+using Attribute = VelnefenMB.VelnefenMB.Attribute;
+using Data = VelnefenMB.VelnefenMB.CookedData;
 
 namespace VelnefenMB
 {
@@ -120,7 +122,7 @@ namespace VelnefenMB
                 }
                 if ((bool)m_CBxBeleuchtung.Tag)
                 {
-                    m_Device.SetHintergrund(m_CBxBeleuchtung.Checked ? EnumHintergrund.hintergrundAn : EnumHintergrund.hintergrundAus);
+                    m_Device.SetHintergrund(m_CBxBeleuchtung.Checked ? EnumHintergrund.LichtEin : EnumHintergrund.LichtAus);
                 }
                 if ((bool)m_NUD_FluidNr.Tag)
                 {

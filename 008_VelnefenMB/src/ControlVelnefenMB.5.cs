@@ -3,7 +3,8 @@ using System.Windows.Forms;
 using PluginInterface;
 using System.Globalization;
 using System.Collections.Generic;
-using BaseTypes;
+using static VelnefenMB.VelnefenMB;
+using Attribute = VelnefenMB.VelnefenMB.Attribute;
 using Communication;
 
 namespace VelnefenMB

@@ -4,7 +4,8 @@ using System.IO;
 using System.Windows.Forms;
 using PluginInterface;
 using Communication;
-using VelnefenMB.InfoInOut;
+using static VelnefenMB.VelnefenMB;
+using static VelnefenMB.VelnefenMB.InfoInOut;
 
 namespace VelnefenMB
 {

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using Controller;
 using PluginInterface;
 using Progress;
 

@@ -266,10 +266,8 @@ namespace VelnefenMB
 		private GroupBox m_GBxInput1;
 		private CheckBox m_CBxMBus;
 
-		private static System.Resources.ResourceManager s_ResourceManager;
 		/// <summary>
-		/// Returns an empty string and shows a message box when the lookup throws, for example
-		/// while s_ResourceManager is still null.
+		/// Returns an empty string and shows a message box when the lookup throws.
 		/// </summary>
 		public static string T(string id)
 		{

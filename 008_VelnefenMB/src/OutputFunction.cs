@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
 using Communication;
+using static VelnefenMB.VelnefenMB;
 
 namespace VelnefenMB
 {

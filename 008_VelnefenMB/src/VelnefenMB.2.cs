@@ -1,6 +1,5 @@
 using System.IO.Ports;
 using System.Windows.Forms;
-using Ports;
 using System.Resources;
 using Progress;
 

@@ -1401,7 +1401,11 @@ namespace VelnefenMB
             Medium,
             SchleichmengeQ,
             SchleichmengeT,
-            Daempfung
+            Daempfung,
+            HardwareVersionNr,
+            SoftwareVersionNr,
+            FirmwareVersionMin,
+            FirmwareVersionMaj
         }
 
         public enum SetAttributeType
@@ -3065,7 +3069,7 @@ namespace VelnefenMB
                             if (0 < nParameter)
                             {
                                 fWert1 = float.Parse(parameter1);
-                                hexWert2 = m_MBus.HexCode(fWert1, dType);
+                                hexWert2 = MBus.HexCode(fWert1, dType);
                             }
                             else
                             {
@@ -3077,11 +3081,11 @@ namespace VelnefenMB
                                 if (fWert2 <= fWert1)
                                 {
                                     korrigiertHexWert2 = hexWert2;
-                                    hexWert2 = m_MBus.HexCode(fWert2, dType);
+                                    hexWert2 = MBus.HexCode(fWert2, dType);
                                 }
                                 else
                                 {
-                                    korrigiertHexWert2 = m_MBus.HexCode(fWert2, dType);
+                                    korrigiertHexWert2 = MBus.HexCode(fWert2, dType);
                                 }
                                 hexWert1 += korrigiertHexWert2;
                                 hexWert1 += hexWert2;
@@ -3719,7 +3723,7 @@ namespace VelnefenMB
 
             try
             {
-                ret = m_MBus.SendRawDataHex(m_Connection, a.SendCode() + m_MBus.HexCode(menge, a.DataType));
+                ret = m_MBus.SendRawDataHex(m_Connection, a.SendCode() + MBus.HexCode(menge, a.DataType));
             }
             catch (Exception ex)
             {
@@ -3733,7 +3737,7 @@ namespace VelnefenMB
 
             try
             {
-                ret = SetImpulswert1Hex(m_MBus.HexCode(menge, VelnefenMB.Impulswert1.DataType));
+                ret = SetImpulswert1Hex(MBus.HexCode(menge, VelnefenMB.Impulswert1.DataType));
             }
             catch (Exception ex)
             {
@@ -3762,7 +3766,7 @@ namespace VelnefenMB
 
             try
             {
-                ret = SetImpulswert2Hex(m_MBus.HexCode(menge, VelnefenMB.Impulswert2.DataType));
+                ret = SetImpulswert2Hex(MBus.HexCode(menge, VelnefenMB.Impulswert2.DataType));
             }
             catch (Exception ex)
             {
@@ -3792,7 +3796,7 @@ namespace VelnefenMB
 
             try
             {
-                ret = SetSchleichmengeQHex(m_MBus.HexCode(menge, VelnefenMB.SchleichmengeQ.DataType));
+                ret = SetSchleichmengeQHex(MBus.HexCode(menge, VelnefenMB.SchleichmengeQ.DataType));
             }
             catch (Exception ex)
             {
@@ -3822,7 +3826,7 @@ namespace VelnefenMB
 
             try
             {
-                ret = SetSchleichmengeTHex(m_MBus.HexCode(menge, VelnefenMB.SchleichmengeT.DataType));
+                ret = SetSchleichmengeTHex(MBus.HexCode(menge, VelnefenMB.SchleichmengeT.DataType));
             }
             catch (Exception ex)
             {
@@ -3994,7 +3998,7 @@ namespace VelnefenMB
             bool ret = false;
             try
             {
-                ret = m_MBus.SendRawDataHex(m_Connection, a.Send + m_MBus.HexCode((float)grenzwert, MBus.DataType.REAL4));
+                ret = m_MBus.SendRawDataHex(m_Connection, a.Send + MBus.HexCode((float)grenzwert, MBus.DataType.REAL4));
             }
             catch (Exception ex)
             {

@@ -128,6 +128,46 @@ namespace Communication
         }
 
         /// <summary>
+        /// Open the COM port; useFIFO asks for the port's receive FIFO (no setting of its own here).
+        /// </summary>
+        /// <param name="port">port number</param>
+        /// <param name="speed">port speed</param>
+        /// <param name="useFIFO">use the port's FIFO buffer</param>
+        /// <returns></returns>
+        public Boolean OpenCOMPort(uint port, uint speed, bool useFIFO)
+        {
+            return this.OpenCOMPort(port, speed);
+        }
+
+        /// <summary>
+        /// State of the M-Bus line: -1 port closed, else the receive state of the last exchange
+        /// (below 4 an answer, 4 timeout, 255 still waiting); state gets it as text.
+        /// </summary>
+        /// <param name="state">description of the state</param>
+        /// <returns>state number</returns>
+        public int GetState(ref string state)
+        {
+            int ret = -1;
+
+            if (false == IsOpen())
+            {
+                state = "COM" + m_COMPort + ": port closed";
+            }
+            else
+            {
+                ret = m_RacDCOM.APPReceiveTest;
+                state = "COM" + m_COMPort + " " + m_COMSpeed + " baud: "
+                    + ((ret < 4) ? "answer received" : (4 == ret) ? "timeout" : "waiting") + " (" + ret + ")";
+            }
+            if (!String.IsNullOrEmpty(m_LastException))
+            {
+                state += "\n" + m_LastException;
+            }
+
+            return ret;
+        }
+
+        /// <summary>
         /// Open the COM port.
         /// </summary>
         /// <param name="port">port number / name</param>
@@ -319,6 +359,14 @@ namespace Communication
                     sRet += String.Format("{0:x02}", (value & mask) >> yte);
                     mask <<= 8;
                     yte += 8;
+                }
+            }
+            else if ((DataType.Bin8 <= type) && (type <= DataType.Bin24))
+            {
+                // Bin8/Bin16/Bin24: one, two or three bytes, least significant first.
+                for (int i = 0; i <= type - DataType.Bin8; i++)
+                {
+                    sRet += String.Format("{0:x02}", (value >> (8 * i)) & 0xFF);
                 }
             }
             else if ((10 <= (int)type) && ((int)type <= 13))
@@ -1323,7 +1371,9 @@ namespace Communication
         /// <summary>
         /// Available M-Bus address modes (types).
         /// </summary>
-        public enum AddressMode { Unknown = 0, PointToPoint, Primary, Secondary };
+        public enum AddressMode { Unknown = 0, PointToPoint, Primary, Secondary,
+            None = Unknown, MBUS_ADDRESSING_MODE_PRIMARY = Primary, MBUS_ADDRESSING_MODE_SECONDARY = Secondary,
+            MBUS_ADDRESSING_MODE_SECUNDARY_WITH_WILDCARD = Secondary };
 
         /// <summary>
         /// Connection class holding link information.
@@ -1432,7 +1482,9 @@ namespace Communication
         {
             ReadOnly, WriteOnly, INT1, INT2, INT3, INT4, INT6, INT8,
             REAL4, VARI, BCD2, BCD4, BCD6, BCD8, Date, DateTime, Special,
-            Field8Bit, Field72Bit, UnitPrecision, HeaderInfo, unknown
+            Field8Bit, Field72Bit, UnitPrecision, HeaderInfo, unknown,
+            TypA, TypB, Bin8, Bin16, Bin24, String, NoData,
+            Vari = VARI, Spez = Special, TypF = DateTime, TypG = Date
         };
     }
 }
