@@ -564,7 +564,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Medium"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Medium"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -577,7 +577,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Impulswert"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Impulswert"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -590,7 +590,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("DatumStichtag"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("DatumStichtag"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -607,7 +607,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Entprellfilter"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Entprellfilter"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -622,7 +622,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Zaehlerstand"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Zaehlerstand"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -637,7 +637,7 @@ namespace TalriliaIS
                             }
                             else
                             {
-                                throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Sperrbit"));
+                                throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Sperrbit"));
                             }
                         }
                         cpsProgress.nextStep();
@@ -650,7 +650,7 @@ namespace TalriliaIS
                         }
                         else
                         {
-                            throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Messstellenbezeichnung"));
+                            throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Messstellenbezeichnung"));
                         }
                     }
                     cpsProgress.nextStep();
@@ -665,7 +665,7 @@ namespace TalriliaIS
                         }
                         else
                         {
-                            throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("DatumUhrzeit"));
+                            throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("DatumUhrzeit"));
                         }
                     }
                     cpsProgress.nextStep();
@@ -686,7 +686,7 @@ namespace TalriliaIS
                         }
                         else
                         {
-                            throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("Baudrate"));
+                            throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("Baudrate"));
                         }
                     }
                     cpsProgress.nextStep();
@@ -702,7 +702,7 @@ namespace TalriliaIS
                         }
                         else
                         {
-                            throw new Exception(objResourceString.getString("Schreibfehler") + objResourceString.getString("MBusadresse"));
+                            throw new Exception(objResourceString.getString("schreibfehler") + objResourceString.getString("MBusadresse"));
                         }
                     }
                     cpsProgress.nextStep();
