@@ -13,10 +13,9 @@ using Microsoft.VisualBasic.FileIO;
 namespace GUIControls
 {
     /// <summary>
-    /// Receives the full path of a macro file picked in the file list. The returned array is not
-    /// used here.
+    /// Receives the full path of a macro file picked in the file list.
     /// </summary>
-    public delegate string[] AddPageMacroFileHandle(string strMacroFile);
+    public delegate void AddPageMacroFileHandle(string strMacroFile);
 
 	/// <summary>
 	/// FileExplorer
@@ -93,35 +92,47 @@ namespace GUIControls
 
             // The DriveType values are those of WMI Win32_LogicalDisk. Each known type gets its
             // own icon; any other type shows the folder icons.
-            foreach (ManagementObject queryObj in _queryCollection)
+            if (_queryCollection == null)
             {
-                switch (int.Parse(queryObj["DriveType"].ToString()))
+                // Without WMI (getDrives found none) the file system's logical drives are listed as
+                // local disks.
+                foreach (string strDrive in Directory.GetLogicalDrives())
                 {
-                    case 2: //Floopy
-                        intSelImgIdx = 5;
-                        intImgIdx = 5;
-                        break;
-                    case 3: //Localdisk
-                        intSelImgIdx = 6;
-                        intImgIdx = 6;
-                        break;
-                    case 5: //Cd-Rom
-                        intSelImgIdx = 7;
-                        intImgIdx = 7;
-                        break;
-                    case 4: //network
-                        intSelImgIdx = 8;
-                        intImgIdx = 8;
-                        break;
-                    default:
-                        intImgIdx = 2;
-                        intSelImgIdx = 3;
-                        break;
+                    LocNodeCollection.Add(new TreeNode(strDrive.TrimEnd('\\') + @"\", 6, 6));
                 }
-                // The trailing backslash matters: path building later strips every backslash from
-                // node texts and adds one separator per level, so "C:\" becomes "C:".
-                dtNode2 = new TreeNode(queryObj["Name"].ToString() + @"\", intImgIdx, intSelImgIdx);
-                LocNodeCollection.Add(dtNode2);
+            }
+            else
+            {
+                foreach (ManagementObject queryObj in _queryCollection)
+                {
+                    switch (int.Parse(queryObj["DriveType"].ToString()))
+                    {
+                        case 2: //Floopy
+                            intSelImgIdx = 5;
+                            intImgIdx = 5;
+                            break;
+                        case 3: //Localdisk
+                            intSelImgIdx = 6;
+                            intImgIdx = 6;
+                            break;
+                        case 5: //Cd-Rom
+                            intSelImgIdx = 7;
+                            intImgIdx = 7;
+                            break;
+                        case 4: //network
+                            intSelImgIdx = 8;
+                            intImgIdx = 8;
+                            break;
+                        default:
+                            intImgIdx = 2;
+                            intSelImgIdx = 3;
+                            break;
+                    }
+                    // The trailing backslash matters: path building later strips every backslash from
+                    // node texts and adds one separator per level, so "C:\" becomes "C:".
+                    dtNode2 = new TreeNode(queryObj["Name"].ToString() + @"\", intImgIdx, intSelImgIdx);
+                    LocNodeCollection.Add(dtNode2);
+                }
             }
             // Leaves the file list with column headers but no entries.
             this.InitListView();
@@ -353,11 +364,21 @@ namespace GUIControls
             return stringTemp_Path;
         }
 
+        /// <summary>
+        /// Null where WMI is not available (Mono's System.Management throws NotImplementedException).
+        /// </summary>
         private ManagementObjectCollection getDrives()
         {
-            ManagementObjectSearcher querySearch = new ManagementObjectSearcher("SELECT * From Win32_LogicalDisk ");
-            ManagementObjectCollection queryCollection = querySearch.Get();
-            return queryCollection;
+            try
+            {
+                ManagementObjectSearcher querySearch = new ManagementObjectSearcher("SELECT * From Win32_LogicalDisk ");
+                ManagementObjectCollection queryCollection = querySearch.Get();
+                return queryCollection;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         private string formatDate(DateTime dtDate )
@@ -511,10 +532,10 @@ namespace GUIControls
             TreeNodeCollection treenodetemp = tvFolders.Nodes[0].Nodes;
 
             tvFolders.Nodes.Clear();
-            templayer3 = new TreeNode(rfResources.getString("Workspace"), 0, 0);
+            templayer3 = new TreeNode(rfResources.getString("workspace"), 0, 0);
             tvFolders.Nodes.Add(templayer3);
-            templayer3.Nodes.Add(new TreeNode(rfResources.getString("Desktop"), 10, 10));
-            templayer3.Nodes.Add(new TreeNode(rfResources.getString("MyFiles"), 9, 9));
+            templayer3.Nodes.Add(new TreeNode(rfResources.getString("desktop"), 10, 10));
+            templayer3.Nodes.Add(new TreeNode(rfResources.getString("myfiles"), 9, 9));
 
             foreach (TreeNode TreeNode in treenodetemp)
             {

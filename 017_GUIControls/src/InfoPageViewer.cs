@@ -62,6 +62,27 @@ namespace GUIControls
         }
 
         /// <summary>
+        /// Shows the info pages of the active matrix as its rows: one child node per valid page, in
+        /// row order (a matrix's rows end with the first positions that hold no page).
+        /// </summary>
+        private void showInfoPage()
+        {
+            if (_intActiveMatrix >= 0 && _intActiveMatrix < _trvColumnNavigator.Nodes.Count)
+            {
+                TreeNode tnMatrix = _trvColumnNavigator.Nodes[_intActiveMatrix];
+                tnMatrix.Nodes.Clear();
+                foreach (IPage ipgPage in _arlInfoPageList)
+                {
+                    if (ipgPage is MyPage.ValidPage)
+                    {
+                        tnMatrix.Nodes.Add(new TreeNode(((MyPage.ValidPage)ipgPage).Identifier, 1, 2));
+                    }
+                }
+                tnMatrix.Expand();
+            }
+        }
+
+        /// <summary>
         /// Replaces the whole tree. Each matrix becomes a top-level node with the matrix icon.
         /// </summary>
         private void addMatrices(string[] strMatrices)

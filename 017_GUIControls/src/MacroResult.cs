@@ -4,6 +4,15 @@ using System.Windows.Forms;
 namespace GUIControls
 {
 	/// <summary>
+	/// The images MacroResult.DisplayImage shows.
+	/// </summary>
+	public enum MacroResultImage
+	{
+		Success = 0,
+		Error = 1
+	}
+
+	/// <summary>
 	/// Zeigt das Testergebnis eines Frameworkmakros graphisch an.
 	/// </summary>
 	public partial class MacroResult : UserControl

@@ -6,6 +6,10 @@ using IData;
 
 namespace GUIControls
 {
+    public delegate void PageWriteHandle(int intControlByte, int intMatrix, int intChannel, int intReadRow, int intReadColumn, int intWriteRow, int intWriteColumn, string strMBusTelegram);
+
+    public delegate void ChannelChangedHandle(int intActiveChannel);
+
     public partial class RowPageViewer : UserControl
     {
         /// <summary>
