@@ -566,6 +566,37 @@ namespace TalteTo
             }
         }
 
+        /// <summary>
+        /// Lists every matrix with its rows (the valid info pages of column 0 from row 0 on, up to
+        /// the first position without a page); the row nodes carry their info page.
+        /// </summary>
+        private void btnLoad_Click(object sender, EventArgs e)
+        {
+            this.Cursor = Cursors.WaitCursor;
+            tevMatrices.Nodes.Clear();
+            if (_strMatrices != null)
+            {
+                for (int intMatrix = 0; intMatrix < _strMatrices.Length; intMatrix++)
+                {
+                    TreeNode tnMatrix = new TreeNode(_strMatrices[intMatrix]);
+                    for (int intRow = 0; ; intRow++)
+                    {
+                        ValidPage vapInfoPage = _pghMatrixAdministartor.loadPage(intMatrix + 1, 0, intRow, 0) as ValidPage;
+                        if (vapInfoPage == null)
+                        {
+                            break;
+                        }
+                        TreeNode tnRow = new TreeNode(vapInfoPage.Identifier);
+                        tnRow.Tag = vapInfoPage;
+                        tnMatrix.Nodes.Add(tnRow);
+                    }
+                    tevMatrices.Nodes.Add(tnMatrix);
+                    tnMatrix.Expand();
+                }
+            }
+            this.Cursor = Cursors.Default;
+        }
+
         private void tevMatrices_DoubleClick(object sender, EventArgs e)
         {
             // Only child nodes are taken: the parent text fills the matrix column and the node

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MatrixAdministrator.Data;
 using GUIControls;
 using MyPage;
 using PluginInterface;

@@ -22,6 +22,7 @@ static int connected = 0;
 static int programmode = 0, productionmode = 0;
 static unsigned char calibration[6];
 static char lasterror[256] = "";
+static char loadedpath[1024] = "";
 
 static void fail(int *err, int code, const char *msg)
 {
@@ -55,7 +56,6 @@ static int load(int *err)
     char path[1024], line[1024];
     const char *env = getenv("DEVICECONNECTION_DATA");
     FILE *fp;
-    if (nrecords >= 0) return 0;
     if (env && *env) {
         snprintf(path, sizeof path, "%s", env);
     } else {
@@ -65,6 +65,8 @@ static int load(int *err)
         snprintf(lib, sizeof lib, "%s", info.dli_fname);
         snprintf(path, sizeof path, "%s/DeviceConnection.txt", dirname(lib));
     }
+    /* The pages are read once a data file; naming another file in the setting loads that one. */
+    if (nrecords >= 0 && strcmp(path, loadedpath) == 0) return 0;
     fp = fopen(path, "r");
     if (!fp) {
         char msg[1100];
@@ -73,6 +75,7 @@ static int load(int *err)
         return -1;
     }
     nrecords = 0;
+    snprintf(loadedpath, sizeof loadedpath, "%s", path);
     while (fgets(line, sizeof line, fp) && nrecords < MAXREC) {
         line[strcspn(line, "\r\n")] = 0;
         if (line[0] == 0 || line[0] == '#') continue;
