@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using PluginInterface;
+
+namespace TalteTo.Tests
+{
+    /// <summary>The host as the plug-in sees it: records errors and meter changes.</summary>
+    public class FakeHost : IPluginHost
+    {
+        public List<string> Errors = new List<string>();
+        public List<int[]> MeterChanges = new List<int[]>();
+
+        public void Error(int intErrorCode, string strErrorMessage, IPlugin Plugin)
+        {
+            Errors.Add(intErrorCode + ": " + strErrorMessage);
+        }
+
+        public void MeterChanged(int intOldPrimaryAddress, int intOldSecondaryAddress, string strOldManufacturerCode, string strOldVersion,
+                                 int intNewPrimaryAddress, int intNewSecondaryAddress, string strNewManufacturerCode, string strNewVersion)
+        {
+            MeterChanges.Add(new int[] { intOldPrimaryAddress, intOldSecondaryAddress, intNewPrimaryAddress, intNewSecondaryAddress });
+        }
+    }
+
+    /// <summary>
+    /// One plug-in as the host runs it: the control in a window, Initialize and connect against a
+    /// fresh copy of the stand-in's page data.
+    /// </summary>
+    public class Plugin : IDisposable
+    {
+        public readonly global::TalteTo.TalteTo Control;
+        public readonly FakeHost Host = new FakeHost();
+        public readonly Form Window = new Form();
+        public readonly string Dir;
+
+        public Plugin(bool bolConnect = true, string strLicensee = null)
+        {
+            Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
+            Dir = Path.Combine(Path.GetTempPath(), "talteto-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            string strData = Path.Combine(Dir, "device.txt");
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Plugin).Assembly.Location), "DeviceConnection.txt"), strData);
+            Environment.SetEnvironmentVariable("DEVICECONNECTION_DATA", strData);
+            string strIni = null;
+            if (strLicensee != null)
+            {
+                strIni = Path.Combine(Dir, "licensee.ini");
+                File.WriteAllText(strIni, strLicensee);
+            }
+            Environment.SetEnvironmentVariable("CMLC_LICENSEE_DATA", strIni);
+
+            Control = new global::TalteTo.TalteTo();
+            Control.Host = Host;
+            Window.Size = new System.Drawing.Size(830, 620);
+            Window.Controls.Add(Control);
+            Window.Show();
+            Control.Initialize(0, 0, "COM1", 2400, 0, 5, 12345678, "D0", "AMT");
+            if (bolConnect)
+            {
+                Control.connect();
+            }
+            Application.DoEvents();
+        }
+
+        public T Field<T>(string strName) { return Get<T>(Control, strName); }
+
+        public static T Get<T>(object obj, string strName)
+        {
+            for (Type t = obj.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null) return (T)f.GetValue(obj);
+            }
+            throw new MissingFieldException(obj.GetType().Name, strName);
+        }
+
+        public static void Call(object obj, string strName, params object[] args)
+        {
+            obj.GetType().GetMethod(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(obj, args);
+        }
+
+        /// <summary>Selects a node of the matrix/row navigator as the user would.</summary>
+        public void Select(int intMatrix, int intRow = -1)
+        {
+            TreeView trv = Get<TreeView>(Field<GUIControls.InfoPageViewer>("_ipvRowNavigator"), "_trvColumnNavigator");
+            trv.SelectedNode = trv.Nodes[intMatrix];
+            if (intRow >= 0) trv.SelectedNode = trv.Nodes[intMatrix].Nodes[intRow];
+            Application.DoEvents();
+        }
+
+        /// <summary>The page controls of the row navigator, in column order.</summary>
+        public List<Control> Pages
+        {
+            get
+            {
+                Panel pnl = Get<Panel>(Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "_pnlRowPageList");
+                List<Control> arl = new List<Control>();
+                foreach (Control c in pnl.Controls) arl.Add(c);
+                return arl;
+            }
+        }
+
+        /// <summary>Record line of the stand-in's device (as LLRead answers) at matrix/channel/row/column.</summary>
+        public string Device(int intMatrix, int intChannel, int intRow, int intColumn)
+        {
+            IData.IPage ipg = Field<MatrixAdministrator.PageHandler>("_pghPageHandler").loadPage(intMatrix, intChannel, intRow, intColumn);
+            return ipg.getMBusData();
+        }
+
+        public void Dispose()
+        {
+            try { Control.disconnect(); } catch (Exception) { }
+            Window.Close();
+            Window.Dispose();
+            Environment.SetEnvironmentVariable("CMLC_LICENSEE_DATA", null);
+            try { Directory.Delete(Dir, true); } catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// Answers the modal dialogs the code under test opens: a timer in the dialog's message loop
+    /// hands each new modal form to the handler (bounded: after the timeout the form is closed).
+    /// </summary>
+    public class Dialogs : IDisposable
+    {
+        private readonly Timer _tmr = new Timer();
+        private readonly HashSet<Form> _seen = new HashSet<Form>();
+        private readonly Func<Form, bool> _handler;
+        private readonly DateTime _end;
+        public readonly List<string> Seen = new List<string>();
+
+        public Dialogs(Func<Form, bool> handler, int intTimeoutSeconds = 20)
+        {
+            _handler = handler;
+            _end = DateTime.Now.AddSeconds(intTimeoutSeconds);
+            _tmr.Interval = 100;
+            _tmr.Tick += tick;
+            _tmr.Start();
+        }
+
+        private void tick(object sender, EventArgs e)
+        {
+            foreach (Form f in new List<Form>(OpenForms()))
+            {
+                if (!f.Visible || !f.Modal || _seen.Contains(f)) continue;
+                if (DateTime.Now > _end) { f.Close(); continue; }
+                Seen.Add(f.GetType().Name + ":" + f.Text);
+                _tmr.Stop();
+                bool bolDone = false;
+                try { bolDone = _handler(f); }
+                finally { _tmr.Start(); }
+                if (bolDone) _seen.Add(f);
+            }
+        }
+
+        private static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form f in Application.OpenForms) yield return f;
+        }
+
+        public void Dispose()
+        {
+            _tmr.Stop();
+            _tmr.Dispose();
+        }
+
+        /// <summary>The first control of type T named strName inside the form (or any control).</summary>
+        public static T Find<T>(Control ctlParent, string strName = null) where T : Control
+        {
+            foreach (Control c in ctlParent.Controls)
+            {
+                if (c is T && (strName == null || c.Name == strName)) return (T)c;
+                T t = Find<T>(c, strName);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        /// <summary>Clicks the button showing the text (the resource text, without '&amp;').</summary>
+        public static void Click(Form f, string strText)
+        {
+            foreach (Button b in All<Button>(f))
+            {
+                if (b.Text.Replace("&", "") == strText.Replace("&", "")) { b.PerformClick(); return; }
+            }
+            throw new InvalidOperationException("No button " + strText + " on " + f.Text);
+        }
+
+        public static List<T> All<T>(Control ctlParent) where T : Control
+        {
+            List<T> arl = new List<T>();
+            foreach (Control c in ctlParent.Controls)
+            {
+                if (c is T) arl.Add((T)c);
+                arl.AddRange(All<T>(c));
+            }
+            return arl;
+        }
+    }
+}
