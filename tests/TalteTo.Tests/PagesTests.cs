@@ -94,6 +94,136 @@ namespace TalteTo.Tests
             }
         }
 
+        [Fact]
+        public void Edit_ControlBytePaths()
+        {
+            using (Plugin p = new Plugin())
+            {
+                // 1: calibration violation, written only after Yes
+                p.Select(0, 2);
+                string strQuestion = null;
+                Func<Form, bool> answer = null;
+                using (Dialogs d = new Dialogs(f => answer(f)))
+                {
+                    foreach (string strAnswer in new string[] { "No", "Yes" })
+                    {
+                        answer = f =>
+                        {
+                            if (f.GetType().Name == "FloatPageEditValue") { Dialogs.Find<TextBox>(f, "tbxValue").Text = "500"; Dialogs.Find<Button>(f, "btnParametrieren").PerformClick(); }
+                            else { strQuestion = f.Text; Dialogs.Click(f, strAnswer); }
+                            return true;
+                        };
+                        Plugin.Get<Button>(p.Pages[0], "btnEdit").PerformClick();
+                        Assert.Equal(strAnswer == "No" ? "100;" : "500;", p.Device(1, 0, 2, 1));
+                    }
+                }
+                Assert.Equal("Calibration", strQuestion);
+                // 16: reload of the computing unit's data; 32: reload of the following columns
+                Edit(p, 1, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "2.5");
+                Assert.Equal("2.5;", p.Device(1, 0, 2, 2));
+                Edit(p, 2, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
+                Assert.Equal("3", Dialogs.Find<TextBox>(p.Pages[2], "tbxValue").Text);
+
+                // 2: address change, the host is told and the plug-in reconnects at the new address
+                p.Select(0, 1);
+                Edit(p, 0, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "7");
+                Assert.Equal(new int[] { 5, 12345678, 7, 12345678 }, p.Host.MeterChanges[0]);
+                Assert.Equal(7, p.Field<PageHandler>("_pghPageHandler").PrimaryAddress);
+                Assert.Equal("7;", p.Device(0, 0, 9, 1));
+
+                // 4: structure change, matrix information read again
+                Edit(p, 3, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
+                Assert.Equal(3, p.Field<int>("_intMaxRows"));
+                Assert.Empty(p.Pages);
+                p.Select(0);
+                TreeView trv = Plugin.Get<TreeView>(p.Field<GUIControls.InfoPageViewer>("_ipvRowNavigator"), "_trvColumnNavigator");
+                Assert.Equal(3, trv.Nodes[0].Nodes.Count);
+                Assert.Empty(p.Host.Errors);
+            }
+        }
+
+        [Fact]
+        public void Edit_ValueOutsideLimitsIsRefusedAndLockedPageHasNoEdit()
+        {
+            using (Plugin p = new Plugin())
+            {
+                p.Select(0, 0);
+                Edit(p, 2, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "150");
+                Assert.Equal("99.9;", p.Device(1, 0, 0, 3));
+                Edit(p, 2, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "0.1");
+                Assert.Equal("0.5;", p.Device(1, 0, 0, 3));
+                p.Select(1);
+                p.Select(1, 1);
+                Edit(p, 1, f => Assert.Equal("0 ... 20", Dialogs.Find<Label>(f, "lblLimits").Text));
+                Edit(p, 1, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "99");
+                Assert.Equal("20;", p.Device(2, 0, 1, 2));
+                p.Select(0);
+                p.Select(0, 2);
+                Assert.False(Plugin.Get<Button>(p.Pages[3], "btnEdit").Visible);
+            }
+        }
+
+        [Fact]
+        public void MainScreen_OpensAndShowsADroppedPage()
+        {
+            using (Plugin p = new Plugin())
+            {
+                p.Field<ToolStripButton>("tsbMainScreen").PerformClick();
+                Form frmMain = p.Field<Form>("_mscEditMainScreen");
+                Assert.True(frmMain.Visible);
+                Panel pnlPages = Plugin.Get<Panel>(frmMain, "pnlPages");
+                Assert.Equal(new string[] { "FloatPageControl" }, Types(pnlPages));
+
+                // Drag the unit page from the row and release it over the main screen.
+                p.Select(0, 0);
+                Label lblIdentifier = Plugin.Get<Label>(p.Pages[3], "lblIdentifier");
+                System.Drawing.Point pntLabel = lblIdentifier.PointToScreen(System.Drawing.Point.Empty);
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, frmMain.Left + 60 - pntLabel.X, frmMain.Top + 120 - pntLabel.Y, 0);
+                Plugin.Call(p.Pages[3], "PageMouseDown", lblIdentifier, e);
+                Plugin.Call(p.Pages[3], "PageMouseUp", lblIdentifier, e);
+                Application.DoEvents();
+
+                Assert.Equal("1.0.0.3;1.0.0.4;;;", p.Device(0, 0, 12, 9));
+                Assert.Equal(new string[] { "FloatPageControl", "ListPageControl" }, Types(pnlPages));
+                Assert.Empty(p.Host.Errors);
+                frmMain.Close();
+                Assert.Null(p.Field<Form>("_mscEditMainScreen"));
+            }
+        }
+
+        [Fact]
+        public void Language_CultureChangeRelabelsPluginAndMainScreen()
+        {
+            System.Globalization.CultureInfo cuiOld = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            using (Plugin p = new Plugin())
+            {
+                p.Field<ToolStripButton>("tsbMainScreen").PerformClick();
+                Form frmMain = p.Field<Form>("_mscEditMainScreen");
+                p.Field<ToolStripButton>("tsbExport").ToolTipText = "";
+                frmMain.Text = "";
+                try
+                {
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-GB");
+                    p.Control.cultureChanged();
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = cuiOld;
+                }
+                Assert.Equal("&Export", p.Field<ToolStripButton>("tsbExport").ToolTipText);
+                Assert.Equal("&Calibration", p.Field<ToolStripButton>("tsbVerification").ToolTipText);
+                Assert.Equal("&Main Screen", frmMain.Text);
+                frmMain.Close();
+            }
+        }
+
+        private static string[] Types(Control ctlParent)
+        {
+            List<string> arl = new List<string>();
+            foreach (Control c in ctlParent.Controls) arl.Add(c.GetType().Name);
+            return arl.ToArray();
+        }
+
         /// <summary>Presses the edit button of the page control at intIndex, fills its dialog and confirms it.</summary>
         internal static void Edit(Plugin p, int intIndex, Action<Form> fill, string strButton = "btnParametrieren")
         {
