@@ -57,7 +57,7 @@ namespace TalteTo.Tests
             Window.Size = new System.Drawing.Size(830, 620);
             Window.Controls.Add(Control);
             Window.Show();
-            Control.Initialize(0, 0, "COM1", 2400, 0, 5, 12345678, "D0", "AMT");
+            Control.Initialize(0, 0, "COM1", 2400, 0, 30, 40000030, "D0", "AMT");
             if (bolConnect)
             {
                 Control.connect();

@@ -21,8 +21,8 @@ namespace TalteTo.Tests
                 Assert.Equal(new Version(1, 2, 0), p.Field<Version>("_vsnCPUFWVersion"));
                 Assert.True(p.Field<ToolStripButton>("tsbConnectionSchema").Enabled);
                 RW[] rws = Plugin.Get<RW[]>(p.Field<PageHandler>("_pghPageHandler"), "_rwsRechenwerk");
-                Assert.Equal(new int[] { 5, 6, -1 }, new int[] { rws[0].PrimaryAddress, rws[1].PrimaryAddress, rws[2].PrimaryAddress });
-                Assert.Equal(12345679, rws[1].SecondaryAddress);
+                Assert.Equal(new int[] { 30, 31, -1 }, new int[] { rws[0].PrimaryAddress, rws[1].PrimaryAddress, rws[2].PrimaryAddress });
+                Assert.Equal(40000031, rws[1].SecondaryAddress);
                 TreeView trv = Plugin.Get<TreeView>(p.Field<GUIControls.InfoPageViewer>("_ipvRowNavigator"), "_trvColumnNavigator");
                 Assert.Equal(2, trv.Nodes.Count);
                 Assert.Equal("Inputs", trv.Nodes[1].Text);
@@ -42,7 +42,7 @@ namespace TalteTo.Tests
                 List<Control> arlPages = p.Pages;
                 Assert.Equal(7, arlPages.Count);
                 Assert.Equal("IndexPageControl", arlPages[0].GetType().Name);
-                Assert.Equal("5", Dialogs.Find<TextBox>(arlPages[0]).Text);
+                Assert.Equal("30", Dialogs.Find<TextBox>(arlPages[0]).Text);
                 Assert.Equal("Device: Bus", Plugin.Get<Label>(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "lblCaption").Text);
 
                 // Two computing units: two channel tabs; the second shows channel 1's pages.
@@ -50,7 +50,7 @@ namespace TalteTo.Tests
                 Assert.Equal(2, tct.TabCount);
                 tct.SelectedIndex = 1;
                 Plugin.Call(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "_tctChannel_Clicked", tct, EventArgs.Empty);
-                Assert.Equal("6", Dialogs.Find<TextBox>(p.Pages[0]).Text);
+                Assert.Equal("31", Dialogs.Find<TextBox>(p.Pages[0]).Text);
                 Assert.Equal("NoPageControl", p.Pages[2].GetType().Name);
                 Assert.Empty(p.Host.Errors);
             }
@@ -127,7 +127,7 @@ namespace TalteTo.Tests
                 // 2: address change, the host is told and the plug-in reconnects at the new address
                 p.Select(0, 1);
                 Edit(p, 0, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "7");
-                Assert.Equal(new int[] { 5, 12345678, 7, 12345678 }, p.Host.MeterChanges[0]);
+                Assert.Equal(new int[] { 30, 40000030, 7, 40000030 }, p.Host.MeterChanges[0]);
                 Assert.Equal(7, p.Field<PageHandler>("_pghPageHandler").PrimaryAddress);
                 Assert.Equal("7;", p.Device(0, 0, 9, 1));
 
