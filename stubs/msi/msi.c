@@ -1,8 +1,10 @@
 /* Stand-in for the Windows Installer (msi.dll): the calls DRATAVIO's MsiSetup makes, on Mono. */
 /*
- * A package is a text file of "Property=Value" lines (see README in this folder); "File=" lines name
- * files (relative to the package) that an install copies into TARGETDIR. Installed products are
- * registered the way the Windows Installer does it, in Mono's registry files (MONO_REGISTRY_PATH,
+ * A package is a text file of "Property=Value" lines ('#' starts a comment): ProductName,
+ * ProductVersion, Manufacturer, ProductCode, UpgradeCode, optionally TARGETDIR; "File=" lines name files
+ * (relative to the package) that an install copies into TARGETDIR. The command line of
+ * MsiInstallProduct sets properties (TARGETDIR="..."); without TARGETDIR the install fails (1603).
+ * Installed products are registered the way the Windows Installer does it, in Mono's registry files (MONO_REGISTRY_PATH,
  * else /etc/mono/registry): HKLM\SOFTWARE\Classes\Installer\{Products,Features,UpgradeCodes} under
  * packed codes (HKCR\Installer is linked to it, as Windows merges HKCR from HKLM\SOFTWARE\Classes)
  * and HKLM\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{ProductCode}. Install, the
@@ -31,7 +33,6 @@
 
 #define INSTALLMESSAGE_ERROR 0x01000000u
 #define INSTALLMESSAGE_INFO 0x04000000u
-#define INSTALLMESSAGE_ACTIONSTART 0x08000000u
 #define INSTALLSTATE_ABSENT 2
 
 typedef int (*INSTALLUI_HANDLER)(void *context, unsigned int type, const char *message);
@@ -457,7 +458,7 @@ unsigned int MsiInstallProduct(const char *packagePath, const char *commandLine)
         return ERROR_INSTALL_FAILURE;
     }
 
-    message(INSTALLMESSAGE_ACTIONSTART, "InstallFiles: %s -> %s", prop(&p, "ProductName"), target);
+    message(INSTALLMESSAGE_INFO, "InstallFiles: %s -> %s", prop(&p, "ProductName"), target);
     if (mkdirs(target)) {
         message(INSTALLMESSAGE_ERROR, "Cannot create folder %s%s", target, NULL);
         return ERROR_INSTALL_FAILURE;
@@ -522,7 +523,7 @@ unsigned int MsiConfigureProduct(const char *productCode, int installLevel, int 
     read_value(dir, "InstallLocation", location);
     read_value(dir, "UpgradeCode", uc);
 
-    message(INSTALLMESSAGE_ACTIONSTART, "RemoveFiles: %s in %s", name, location);
+    message(INSTALLMESSAGE_INFO, "RemoveFiles: %s in %s", name, location);
     for (char *f = strtok(files, ";"); f; f = strtok(NULL, ";"))
         if (!unlink(f)) message(INSTALLMESSAGE_INFO, "Removed %s%s", f, NULL);
     if (location[0]) rmdir(location); /* only when it is empty */
