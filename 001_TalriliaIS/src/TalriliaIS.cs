@@ -261,7 +261,9 @@ namespace TalriliaIS
             btnReadOut.Text = rfoStringResources.getString("Auslesen");
             btnParameterisation.Text = rfoStringResources.getString("Parametrieren");
             tsbExport.ToolTipText = rfoStringResources.getString("MenuSpeichern");
-            //always use point for the decimal separator
+            //always use point for the decimal separator; a read-only culture (Mono's default) is
+            //replaced by a writable copy first
+            if (CultureInfo.CurrentCulture.IsReadOnly) System.Threading.Thread.CurrentThread.CurrentCulture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
             NumberFormatInfo info = CultureInfo.CurrentCulture.NumberFormat;
             // This changes the current culture's own NumberFormatInfo, so every later ToString and
             // float.Parse on this thread uses '.'. checkNumber keeps only '.' in the pulse value,

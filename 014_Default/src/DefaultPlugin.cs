@@ -591,9 +591,10 @@ namespace Default
                                 _strManufacturer = tbxManufacturer.Text;
                                 _strVersionByte = tbxVersionByte.Text;
 
-                                // There is a 300 ms pause before the data is read again at the
-                                // same telegram address.
+                                // There is a 300 ms pause before the data is read again; with
+                                // primary addressing the meter now answers at its new address.
                                 Thread.Sleep(300);
+                                if (_intConnectionType == 1) intTelegramPrimAddress = _intPrimaryAddress;
                                 loadStandartTelegramData(mbsMBus, intTelegramPrimAddress);
                             }
                         }
