@@ -20,6 +20,20 @@ namespace Setup.Tests
         }
 
         [Fact]
+        public void PackageNamedRelativeIsFoundInSourceDir()
+        {
+            const string code = "{22222222-3333-4444-5555-666666666666}";
+            using (Wizard w = new Wizard("\n[Relative]\n" + code + "\nSOURCE=rel.msi\n"))
+            {
+                File.WriteAllText(Path.Combine(w.Dir, "rel.msi"), "ProductName=Relative\nProductVersion=1.0\nProductCode={22222222-0000-4444-5555-666666666666}\nUpgradeCode=" + code + "\n");
+                Helper.Cfg.SetParameter("SOURCEDIR", w.Dir);
+                w.ToModePage();
+                Assert.Equal(Path.Combine(w.Dir, "rel.msi"), Logic.Available[code].FileName);
+                Assert.Equal("Relative", Logic.Available[code].ProductName);
+            }
+        }
+
+        [Fact]
         public void PackageWhoseDependencyIsNeitherInstalledNorTickedIsNotInstalled()
         {
             using (Wizard w = new Wizard())
