@@ -802,7 +802,7 @@ namespace VelnefenMB
                 this.m_NUD_KaltVon.Tag = false;
                 this.m_NUD_KaltBis.Tag = false;
                 this.m_NUD_WarmVon.Tag = false;
-                this.m_NUD_WarmVon.Tag = false;
+                this.m_NUD_WarmBis.Tag = false;
                 this.m_RBnPt100.Tag = false;
                 this.m_RBnPt500.Tag = false;
                 this.m_CBxBeleuchtung.Tag = false;

@@ -338,16 +338,16 @@ namespace VelnefenMB
             // m_TabCtrlMain
             // 
             this.m_TabCtrlMain.Controls.Add(this.m_TabParam);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabTabelle);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabLogger);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabKarten);
             this.m_TabCtrlMain.Controls.Add(this.m_TabGeraet);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabKarten);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabLogger);
             this.m_TabCtrlMain.Controls.Add(this.m_TabService);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabError);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabTabelle);
             this.m_TabCtrlMain.Controls.Add(this.m_TabExport);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabDebug);
-            this.m_TabCtrlMain.Controls.Add(this.m_TabSichern);
             this.m_TabCtrlMain.Controls.Add(this.m_TabCmd);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabSichern);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabError);
+            this.m_TabCtrlMain.Controls.Add(this.m_TabDebug);
             this.m_TabCtrlMain.Location = new System.Drawing.Point(3, 3);
             this.m_TabCtrlMain.Size = new System.Drawing.Size(760, 500);
             this.m_TabCtrlMain.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 

@@ -1,0 +1,107 @@
+// Test harness: the VelnefenMB plug-in as the host creates it, against the meter stand-in.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PluginInterface;
+using TestShared;
+using VelnefenMB;
+
+namespace Velnefen.Tests
+{
+    /// <summary>The host side the plug-in calls (a Form, as GetProgressBar expects).</summary>
+    public class TestHost : Form, IPluginHost
+    {
+        public readonly List<string> Errors = new List<string>();
+        public readonly List<int[]> Changes = new List<int[]>();
+
+        public void Error(int intErrorCode, string strErrorMessage, IPlugin Plugin)
+        {
+            Errors.Add(intErrorCode + " " + strErrorMessage);
+        }
+
+        public void MeterChanged(int intOldPrimaryAddress, int intOldSecondaryAddress, string strOldManufacturerCode, string strOldVersion,
+                                 int intNewPrimaryAddress, int intNewSecondaryAddress, string strNewManufacturerCode, string strNewVersion)
+        {
+            Changes.Add(new[] { intOldPrimaryAddress, intNewPrimaryAddress });
+        }
+    }
+
+    /// <summary>One plug-in connected to the VELNEFEN MB meter of stubs/MeterSim/meters.xml (primary 5).</summary>
+    public sealed class Plugin : IDisposable
+    {
+        public const int Com = 7;
+        public readonly MeterLine Line;
+        public readonly TestHost Host;
+        public readonly ControlVelnefenMB Control;
+
+        public Plugin(int baud = 2400)
+        {
+            Line = new MeterLine(null, Com);
+            Host = new TestHost();
+            Control = new ControlVelnefenMB();
+            Control.Host = Host;
+            Host.Controls.Add(Control);
+            Host.Size = new System.Drawing.Size(800, 600);
+            Host.Show();
+            Control.Initialize(0, 0, "COM" + Com, baud, 0, 5, 20250001, "80", "AMT");
+            Control.connect();
+        }
+
+        /// <summary>Runs body on an STA thread (WinForms), fails after the timeout.</summary>
+        public static void Run(Action<Plugin> body, int timeoutMs = 120000)
+        {
+            Exception error = null;
+            Thread t = new Thread(() =>
+            {
+                Plugin p = null;
+                try { using (p = new Plugin()) body(p); }
+                catch (Exception ex) { error = ex; if (p != null) LastLog = p.LastError + "\n" + p.Line.Log; }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            if (!t.Join(timeoutMs)) throw new TimeoutException("plug-in test did not finish");
+            if (error != null) throw new Exception(error.Message + "\n" + LastLog, error);
+        }
+
+        private static string LastLog = "";
+
+        public T Get<T>(string field)
+        {
+            return (T)typeof(ControlVelnefenMB).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control);
+        }
+
+        public object Call(string method, params object[] args)
+        {
+            return typeof(ControlVelnefenMB).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Control, args);
+        }
+
+        /// <summary>Selects the tab (its SelectedIndexChanged handler reads the meter).</summary>
+        public void Tab(ControlVelnefenMB.EnumTabPage page)
+        {
+            TabControl tabs = Get<TabControl>("m_TabCtrlMain");
+            if (tabs.SelectedIndex == (int)page) Call("DisplayActualTab");
+            else tabs.SelectedIndex = (int)page;
+            Application.DoEvents();
+        }
+
+        /// <summary>The write/read button of the current tab.</summary>
+        public void Write()
+        {
+            Call("m_BtnWrite_Click", null, EventArgs.Empty);
+            Application.DoEvents();
+        }
+
+        public string LastError
+        {
+            get { return Control.LastError ?? ""; }
+        }
+
+        public void Dispose()
+        {
+            try { Control.disconnect(); Control.Dispose(); Host.Dispose(); }
+            finally { Line.Dispose(); }
+        }
+    }
+}
