@@ -1,6 +1,7 @@
 // Stand-in for the M-Bus meters: one serial line (a pty end) with the meters on it; EN 13757-2 slave side.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 
@@ -58,23 +59,39 @@ namespace MeterSim
         private void Handle(byte[] f)
         {
             byte[] answer;
+            int baud;
             lock (_lock)
             {
-                answer = Dispatch(f);
+                answer = Dispatch(f, out baud);
             }
             if (Log) Console.Error.WriteLine(Name + " <- " + Hex.Of(f) + (answer == null ? "" : "  -> " + Hex.Of(answer)));
-            if (answer != null)
+            if (answer != null) Send(answer, baud);
+        }
+
+        /// <summary>Sends as fast as the meter's baud rate allows (11 bits a byte, answer after 11 bit times).</summary>
+        private void Send(byte[] answer, int baud)
+        {
+            double byteMs = 11000.0 / Math.Max(300, baud);
+            Stopwatch sw = Stopwatch.StartNew();
+            int sent = 0;
+            while (sent < answer.Length)
             {
-                Thread.Sleep(5);
-                _stream.Write(answer, 0, answer.Length);
-                _stream.Flush();
+                int due = Math.Min(answer.Length, (int)(sw.ElapsedMilliseconds / byteMs));
+                if (due > sent)
+                {
+                    _stream.Write(answer, sent, due - sent);
+                    _stream.Flush();
+                    sent = due;
+                }
+                else Thread.Sleep(2);
             }
         }
 
         /// <summary>Checks the frame, finds the addressed meters, collects their answers.</summary>
-        public byte[] Dispatch(byte[] f)
+        public byte[] Dispatch(byte[] f, out int baud)
         {
             int c, a;
+            baud = 2400;
             byte[] data = null;
             if (f[0] == 0x10)
             {
@@ -102,7 +119,7 @@ namespace MeterSim
                 else if ((c & 0x0F) == 0x00 && data == null) ans = m.OnSndNke(a);
                 else if ((c & 0x0F) == 0x0B && data == null) ans = m.OnReqUd2();
                 else if ((c & 0x0F) == 0x03 && data != null && data.Length > 0) ans = m.UserData(data);
-                if (ans != null) answers.Add(ans);
+                if (ans != null) { answers.Add(ans); baud = m.Baud; }
             }
             if (a == 0xFF || answers.Count == 0) return null;
             return Collide(answers);

@@ -1,0 +1,128 @@
+// Test helpers: the device manager joined as TALRILIAWinII joins it, WinForms on an STA thread, modal dialogs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Device;
+using DeviceDriver;
+using TestShared;
+
+namespace MBus.Tests
+{
+    /// <summary>A DeviceManager with its DeviceList and one driver (AMT 60/14), on a temp config folder.</summary>
+    class Host : IDisposable
+    {
+        public readonly DeviceManager Manager = new DeviceManager();
+        public readonly DeviceList List = new DeviceList();
+        public readonly string ConfigDir = Path.Combine(Path.GetTempPath(), "mbustests-" + Guid.NewGuid().ToString("N").Substring(0, 8)) + "/";
+        /// <summary>Forms that came up modally while Watch ran: "type: caption".</summary>
+        public readonly List<string> Dialogs = new List<string>();
+
+        public Host(MeterLine line, int category = (int)connCategory.catCOMDevices)
+        {
+            Manager.loadConfiguration(ConfigDir);
+            Manager.AvailableDeviceDrivers = new List<DeviceDriverData> {
+                new DeviceDriverData("TalriliaIS.dll", new Version(1, 0, 0, 0), "TalriliaIS", "TalriliaIS.TalriliaIS", "TALRILIA IS", "", "AMT", "60;61"),
+                new DeviceDriverData("DefaultPlugin.dll", new Version(1, 0, 0, 0), "DefaultPlugin", "Default.DefaultPlugin", "AMT heat", "", "AMT", "14") };
+            Manager.DeviceList = List;
+            Manager.ConnectionSettings.ComPort = line == null ? 9 : line.ComPort;
+            Manager.ConnectionSettings.Baudrate = 2400;
+            Manager.ConnectionSettings.TimeoutOffset = 50;
+            Manager.ConnectionSettings.ConnectionCategory = category;
+        }
+
+        /// <summary>Search condition as SearchCondition sets it (mode, single or range), then the search with its dialog.</summary>
+        public List<DeviceData> Search(connCondition mode, int lower, int upper, Action<Form> answer = null)
+        {
+            SearchConditionSettings s = Manager.SearchConditions;
+            s.ConnectionType = (int)mode;
+            s.DeviceRange = lower != upper;
+            s.SingleDevice = lower == upper;
+            s.SinglePrimary = s.SingleSecondary = lower;
+            s.PrimaryLowerValue = s.SecondaryLowerValue = lower;
+            s.PrimaryUpperValue = s.SecondaryUpperValue = upper;
+            Watch(() => Manager.DeviceSearch(), answer);
+            return List.Devices;
+        }
+
+        /// <summary>Runs open (which may show modal dialogs); each new form is recorded and handed to answer
+        /// (default: message boxes are closed, the search dialog is left to the search).</summary>
+        public void Watch(Action open, Action<Form> answer = null)
+        {
+            HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (o, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (seen.Contains(f) || !f.Visible) continue;
+                    seen.Add(f);
+                    Dialogs.Add(f.GetType().Name + ": " + f.Text);
+                    if (answer != null) answer(f);
+                    else if (!(f is SearchProgress)) f.Close();
+                }
+            };
+            timer.Start();
+            try { open(); } finally { timer.Stop(); timer.Dispose(); }
+        }
+
+        public static DataPoint Point(DeviceData d, string name)
+        {
+            return d.DataPointList.First(p => p.Name.Trim() == name);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(ConfigDir, true); } catch (Exception) { }
+        }
+
+        private static Control _ui;
+
+        /// <summary>Runs body on the one UI thread (STA, in Application.Run as in the program), failing after timeoutMs.</summary>
+        public static void Run(Action body, int timeoutMs = 120000)
+        {
+            if (_ui == null)
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread t = new Thread(() =>
+                {
+                    _ui = new Control();
+                    _ui.CreateControl();
+                    IntPtr h = _ui.Handle;
+                    ready.Set();
+                    Application.Run();
+                });
+                t.SetApartmentState(ApartmentState.STA);
+                t.IsBackground = true;
+                t.Start();
+                ready.WaitOne();
+            }
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            _ui.BeginInvoke((Action)(() =>
+            {
+                try { body(); } catch (Exception ex) { error = ex; } finally { done.Set(); }
+            }));
+            if (!done.WaitOne(timeoutMs)) throw new TimeoutException("test did not finish in time");
+            if (error != null) throw new Exception("test failed", error);
+        }
+
+        /// <summary>A meter line with only the given meters of stubs/MeterSim/meters.xml (by primary address), on the given lines.</summary>
+        public static MeterLine Line(string lines, params int[] primaries)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(MeterLine.RepoRoot, "stubs/MeterSim/meters.xml"));
+            foreach (XmlElement m in doc.DocumentElement.GetElementsByTagName("meter").Cast<XmlElement>().ToList())
+            {
+                if (!primaries.Contains(int.Parse(m.GetAttribute("primary")))) m.ParentNode.RemoveChild(m);
+                else if (lines != null) m.SetAttribute("lines", lines);
+            }
+            string file = Path.Combine(Path.GetTempPath(), "meters-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xml");
+            doc.Save(file);
+            try { return new MeterLine(file); } finally { File.Delete(file); }
+        }
+    }
+}
