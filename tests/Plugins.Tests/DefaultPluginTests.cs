@@ -114,5 +114,37 @@ namespace Plugins.Tests
                 }
             });
         }
+
+        [Fact]
+        public void PluginsFolder_TalriliaISForItsVersionBytes_DefaultForEveryOtherMeter()
+        {
+            Gui.Run(() =>
+            {
+                string dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
+                try
+                {
+                    foreach (string part in new[] { "014_Default", "001_TalriliaIS" })
+                    {
+                        string bin = Path.Combine(MeterLine.RepoRoot, part, "bin/Debug/net48");
+                        string to = Path.Combine(dir, Path.GetFileName(Directory.GetFiles(Path.Combine(MeterLine.RepoRoot, part), "*.csproj")[0]).Replace(".csproj", ""));
+                        Directory.CreateDirectory(to);
+                        foreach (string f in Directory.GetFiles(bin, "*.dll")) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+                    }
+                    DeviceDriver.DeviceDriverManager manager = new DeviceDriver.DeviceDriverManager();
+                    manager.DeviceDriverPath = dir;
+                    manager.DeviceDriverInfo = new DeviceDriver.DeviceDriverInfo();
+                    manager.LoadDeviceDrivers();
+                    Assert.Equal(new[] { "Default AMT XX", "TALRILIA IS AMT 60;61;62;63;64;65;66;67;68;69;6A;6B;6C;6D;6E;6F" },
+                        manager.AvilableDeviceDrivers.Select(d => d.DeviceName + " " + d.Manufacturercode + " " + string.Join(";", d.Versionbytes)).OrderBy(x => x));
+                    Assert.Equal("TalriliaIS.TalriliaIS", manager.GetDeviceDriverInstance("AMT", "6A").GetType().FullName);
+                    Assert.Equal("Default.DefaultPlugin", manager.GetDeviceDriverInstance("AMT", "14").GetType().FullName);
+                    Assert.Equal("Default.DefaultPlugin", manager.GetDeviceDriverInstance("ELS", "60").GetType().FullName);
+                }
+                finally
+                {
+                    try { Directory.Delete(dir, true); } catch (Exception) { }
+                }
+            });
+        }
     }
 }

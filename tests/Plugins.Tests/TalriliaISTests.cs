@@ -20,6 +20,15 @@ namespace Plugins.Tests
         /// <summary>Requests of the meters since the mark (frame hex).</summary>
         static string[] Since(MeterLine line, int mark) { return Meters.Requests(line).Skip(mark).ToArray(); }
 
+        /// <summary>The user data of the SND_UDs since the mark, behind CI 51 and the address header if there is one.</summary>
+        static string[] Payloads(MeterLine line, int mark, string id)
+        {
+            return Since(line, mark).Where(r => r.StartsWith("68")).Select(r => r.Substring(12, r.Length - 16))
+                .Select(d => d.StartsWith("51" + id + "FFFFFFFFFFFFFFFF") ? d.Substring(26) : d).ToArray();
+        }
+
+        static void Write(TIS p) { Gui.Click(p, "btnParameterisation_Click"); }
+
         [Fact]
         public void Initialize_ShowsTheMetersValues()
         {
@@ -76,6 +85,117 @@ namespace Plugins.Tests
                         at += r.StartsWith("0F") ? 1 : 2;
                     }
                     Assert.StartsWith("50", sent[at].Substring(12));
+                }
+            });
+        }
+
+        [Fact]
+        public void Write_SendsOnlyChangedFields_TellsHost_ReadShowsNewValues()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 10, 21000010, "68"))
+                {
+                    Type(s.Plugin, "tbxName", "Pumpe 7");
+                    Gui.Get<ComboBox>(s.Plugin, "cmbMedium").SelectedIndex = 7;
+                    Type(s.Plugin, "tbxPulseValue", "5");
+                    Type(s.Plugin, "tbxMeterReading", "5000");
+                    Type(s.Plugin, "tbxBusAddress", "12");
+                    int mark = Meters.Requests(line).Count;
+                    Write(s.Plugin);
+                    Assert.Empty(s.Host.Errors);
+                    Assert.Equal(new[] { "10,21000010,AMT,68 -> 12,21000010,AMT,68" }, s.Host.Changes);
+                    string[] sent = Payloads(line, mark, "10000021");
+                    Assert.Equal(new[] { "0F03000A07", "0F03001440A00000", "0F03003288130000",
+                        "0F03001E2065706D7550", "0F03061E202020202037",
+                        "0F030C1E202020202020", "0F03121E202020202020", "0F03181E202020202020", "0F031E1E2020",
+                        "017A0C", "0F06", "0F0D", "50" }, sent);
+
+                    Gui.Click(s.Plugin, "btnReadOut_Click");
+                    Assert.Empty(s.Host.Errors);
+                    Assert.Equal("Pumpe 7", Text(s.Plugin, "tbxName").TrimEnd());
+                    Assert.Equal(7, Medium(s.Plugin));
+                    Assert.Equal("5", Text(s.Plugin, "tbxPulseValue"));
+                    Assert.Equal("5000", Text(s.Plugin, "tbxMeterReading"));
+                    Assert.Equal("12", Text(s.Plugin, "tbxBusAddress"));
+                }
+            });
+        }
+
+        [Fact]
+        public void Write_LockedMeter_KeepsMediumReadingAndLock_WritesLabel()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 11, 21000011, "62"))
+                {
+                    Assert.True(Checked(s.Plugin, "ckbLocSet"));
+                    Assert.False(Gui.Get<ComboBox>(s.Plugin, "cmbMedium").Enabled);
+                    Assert.False(Gui.Get<TextBox>(s.Plugin, "tbxMeterReading").Enabled);
+                    Assert.Equal("1234", Text(s.Plugin, "tbxMeterReading"));
+                    Gui.Get<ComboBox>(s.Plugin, "cmbMedium").SelectedIndex = 3;
+                    Type(s.Plugin, "tbxMeterReading", "77");
+                    Type(s.Plugin, "tbxName", "Neu");
+                    int mark = Meters.Requests(line).Count;
+                    Write(s.Plugin);
+                    Assert.Empty(s.Host.Errors);
+                    Assert.Single(s.Host.Changes);
+                    string[] sent = Payloads(line, mark, "11000021");
+                    Assert.DoesNotContain(sent, p => p.StartsWith("0F03000A") || p.StartsWith("0F030034") || p.StartsWith("0F0A") || p.StartsWith("446D"));
+
+                    Gui.Click(s.Plugin, "btnReadOut_Click");
+                    Assert.Equal("Neu", Text(s.Plugin, "tbxName").TrimEnd());
+                    Assert.Equal(7, Medium(s.Plugin));
+                    Assert.Equal("1234", Text(s.Plugin, "tbxMeterReading"));
+                }
+            });
+        }
+
+        [Fact]
+        public void Export_WritesTalriliaISFileOfTheSerialNumber()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 10, 21000010, "68"))
+                {
+                    string file = Path.Combine(line.Dir, "talrilia.txt"), suggested = null;
+                    Gui.Modal(() => Gui.Click(s.Plugin, "tsbExport_Click"), f =>
+                    {
+                        suggested = Gui.All(f).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text;
+                        Gui.SaveAs(f, file);
+                    });
+                    Assert.Equal("TALRILIA IS 21000010.txt", suggested);
+                    string[] lines = File.ReadAllLines(file);
+                    Assert.Equal(new[] { "Serial number\t21000010", "M-Bus address\t10", "Manufacturer\tAMT", "Version date\t68", "",
+                        "Description\tValue\tUnit", "Baud rate\t2400", "Billing date\t31.12 --" }, lines.Take(8));
+                    Assert.Contains("Meter reading\t4711\t[kWh]", lines);
+                }
+            });
+        }
+
+        [Fact]
+        public void LanguageChange_RelabelsThePlugin()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 10, 21000010, "68"))
+                {
+                    Assert.Equal("Serial number", Text(s.Plugin, "lblSerialNumber"));
+                    foreach (string lang in new[] { "de", "en" })
+                    {
+                        Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture(lang);
+                        Thread.CurrentThread.CurrentUICulture = CultureInfo.CreateSpecificCulture(lang);
+                        s.Plugin.cultureChanged();
+                        bool de = lang == "de";
+                        Assert.Equal(de ? "Seriennummer" : "Serial number", Text(s.Plugin, "lblSerialNumber"));
+                        Assert.Equal(de ? "Auslesen" : "Read", Text(s.Plugin, "btnReadOut"));
+                        Assert.Equal(de ? "Elektrizitaet" : "Electricity", Gui.Get<ComboBox>(s.Plugin, "cmbMedium").Text);
+                        Assert.Equal("2.5", Text(s.Plugin, "tbxPulseValue"));
+                    }
                 }
             });
         }
