@@ -266,5 +266,38 @@ namespace Aquadata.Tests
                 }
             });
         }
+
+        [Fact]
+        public void Host_PickingTheMeter_LoadsThePluginFromItsFolder_AndReadsIt()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (TALRILIAWinII.TALRILIAWinII host = Installed.StartHost(line))
+                {
+                    Device.DeviceManager devices = Gui.Get<Device.DeviceManager>(host, "_dvmDeviceManager");
+                    Device.DeviceList list = Gui.Get<Device.DeviceList>(host, "devDeviceList");
+                    devices.SearchConditions.ConnectionType = 1;
+                    devices.ConnectionSettings.ComPort = line.ComPort;
+                    list.Devices.Add(new Device.DeviceData { ManufacturerCode = "AMT", Version = "E8", PrimaryAddress = 20, SecondaryAddress = 30000020 });
+                    devices.AvailableDeviceDrivers = Gui.Get<DeviceDriver.DeviceDriverManager>(host, "_ddmDeviceDriverManager").AvilableDeviceDrivers;
+                    list.Refresh();
+                    ListView meters = Gui.Get<ListView>(list, "lsvDevices");
+                    Assert.Equal("aquadata", meters.Items[0].Text);
+                    meters.Items[0].Selected = true;
+                    Gui.Pump();
+                    PluginInterface.IPlugin plugin = Gui.Get<PluginInterface.IPlugin>(host, "_ipiActivePlugin");
+                    Assert.Equal("aquadataPlugin.aquadata", plugin.GetType().FullName);
+                    Assert.Equal(DeviceDriver.DeviceDriverInfoState.CONNECTED, Gui.Get<DeviceDriver.DeviceDriverInfo>(host, "ddiDeviceDriverInfo").State);
+                    Assert.Equal("71234567", Gui.Get<Control>(plugin, "txtFabricationNumber").Text);
+                    Assert.Equal("Serial number:", Gui.Get<Control>(plugin, "lblSerialNumber").Text);
+                    Shots.Take("aquadata-in-host");
+                    // a language change as the host makes it: the German texts come from the plug-in's folder
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de");
+                    plugin.cultureChanged();
+                    Assert.Equal("Seriennummer:", Gui.Get<Control>(plugin, "lblSerialNumber").Text);
+                }
+            });
+        }
     }
 }

@@ -167,3 +167,29 @@ namespace Aquadata.Tests
         }
     }
 }
+
+namespace Aquadata.Tests
+{
+    /// <summary>The main program on a temporary installation whose plugins folder holds the aquadata plug-in.</summary>
+    static class Installed
+    {
+        public static TALRILIAWinII.TALRILIAWinII StartHost(MeterLine line)
+        {
+            string plugin = System.IO.Path.Combine(line.Dir, "plugins", "aquadataPlugin");
+            string bin = System.IO.Path.Combine(MeterLine.RepoRoot, "005_aquadataPlugin", "bin", "Debug", "net48");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(plugin, "de"));
+            foreach (string f in new[] { "aquadataPlugin.dll", "MELVARAControls.dll", "de/aquadataPlugin.resources.dll" })
+                System.IO.File.Copy(System.IO.Path.Combine(bin, f), System.IO.Path.Combine(plugin, f));
+            foreach (string lang in new[] { "de", "en" }) System.IO.Directory.CreateDirectory(System.IO.Path.Combine(line.Dir, "documentation", lang));
+            Type t = typeof(TALRILIAWinII.TALRILIAWinII);
+            t.GetField("DEVICEDRIVERPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, System.IO.Path.Combine(line.Dir, "plugins"));
+            t.GetField("DOCUPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, System.IO.Path.Combine(line.Dir, "documentation") + "/");
+            t.GetField("CONFIGPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, System.IO.Path.Combine(line.Dir, "config") + "/");
+            TALRILIAWinII.TALRILIAWinII host = new TALRILIAWinII.TALRILIAWinII();
+            host.WindowState = FormWindowState.Normal;
+            host.Show();
+            Gui.Pump();
+            return host;
+        }
+    }
+}
