@@ -169,7 +169,8 @@ namespace aquadataPlugin
         }
 
         /**
-         *  reads count bytes of the vendor memory from address intMemoryAddress
+         *  reads count bytes of the vendor memory at intMemoryAddress (sent as 4 hex digits, as the
+         *  other AMT meters take it: offset byte first, then block)
          *  the bytes are returned as hex in memory order
          */
         private String readMemory(MBusRacLib.MBusRacDCOMClass mbsCommunicator, int intUsedAddress, int intMemoryAddress, int intCount, String strIdentification)
@@ -334,10 +335,6 @@ namespace aquadataPlugin
                     if (!sendRawDataHex(mbsMBus, intUsedAddress, "017A" + getLSBHex(mbsMBus, aicWriteParameter.MBusAdresse, 1), false))
                     {
                         throw new Exception(getWriteError("MBusadresse"));
-                    }
-                    if (_intConnectionType == 1)
-                    {
-                        intUsedAddress = aicWriteParameter.MBusAdresse;
                     }
                     aicDeviceParameter.MBusAdresse = aicWriteParameter.MBusAdresse;
                 }
