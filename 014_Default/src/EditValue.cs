@@ -45,7 +45,6 @@ namespace Default
 			this.nudNewValue.Name = "nudNewValue";
 			this.nudNewValue.Size = new System.Drawing.Size(132, 20);
 			this.nudNewValue.TabIndex = 0;
-			this.nudNewValue.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			// 
 			// lblLimits
 			// 

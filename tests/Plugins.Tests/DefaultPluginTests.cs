@@ -116,6 +116,32 @@ namespace Plugins.Tests
         }
 
         [Fact]
+        public void Connect_BySecondaryAddress_SelectsAndReleases_UnknownAddressReported()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                {
+                    using (var s = new Started<DefaultPlugin>(line, 2, 3, 34567890, "02", "ELS"))
+                    {
+                        Assert.Empty(s.Host.Errors);
+                        Assert.Equal("Unknown device", Gui.Get<Label>(s.Plugin, "lblDeviceName").Text);
+                        Assert.Equal(new[] { "Energy ", "2500000", "[Wh]" }, Rows(s.Plugin)[0]);
+                        string[] sent = Meters.Requests(line).ToArray();
+                        Assert.Contains("5290785634FFFFFFFF", sent[0]);
+                        Assert.Equal("FD", sent[1].Substring(4, 2));
+                        Assert.Equal("1040FD3D16", sent[2]);
+                    }
+                    using (var s = new Started<DefaultPlugin>(line, 2, 3, 99999999, "02", "ELS"))
+                    {
+                        Assert.Equal("26: The meter could not be selected by its secondary address.", s.Host.Errors.First());
+                        Assert.Empty(Rows(s.Plugin));
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void PluginsFolder_TalriliaISForItsVersionBytes_DefaultForEveryOtherMeter()
         {
             Gui.Run(() =>

@@ -154,6 +154,47 @@ namespace Plugins.Tests
         }
 
         [Fact]
+        public void Write_AddressTheMeterRefuses_ReportsWriteErrorOfThatField()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 10, 21000010, "68"))
+                {
+                    Type(s.Plugin, "tbxBusAddress", "251");
+                    Write(s.Plugin);
+                    Assert.Single(s.Host.Errors);
+                    Assert.StartsWith("2: System.Exception: Write errorM-Bus address", s.Host.Errors[0]);
+                    Assert.Empty(s.Host.Changes);
+                }
+            });
+        }
+
+        [Fact]
+        public void Initialize_BySecondaryAddress_ReadsSelectedMeter_NoMeterReportsReadError()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                {
+                    using (var s = new Started<TIS>(line, 2, 11, 21000011, "62"))
+                    {
+                        Assert.Empty(s.Host.Errors);
+                        Assert.Equal("Zaehler Sued", Text(s.Plugin, "tbxName").TrimEnd());
+                        Assert.True(Checked(s.Plugin, "ckbUnitM3"));
+                        Assert.Equal("10", Text(s.Plugin, "tbxPulseValue"));
+                        Assert.Equal("1000", Text(s.Plugin, "tbxMeterReadingBillingDate"));
+                        Assert.Equal("1040FD3D16", Meters.Requests(line).Last());
+                    }
+                    using (var s = new Started<TIS>(line, 1, 40, 21000040, "68"))
+                    {
+                        Assert.StartsWith("1: System.Exception: Read error\n\nCommunication failed", Assert.Single(s.Host.Errors));
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void Export_WritesTalriliaISFileOfTheSerialNumber()
         {
             Gui.Run(() =>
