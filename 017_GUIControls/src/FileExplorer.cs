@@ -95,10 +95,10 @@ namespace GUIControls
             if (_queryCollection == null)
             {
                 // Without WMI (getDrives found none) the file system's logical drives are listed as
-                // local disks.
+                // local disks, in the same form as the drive names ("C:\"; the root "/" as "\").
                 foreach (string strDrive in Directory.GetLogicalDrives())
                 {
-                    LocNodeCollection.Add(new TreeNode(strDrive.TrimEnd('\\') + @"\", 6, 6));
+                    LocNodeCollection.Add(new TreeNode(strDrive.TrimEnd('\\', '/') + @"\", 6, 6));
                 }
             }
             else
@@ -310,13 +310,13 @@ namespace GUIControls
             this.lvFiles.Columns.Add(rfResources.getString("modified"), 140, System.Windows.Forms.HorizontalAlignment.Left);
         }
         /// <summary>
-        /// Returns the text after the last backslash, for example "a.pmf" from "C:\Macros\a.pmf". A
+        /// Returns the text after the last backslash (or the system's separator), for example "a.pmf" from "C:\Macros\a.pmf". A
         /// path ending in a backslash gives an empty string.
         /// </summary>
         private string GetPathName(string stringPath)
         {
             string stringPathParam = stringPath;
-            string[] words = stringPathParam.Split('\\');
+            string[] words = stringPathParam.Split('\\', Path.DirectorySeparatorChar);
             int index = words.Length;
             return words[index - 1];
         }
@@ -337,6 +337,9 @@ namespace GUIControls
             // This matches the label from the "workspace" resource key, so the root node must
             // carry that text.
             stringTemp_Path = stringPath.Replace(rfResources.getString("workspace") + @"\", "");
+            // Drive nodes end with a backslash, so the tree path doubles it after the drive (e.g.
+            // "\\tmp" under the root "\" listed without WMI); one is enough.
+            stringTemp_Path = stringTemp_Path.Replace(@"\\", @"\");
        
             string[] words = stringTemp_Path.Split('\\');
             string stringDesktop = rfResources.getString("desktop");

@@ -131,11 +131,14 @@ namespace TalteTo.Tests
         private readonly Func<Form, bool> _handler;
         private readonly DateTime _end;
         public readonly List<string> Seen = new List<string>();
+        public Exception Failure;
 
         public Dialogs(Func<Form, bool> handler, int intTimeoutSeconds = 20)
         {
             _handler = handler;
             _end = DateTime.Now.AddSeconds(intTimeoutSeconds);
+            // Only dialogs opened from now on are answered.
+            foreach (Form f in OpenForms()) _seen.Add(f);
             _tmr.Interval = 100;
             _tmr.Tick += tick;
             _tmr.Start();
@@ -147,12 +150,19 @@ namespace TalteTo.Tests
             {
                 if (!f.Visible || !f.Modal || _seen.Contains(f)) continue;
                 if (DateTime.Now > _end) { f.Close(); continue; }
+                // Marked first: the handler may open further dialogs, answered by later ticks.
+                _seen.Add(f);
                 Seen.Add(f.GetType().Name + ":" + f.Text);
-                _tmr.Stop();
-                bool bolDone = false;
-                try { bolDone = _handler(f); }
-                finally { _tmr.Start(); }
-                if (bolDone) _seen.Add(f);
+                try
+                {
+                    if (!_handler(f)) _seen.Remove(f);
+                }
+                catch (Exception ex)
+                {
+                    // Reported by Dispose; the dialog is closed so the code under test goes on.
+                    if (Failure == null) Failure = ex;
+                    f.Close();
+                }
             }
         }
 
@@ -165,6 +175,7 @@ namespace TalteTo.Tests
         {
             _tmr.Stop();
             _tmr.Dispose();
+            if (Failure != null) throw new Exception("Dialog handler failed", Failure);
         }
 
         /// <summary>The first control of type T named strName inside the form (or any control).</summary>
@@ -177,6 +188,33 @@ namespace TalteTo.Tests
                 if (t != null) return t;
             }
             return null;
+        }
+
+        /// <summary>Answers Mono's file dialog with the path and its OK (Open/Save) button.</summary>
+        public static void FileDialog(Form f, string strPath)
+        {
+            foreach (ComboBox c in All<ComboBox>(f))
+            {
+                if (c.Name == "fileNameComboBox" || c.DropDownStyle == ComboBoxStyle.DropDown) { c.Text = strPath; break; }
+            }
+            foreach (Button b in All<Button>(f))
+            {
+                string strText = b.Text.Replace("&", "");
+                if (strText == "Save" || strText == "Open") { b.PerformClick(); return; }
+            }
+            throw new InvalidOperationException("No file dialog: " + f.GetType().Name);
+        }
+
+        /// <summary>Runs the message loop until the condition holds (at most intSeconds).</summary>
+        public static bool Wait(Func<bool> condition, int intSeconds = 20)
+        {
+            DateTime datEnd = DateTime.Now.AddSeconds(intSeconds);
+            while (!condition() && DateTime.Now < datEnd)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
         }
 
         /// <summary>Clicks the button showing the text (the resource text, without '&amp;').</summary>
