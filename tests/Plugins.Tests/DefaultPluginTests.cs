@@ -151,10 +151,10 @@ namespace Plugins.Tests
                 {
                     foreach (string part in new[] { "014_Default", "001_TalriliaIS" })
                     {
-                        string bin = Path.Combine(MeterLine.RepoRoot, part, "bin/Debug/net48");
-                        string to = Path.Combine(dir, Path.GetFileName(Directory.GetFiles(Path.Combine(MeterLine.RepoRoot, part), "*.csproj")[0]).Replace(".csproj", ""));
-                        Directory.CreateDirectory(to);
-                        foreach (string f in Directory.GetFiles(bin, "*.dll")) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+                        // only the plug-in itself: its dependencies are those this test process already uses
+                        string name = Path.GetFileNameWithoutExtension(Directory.GetFiles(Path.Combine(MeterLine.RepoRoot, part), "*.csproj")[0]);
+                        Directory.CreateDirectory(Path.Combine(dir, name));
+                        File.Copy(Path.Combine(MeterLine.RepoRoot, part, "bin/Debug/net48", name + ".dll"), Path.Combine(dir, name, name + ".dll"));
                     }
                     DeviceDriver.DeviceDriverManager manager = new DeviceDriver.DeviceDriverManager();
                     manager.DeviceDriverPath = dir;
