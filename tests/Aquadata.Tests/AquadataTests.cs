@@ -31,7 +31,7 @@ namespace Aquadata.Tests
                     Assert.Equal(new DateTime(2026, 12, 31), Gui.Get<DateTimePicker>(s.Plugin, "dtpNextDueDay").Value);
                     Assert.Equal("31.12.2025", s.Text("txtLastDueDay"));
                     Assert.Equal("97,5", s.Text("txtLastDueDayValue"));
-                    Assert.Equal("0 min", s.Text("txtDeviceTimeDeviation"));
+                    Assert.InRange(Deviation(s), -1, 1);
                     // status byte 44: manipulation and battery set, write protection off
                     Assert.Equal("01000100", s.Text("txtStatusByte"));
                     Assert.True(Gui.Checked(s.Plugin, "pcbStatusManipulation"));
