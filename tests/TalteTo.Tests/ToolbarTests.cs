@@ -110,6 +110,107 @@ namespace TalteTo.Tests
             }
         }
 
+        [Fact]
+        public void Clone_ExportsChosenRowsAndClonesPagesAtOrAboveLockLevel()
+        {
+            using (Plugin p = new Plugin())
+            {
+                string strClone = Path.Combine(p.Dir, "clone.xml");
+                PageHandler pgh = p.Field<PageHandler>("_pghPageHandler");
+                using (Dialogs d = new Dialogs(f =>
+                {
+                    Dialogs.Find<Button>(f, "btnLoad").PerformClick();
+                    TreeView tev = Dialogs.Find<TreeView>(f, "tevMatrices");
+                    Assert.Equal(new string[] { "General", "Bus", "Service", "Info" }, new string[] { tev.Nodes[0].Nodes[0].Text, tev.Nodes[0].Nodes[1].Text, tev.Nodes[0].Nodes[2].Text, tev.Nodes[0].Nodes[3].Text });
+                    foreach (TreeNode tn in new TreeNode[] { tev.Nodes[0].Nodes[0], tev.Nodes[0].Nodes[2], tev.Nodes[1].Nodes[0] })
+                    {
+                        tev.SelectedNode = tn;
+                        Plugin.Call(f, "tevMatrices_DoubleClick", tev, EventArgs.Empty);
+                    }
+                    using (Dialogs d2 = new Dialogs(g => { Dialogs.FileDialog(g, strClone); return true; }))
+                    {
+                        Dialogs.Find<Button>(f, "btnChoose").PerformClick();
+                    }
+                    Dialogs.Find<Button>(f, "btnExport").PerformClick();
+                    Assert.True(Dialogs.Wait(() => !Dialogs.Find<ProgressBar>(f, "pgbExport").Visible));
+                    Assert.True(File.Exists(strClone));
+
+                    // Pages changed on the device after the export: cloning writes them back,
+                    // except the page below the device's lock level.
+                    pgh.writePage(0, 0x10, 3, "77;");
+                    pgh.writePage(0, 0x20, 1, "999;");
+                    File.WriteAllText(strClone, File.ReadAllText(strClone).Replace("<Value>42</Value>", "<Value>43</Value>"));
+                    Dialogs.Find<TabControl>(f).SelectedIndex = 1;
+                    Application.DoEvents();
+                    Dialogs.Find<Button>(f, "btnClone").PerformClick();
+                    Assert.True(Dialogs.Wait(() => !Dialogs.Find<ProgressBar>(f, "pgbClone").Visible));
+                    Assert.Empty(Plugin.Get<ListView>(f, "livErrorPages").Items);
+                    Assert.False(Plugin.Get<TabControl>(f, "tbcFunctionTab").TabPages.Contains(Plugin.Get<TabPage>(f, "tbpError")));
+                    Dialogs.Find<Button>(f, "btnClose").PerformClick();
+                    return true;
+                }))
+                {
+                    p.Field<ToolStripButton>("tsbClone").PerformClick();
+                }
+                string strXml = File.ReadAllText(strClone);
+                Assert.Contains("Flow factor", strXml);
+                Assert.DoesNotContain("Primary address", strXml);
+                Assert.Equal("12.5;", p.Device(1, 0, 0, 3));
+                Assert.Equal("10;", p.Device(2, 0, 0, 1));
+                Assert.Equal("42;", p.Device(1, 0, 2, 4));
+                Assert.Empty(p.Host.Errors);
+            }
+        }
+
+        [Fact]
+        public void Verification_OnlyWithLicenseeDataAndTheKeyCheckRefuses()
+        {
+            using (Plugin p = new Plugin())
+            {
+                Assert.False(p.Field<ToolStripButton>("tsbVerification").Visible);
+            }
+            using (Plugin p = new Plugin(true, "Company=Test GmbH\nCity=Hamburg\nID=4660\n"))
+            {
+                ToolStripButton tsb = p.Field<ToolStripButton>("tsbVerification");
+                Assert.True(tsb.Visible);
+                Assert.Equal("Test GmbH", p.Field<PluginInterface.AppINI>("_aiiIni").Company);
+                using (Dialogs d = new Dialogs(f => { f.Close(); return true; }))
+                {
+                    tsb.PerformClick();
+                    Dialogs.Wait(() => false, 1);
+                    Assert.Empty(d.Seen);
+                }
+                Assert.Empty(p.Host.Errors);
+            }
+        }
+
+        [Fact]
+        public void Calibration_DialogPeriodeAndPageHandlerCalibration()
+        {
+            using (Plugin p = new Plugin())
+            {
+                int intPeriode = 0;
+                using (Calibration clb = new Calibration())
+                using (Dialogs d = new Dialogs(f => { Dialogs.Find<NumericUpDown>(f).Value = 3; Dialogs.Click(f, "Calibration"); return true; }))
+                {
+                    Assert.Equal(DialogResult.OK, clb.ShowDialog());
+                    intPeriode = clb.Periode;
+                }
+                Assert.Equal(3, intPeriode);
+                PageHandler pgh = p.Field<PageHandler>("_pghPageHandler");
+                pgh.calibration("2026", (2026 + intPeriode).ToString(), 4660);
+                Assert.Empty(p.Host.Errors);
+                Assert.Equal("3132;", p.Device(0, 0, 11, 8));
+
+                // Refused by the device: the error reaches the host under the step's label.
+                pgh.writePage(0, 11, 8, "0;");
+                pgh.disconnect();
+                pgh.calibration("2026", "2029", 4660);
+                Assert.Single(p.Host.Errors);
+                Assert.StartsWith("3: Not connected", p.Host.Errors[0]);
+            }
+        }
+
         private static TreeNode Find(TreeNodeCollection nodes, string strText)
         {
             foreach (TreeNode tn in nodes) if (tn.Text == strText) return tn;
