@@ -124,6 +124,41 @@ namespace Plugins.Tests
         }
 
         [Fact]
+        public void Write_UnitDebounceBillingDateLockClockBaud_ReadShowsThem()
+        {
+            Gui.Run(() =>
+            {
+                using (MeterLine line = new MeterLine())
+                using (var s = new Started<TIS>(line, 1, 10, 21000010, "68"))
+                {
+                    Gui.Get<CheckBox>(s.Plugin, "ckbUnitM3").Checked = true;
+                    Gui.Get<CheckBox>(s.Plugin, "ckbDebounceYes").Checked = true;
+                    DateTime billing = new DateTime(DateTime.Today.Year + 1, 6, 30);
+                    Gui.Get<DateTimePicker>(s.Plugin, "dtpBillingDate").Value = billing;
+                    Gui.Get<CheckBox>(s.Plugin, "ckbLocSet").Checked = true;
+                    Gui.Get<CheckBox>(s.Plugin, "ckbSetPCSystemTime").Checked = true;
+                    Gui.Get<CheckBox>(s.Plugin, "ckbBaud300").Checked = true;
+                    int mark = Meters.Requests(line).Count;
+                    Write(s.Plugin);
+                    Assert.Empty(s.Host.Errors);
+                    Assert.Equal(new[] { "10,21000010,AMT,68 -> 10,21000010,AMT,62" }, s.Host.Changes);
+                    string[] sent = Payloads(line, mark, "10000021");
+                    Assert.Equal(new[] { "446D", "0F03000C62", "0F0A", "046D", "B8", "0F06", "0F0D", "50" }, sent.Select(p => p.Length > 10 ? p.Substring(0, 4) : p));
+
+                    Gui.Click(s.Plugin, "btnReadOut_Click");
+                    Assert.Empty(s.Host.Errors);
+                    Assert.True(Checked(s.Plugin, "ckbUnitM3"));
+                    Assert.True(Checked(s.Plugin, "ckbDebounceYes"));
+                    Assert.Equal(billing.Date, Gui.Get<DateTimePicker>(s.Plugin, "dtpBillingDate").Value.Date);
+                    Assert.True(Checked(s.Plugin, "ckbLocSet"));
+                    Assert.True(Checked(s.Plugin, "ckbBaud300"));
+                    DateTime clock = DateTime.ParseExact(Text(s.Plugin, "tbxDateTime"), "dd.MM.yyyy HH:mm", null);
+                    Assert.InRange((DateTime.Now - clock).TotalMinutes, -1, 2);
+                }
+            });
+        }
+
+        [Fact]
         public void Write_LockedMeter_KeepsMediumReadingAndLock_WritesLabel()
         {
             Gui.Run(() =>
