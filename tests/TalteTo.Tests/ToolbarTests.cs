@@ -111,6 +111,72 @@ namespace TalteTo.Tests
         }
 
         [Fact]
+        public void ConnectionSchema_PrintsTheTerminalPlan()
+        {
+            string strSpool = Environment.GetEnvironmentVariable("PRINTER_SPOOL");
+            if (strSpool == null)
+            {
+                // Mono binds the print system at start: the printer stand-in (stubs/Printer) comes
+                // with a runner of its own for this test.
+                string strRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Plugin).Assembly.Location), "../../../../.."));
+                strSpool = Path.Combine(Path.GetTempPath(), "talteto-spool-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(strSpool);
+                try
+                {
+                    System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("mono",
+                        "\"" + System.Reflection.Assembly.GetEntryAssembly().Location + "\" \"" + typeof(Plugin).Assembly.Location
+                        + "\" -method TalteTo.Tests.ToolbarTests.ConnectionSchema_PrintsTheTerminalPlan -parallel none -noappdomain");
+                    psi.UseShellExecute = false;
+                    psi.RedirectStandardOutput = true;
+                    psi.EnvironmentVariables["LD_LIBRARY_PATH"] = Path.Combine(strRoot, "stubs/Printer/bin") + ":" + Environment.GetEnvironmentVariable("LD_LIBRARY_PATH");
+                    psi.EnvironmentVariables["PRINTER_SPOOL"] = strSpool;
+                    using (System.Diagnostics.Process prc = System.Diagnostics.Process.Start(psi))
+                    {
+                        string strOutput = prc.StandardOutput.ReadToEnd();
+                        if (!prc.WaitForExit(120000)) prc.Kill();
+                        Assert.True(prc.ExitCode == 0, strOutput);
+                    }
+                    Assert.Single(Directory.GetFiles(strSpool, "*.ps"));
+                }
+                finally
+                {
+                    Directory.Delete(strSpool, true);
+                }
+                return;
+            }
+
+            using (Plugin p = new Plugin())
+            {
+                Assert.Contains("TALRILIA-PrintFile", System.Linq.Enumerable.Cast<string>(System.Drawing.Printing.PrinterSettings.InstalledPrinters));
+                using (Dialogs d = new Dialogs(f => { Dialogs.Click(f, "OK"); return true; }))
+                {
+                    p.Field<ToolStripButton>("tsbConnectionSchema").PerformClick();
+                    Assert.Single(d.Seen);
+                }
+                string[] strJobs = Directory.GetFiles(strSpool, "*.ps");
+                Assert.Single(strJobs);
+                Assert.Contains("%%Pages: 1", File.ReadAllText(strJobs[0]));
+                Assert.Empty(p.Host.Errors);
+
+                // The text on that page: captions and modules as read from the device.
+                PageHandler pgh = p.Field<PageHandler>("_pghPageHandler");
+                object[] args = new object[] { new TabellenText() };
+                typeof(PageHandler).GetMethod("GetTabellenText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(pgh, args);
+                Modul[] modules = new Modul[10];
+                object[] argsModule = new object[] { 5, 17, 18, true, modules, ModulTyp.Input };
+                typeof(PageHandler).GetMethod("GetModuleInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(pgh, argsModule);
+                modules = (Modul[])argsModule[4];
+                string strPlan = (string)typeof(PageHandler).GetMethod("GetKlemmenTxt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(pgh, new object[] { modules, args[0] });
+                Assert.StartsWith("VELNEFEN master \t# 4711\r\n", strPlan);
+                Assert.Contains("Module 1", strPlan);
+                foreach (string strPart in new string[] { "   Module 1    |      Terminal     | Inputs\r\n", "|   02              | water,pulse,rising,on\r\n", "|              04   | \r\n", " Power Supply  |" })
+                {
+                    Assert.Contains(strPart, strPlan);
+                }
+            }
+        }
+
+        [Fact]
         public void Clone_ExportsChosenRowsAndClonesPagesAtOrAboveLockLevel()
         {
             using (Plugin p = new Plugin())
