@@ -121,6 +121,46 @@ namespace TalteTo.Tests
     }
 
     /// <summary>
+    /// A test that needs a process of its own (settings Mono reads at start, assemblies loaded from
+    /// an installation): it runs again in a runner started for it.
+    /// </summary>
+    public static class Child
+    {
+        /// <summary>
+        /// True in the runner started for the test (go on with the test there); else starts that
+        /// runner with the settings ("NAME=value"), asserts it passed and gives false.
+        /// </summary>
+        public static bool Run(string strTest, params string[] strSettings)
+        {
+            if (Environment.GetEnvironmentVariable("TALTETO_CHILD") == strTest) return true;
+            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("mono",
+                "\"" + Assembly.GetEntryAssembly().Location + "\" \"" + typeof(Child).Assembly.Location
+                + "\" -method " + strTest + " -parallel none -noappdomain");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.EnvironmentVariables["TALTETO_CHILD"] = strTest;
+            foreach (string strSetting in strSettings)
+            {
+                int intPos = strSetting.IndexOf('=');
+                psi.EnvironmentVariables[strSetting.Substring(0, intPos)] = strSetting.Substring(intPos + 1);
+            }
+            using (System.Diagnostics.Process prc = System.Diagnostics.Process.Start(psi))
+            {
+                System.Threading.Tasks.Task<string> tskOutput = prc.StandardOutput.ReadToEndAsync();
+                if (!prc.WaitForExit(120000)) prc.Kill();
+                prc.WaitForExit();
+                Xunit.Assert.True(prc.ExitCode == 0 && tskOutput.Result.Contains("Failed: 0"), tskOutput.Result);
+            }
+            return false;
+        }
+
+        public static string RepoRoot
+        {
+            get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Child).Assembly.Location), "../../../../..")); }
+        }
+    }
+
+    /// <summary>
     /// Answers the modal dialogs the code under test opens: a timer in the dialog's message loop
     /// hands each new modal form to the handler (bounded: after the timeout the form is closed).
     /// </summary>

@@ -113,36 +113,26 @@ namespace TalteTo.Tests
         [Fact]
         public void ConnectionSchema_PrintsTheTerminalPlan()
         {
+            // Mono binds the print system at start: the printer stand-in (stubs/Printer) comes with a
+            // runner of its own.
             string strSpool = Environment.GetEnvironmentVariable("PRINTER_SPOOL");
-            if (strSpool == null)
+            if (Environment.GetEnvironmentVariable("TALTETO_CHILD") == null)
             {
-                // Mono binds the print system at start: the printer stand-in (stubs/Printer) comes
-                // with a runner of its own for this test.
-                string strRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Plugin).Assembly.Location), "../../../../.."));
                 strSpool = Path.Combine(Path.GetTempPath(), "talteto-spool-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(strSpool);
-                try
+            }
+            try
+            {
+                if (!Child.Run("TalteTo.Tests.ToolbarTests.ConnectionSchema_PrintsTheTerminalPlan", "PRINTER_SPOOL=" + strSpool,
+                               "LD_LIBRARY_PATH=" + Path.Combine(Child.RepoRoot, "stubs/Printer/bin") + ":" + Environment.GetEnvironmentVariable("LD_LIBRARY_PATH")))
                 {
-                    System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("mono",
-                        "\"" + System.Reflection.Assembly.GetEntryAssembly().Location + "\" \"" + typeof(Plugin).Assembly.Location
-                        + "\" -method TalteTo.Tests.ToolbarTests.ConnectionSchema_PrintsTheTerminalPlan -parallel none -noappdomain");
-                    psi.UseShellExecute = false;
-                    psi.RedirectStandardOutput = true;
-                    psi.EnvironmentVariables["LD_LIBRARY_PATH"] = Path.Combine(strRoot, "stubs/Printer/bin") + ":" + Environment.GetEnvironmentVariable("LD_LIBRARY_PATH");
-                    psi.EnvironmentVariables["PRINTER_SPOOL"] = strSpool;
-                    using (System.Diagnostics.Process prc = System.Diagnostics.Process.Start(psi))
-                    {
-                        string strOutput = prc.StandardOutput.ReadToEnd();
-                        if (!prc.WaitForExit(120000)) prc.Kill();
-                        Assert.True(prc.ExitCode == 0, strOutput);
-                    }
                     Assert.Single(Directory.GetFiles(strSpool, "*.ps"));
+                    return;
                 }
-                finally
-                {
-                    Directory.Delete(strSpool, true);
-                }
-                return;
+            }
+            finally
+            {
+                if (Environment.GetEnvironmentVariable("TALTETO_CHILD") == null) Directory.Delete(strSpool, true);
             }
 
             using (Plugin p = new Plugin())
