@@ -90,8 +90,6 @@ namespace GUIControls
 
             TreeNodeCollection LocNodeCollection = dtNode2.Nodes;
 
-            // The DriveType values are those of WMI Win32_LogicalDisk. Each known type gets its
-            // own icon; any other type shows the folder icons.
             if (_queryCollection == null)
             {
                 // Without WMI (getDrives found none) the file system's logical drives are listed as
@@ -101,38 +99,37 @@ namespace GUIControls
                     LocNodeCollection.Add(new TreeNode(strDrive.TrimEnd('\\', '/') + @"\", 6, 6));
                 }
             }
-            else
+            // The DriveType values are those of WMI Win32_LogicalDisk. Each known type gets its
+            // own icon; any other type shows the folder icons.
+            foreach (ManagementObject queryObj in (IEnumerable)_queryCollection ?? new ManagementObject[0])
             {
-                foreach (ManagementObject queryObj in _queryCollection)
+                switch (int.Parse(queryObj["DriveType"].ToString()))
                 {
-                    switch (int.Parse(queryObj["DriveType"].ToString()))
-                    {
-                        case 2: //Floopy
-                            intSelImgIdx = 5;
-                            intImgIdx = 5;
-                            break;
-                        case 3: //Localdisk
-                            intSelImgIdx = 6;
-                            intImgIdx = 6;
-                            break;
-                        case 5: //Cd-Rom
-                            intSelImgIdx = 7;
-                            intImgIdx = 7;
-                            break;
-                        case 4: //network
-                            intSelImgIdx = 8;
-                            intImgIdx = 8;
-                            break;
-                        default:
-                            intImgIdx = 2;
-                            intSelImgIdx = 3;
-                            break;
-                    }
-                    // The trailing backslash matters: path building later strips every backslash from
-                    // node texts and adds one separator per level, so "C:\" becomes "C:".
-                    dtNode2 = new TreeNode(queryObj["Name"].ToString() + @"\", intImgIdx, intSelImgIdx);
-                    LocNodeCollection.Add(dtNode2);
+                    case 2: //Floopy
+                        intSelImgIdx = 5;
+                        intImgIdx = 5;
+                        break;
+                    case 3: //Localdisk
+                        intSelImgIdx = 6;
+                        intImgIdx = 6;
+                        break;
+                    case 5: //Cd-Rom
+                        intSelImgIdx = 7;
+                        intImgIdx = 7;
+                        break;
+                    case 4: //network
+                        intSelImgIdx = 8;
+                        intImgIdx = 8;
+                        break;
+                    default:
+                        intImgIdx = 2;
+                        intSelImgIdx = 3;
+                        break;
                 }
+                // The trailing backslash matters: path building later strips every backslash from
+                // node texts and adds one separator per level, so "C:\" becomes "C:".
+                dtNode2 = new TreeNode(queryObj["Name"].ToString() + @"\", intImgIdx, intSelImgIdx);
+                LocNodeCollection.Add(dtNode2);
             }
             // Leaves the file list with column headers but no entries.
             this.InitListView();
