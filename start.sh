@@ -13,8 +13,8 @@ for p in 014_Default/DefaultPlugin 001_TalriliaIS/TalriliaIS 005_aquadataPlugin/
   out=${p%/*}/bin/Debug/net48
   [ -f "$out/${p#*/}.dll" ] || continue
   rm -rf "$data/plugins/${p#*/}"; mkdir -p "$data/plugins/${p#*/}"
-  for f in "$out"/*; do   # what the host already ships stays out of the plug-in's folder
-    [ -e "003_TALRILIAWinII/bin/Debug/net48/${f##*/}" ] || cp -r "$f" "$data/plugins/${p#*/}/"
+  (cd "$out" && find . -type f) | while read -r f; do   # what the host already ships stays out
+    [ -e "003_TALRILIAWinII/bin/Debug/net48/$f" ] || install -D "$out/$f" "$data/plugins/${p#*/}/$f"
   done
 done
 [ -f stubs/start-standins.sh ] && . stubs/start-standins.sh
