@@ -166,6 +166,28 @@ namespace TalteTo.Tests
         }
 
         [Fact]
+        public void NoPage_DetailsShowWhyThePageCouldNotBeRead()
+        {
+            using (Plugin p = new Plugin())
+            {
+                p.Select(1, 1);
+                Assert.Equal("NoPageControl", p.Pages[2].GetType().Name);
+                string strError = null;
+                using (Dialogs d = new Dialogs(f => { strError = Dialogs.Find<TextBox>(f).Text; f.Close(); return true; }))
+                {
+                    Plugin.Get<Button>(p.Pages[2], "btnDetails").PerformClick();
+                }
+                Assert.Contains("Unknown page type", strError);
+                // A position without a page has nothing to tell.
+                using (Dialogs d = new Dialogs(f => { f.Close(); return true; }))
+                {
+                    Plugin.Get<Button>(p.Pages[3], "btnDetails").PerformClick();
+                    Assert.Empty(d.Seen);
+                }
+            }
+        }
+
+        [Fact]
         public void MainScreen_OpensAndShowsADroppedPage()
         {
             using (Plugin p = new Plugin())
