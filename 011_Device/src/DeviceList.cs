@@ -77,10 +77,15 @@ namespace Device
         }
 
         /// <summary>
-        /// Baut die Anzeige neu auf und markiert das übergebene Gerät (null: keine Markierung).
+        /// Baut die Anzeige neu auf und markiert das übergebene Gerät.
         /// </summary>
         public void displayDeviceList(DeviceData dvdSelected)
         {
+            // Without a device to mark, the marked one stays marked (Mono also calls Refresh itself).
+            if (dvdSelected == null && lsvDevices.SelectedItems.Count > 0)
+            {
+                dvdSelected = lsvDevices.SelectedItems[0].Tag as DeviceData;
+            }
             _bolIgnoreEvents = true;
             lsvDevices.BeginUpdate();
             lsvDevices.Items.Clear();
@@ -89,6 +94,7 @@ namespace Device
                 foreach (DeviceData dvd in _arlDevices)
                 {
                     ListViewItem lviDevice = new ListViewItem(new string[] { dvd.DeviceName, dvd.PrimaryAddress.ToString(), dvd.SecondaryAddress.ToString("D8") });
+                    lviDevice.Tag = dvd;
                     lsvDevices.Items.Add(lviDevice);
                     if (dvdSelected != null && Object.ReferenceEquals(dvd, dvdSelected))
                     {
@@ -131,7 +137,7 @@ namespace Device
         }
 
         /// <summary>
-        /// Zeigt das Info-Fenster des markierten Gerätes an der Mausposition.
+        /// Zeigt das Info-Fenster des markierten Gerätes neben der Mausposition.
         /// </summary>
         private void mniShowClick(object sender, EventArgs e)
         {
@@ -143,7 +149,8 @@ namespace Device
             dviInfo.SecAddress = dvd.SecondaryAddress.ToString("D8");
             dviInfo.Manufacturer = dvd.ManufacturerCode;
             dviInfo.Version = dvd.Version;
-            dviInfo.Location = Cursor.Position;
+            // Beside the pointer, since moving the mouse over the tip closes it.
+            dviInfo.Location = new System.Drawing.Point(Cursor.Position.X + 16, Cursor.Position.Y + 16);
             dviInfo.Show();
         }
 

@@ -422,6 +422,18 @@ namespace Device
         /// </summary>
         private void Worker_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
         {
+            //Falls ein Error auf der Schnittstelle passiert ist, während der Suche
+            // Shown while the progress dialog is still open: on Mono a box shown after its Close returns at once and ShowDialog never returns.
+	        if(!e.Cancelled && !((bool)e.Result))
+	        {
+                // Reached only when the run was not cancelled. Cancelled is tested first because
+                // reading Result of a cancelled run throws. The search driver must set e.Result to
+                // a bool, and false means an interface error.
+                MessageBox.Show(ResourceFormatter.CreateInstance().getString("connectionerror"),
+                                     ResourceFormatter.CreateInstance().getString("error"),
+							         MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+
 	        //Stopp Suchfortschrittsbalken
 	        if(this._prgSearchProgress != null)
 	        {
@@ -433,17 +445,6 @@ namespace Device
 		        this._prgSearchProgress.Dispose();
 		        this._prgSearchProgress = null;
 	        }
-
-            //Falls ein Error auf der Schnittstelle passiert ist, während der Suche
-	        if(!e.Cancelled && !((bool)e.Result))
-	        {
-                // Reached only when the run was not cancelled. Cancelled is tested first because
-                // reading Result of a cancelled run throws. The search driver must set e.Result to
-                // a bool, and false means an interface error.
-                MessageBox.Show(ResourceFormatter.CreateInstance().getString("connectionerror"),
-                                     ResourceFormatter.CreateInstance().getString("error"),
-							         MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
         }
 
 

@@ -13,15 +13,27 @@ namespace Host.Tests
 {
     static class Gui
     {
-        /// <summary>Runs body on a fresh STA thread; fails after timeoutMs.</summary>
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+        static Thread gui;
+
+        /// <summary>Runs body on the one GUI thread all tests share (Mono's WinForms delivers
+        /// BackgroundWorker events to the first GUI thread only); fails after timeoutMs.</summary>
         public static void Run(Action body, int timeoutMs = 60000)
         {
+            lock (queue)
+            {
+                if (gui == null)
+                {
+                    gui = new Thread(() => { foreach (Action a in queue.GetConsumingEnumerable()) a(); });
+                    gui.SetApartmentState(ApartmentState.STA);
+                    gui.IsBackground = true;
+                    gui.Start();
+                }
+            }
             Exception error = null;
-            Thread t = new Thread(() => { try { body(); } catch (Exception ex) { error = ex; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.IsBackground = true;
-            t.Start();
-            if (!t.Join(timeoutMs)) throw new TimeoutException("GUI test did not finish in time");
+            ManualResetEvent done = new ManualResetEvent(false);
+            queue.Add(() => { try { body(); } catch (Exception ex) { error = ex; } finally { done.Set(); } });
+            if (!done.WaitOne(timeoutMs)) throw new TimeoutException("GUI test did not finish in time");
             if (error != null) throw new Exception("GUI test failed", error);
         }
 
@@ -45,6 +57,21 @@ namespace Host.Tests
             timer.Start();
             try { open(); } finally { timer.Stop(); timer.Dispose(); }
             return seen;
+        }
+
+        /// <summary>Calls show, which opens a context menu and tracks it; a helper thread closes the menu again
+        /// (timers do not tick in Mono's menu loop).</summary>
+        public static void Dismiss(Control owner, Menu menu, Action show)
+        {
+            Thread closer = new Thread(() =>
+            {
+                Thread.Sleep(500);
+                owner.BeginInvoke((Action)(() => { object tracker = Get(menu, "tracker"); if (tracker != null) Call(tracker, "Deactivate"); }));
+            });
+            closer.IsBackground = true;
+            closer.Start();
+            show();
+            closer.Join();
         }
 
         public static object Get(object o, string field)
