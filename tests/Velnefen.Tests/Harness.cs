@@ -93,6 +93,44 @@ namespace Velnefen.Tests
             Application.DoEvents();
         }
 
+        /// <summary>When a form of type T opens (a modal dialog), act on it.</summary>
+        public static void OnForm<T>(Action<T> act) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 200;
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f is T && f.Visible) { timer.Stop(); act((T)f); return; }
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>When the next file dialog opens, enter path and press its Save/Open button.</summary>
+        public static void AnswerFileDialog(string path)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 200;
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    {
+                        FileDialog fd = f.Visible ? fi.GetValue(f) as FileDialog : null;
+                        if (fd == null) continue;
+                        timer.Stop();
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fd)).Text = path;
+                        typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fd, new object[] { null, EventArgs.Empty });
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
         public string LastError
         {
             get { return Control.LastError ?? ""; }

@@ -1,24 +1,261 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using VelnefenMB;
 using Xunit;
+using Page = VelnefenMB.ControlVelnefenMB.EnumTabPage;
 
 namespace Velnefen.Tests
 {
+    /// <summary>One test per job of the plug-in's tabs, against the VELNEFEN MB of the meter stand-in.</summary>
     public class JobTests
     {
+        private static string Cell(ListView v, int row, int col)
+        {
+            return v.Items[row].SubItems[col].Text;
+        }
+
         [Fact]
-        public void ConnectShowsDeviceTabAndOverviewReadsMeter()
+        public void ConnectShowsDeviceTab()
         {
             Plugin.Run(p =>
             {
-                Assert.Equal((int)ControlVelnefenMB.EnumTabPage.Geraet, p.Get<TabControl>("m_TabCtrlMain").SelectedIndex);
+                Assert.Equal((int)Page.Geraet, p.Get<TabControl>("m_TabCtrlMain").SelectedIndex);
                 Assert.Equal("5", p.Get<Label>("m_TxtAdrNr").Text);
                 Assert.Equal("20250001", p.Get<Label>("m_TxtFabNr").Text);
-                p.Tab(ControlVelnefenMB.EnumTabPage.Parameter);
+                Assert.Equal(5m, p.Get<NumericUpDown>("m_NUD_Primary").Value);
+                Assert.Equal("Heizung Haus A", p.Get<TextBox>("m_EBxTextFeld1").Text.TrimEnd());
+                Assert.Equal("Standard", p.Get<TextBox>("m_EBxDeviceType").Text);
+                Assert.Equal("Wasser", p.Get<TextBox>("m_EBxFluid").Text.Trim());
+                Assert.True(p.Get<RadioButton>("m_RBnLevel2").Checked);
+            });
+        }
+
+        [Fact]
+        public void OverviewReadsMeter()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Parameter);
                 Assert.Equal("VELNEFEN MB", p.Get<TextBox>("m_TBxTyp").Text);
-                Assert.Contains("Heizung Haus A", p.Get<TextBox>("m_TBxKommentar").Text);
+                Assert.Equal("Heizung Haus A", p.Get<TextBox>("m_TBxKommentar").Text.TrimEnd());
+                Assert.Equal("Kaltseite", p.Get<TextBox>("m_TBxEinbauseite").Text);
                 Assert.Equal("70.5 °C", p.Get<TextBox>("m_TBxTempWarmseite").Text.Replace(',', '.'));
+                Assert.Equal("4321 h", p.Get<TextBox>("m_TBxLaufzeit").Text);
+                Assert.Equal("23", p.Get<TextBox>("m_TBxFW").Text);
+            });
+        }
+
+        [Fact]
+        public void DeviceWriteIsReadBack()
+        {
+            Plugin.Run(p =>
+            {
+                p.Get<TextBox>("m_EBxTextFeld1").Text = "Kesselhaus Nord".PadRight(20);
+                p.Get<NumericUpDown>("m_NUD_Primary").Value = 7;
+                p.Write();
+                // Write_Geraet reads the tab again from the meter, now at address 7
+                Assert.Equal("Kesselhaus Nord", p.Get<TextBox>("m_EBxTextFeld1").Text.TrimEnd());
+                Assert.Equal("7", p.Get<Label>("m_TxtAdrNr").Text);
+                Assert.Equal(new[] { 5, 7 }, p.Host.Changes.Single());
+                Assert.Contains("107B07", p.Line.Log.Replace("105B07", "107B07"));
+            });
+        }
+
+        [Fact]
+        public void OutputsReadAndWrittenThroughOutputFunctionDialog()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Karten);
+                ListView outputs = p.Get<ListView>("m_LVwKarten");
+                Assert.Equal(10, outputs.Items.Count);
+                ListViewItem limit = outputs.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Grenzwert");
+                Assert.Equal("50 kW", limit.SubItems[4].Text);
+                Assert.Equal("Relais", p.Get<TextBox>("m_TBxAusgang1").Text);
+
+                string nr = limit.Text;
+                limit.Selected = true;
+                Plugin.OnForm<OutputFunction>(d =>
+                {
+                    Assert.True(d.Controls.Find("m_RBtnFunktionGrenzwert", true).Cast<RadioButton>().Single().Checked);
+                    d.Controls.Find("m_RBtnFunktionInaktiv", true).Cast<RadioButton>().Single().Checked = true;
+                    ((Button)d.Controls.Find("m_BtnSchreiben", true)[0]).PerformClick();
+                });
+                p.Write();
+                // Write_Karten reads the outputs again
+                Assert.Equal("Inaktiv", outputs.Items.Cast<ListViewItem>().Single(i => i.Text == nr).SubItems[1].Text);
+                Assert.DoesNotContain(outputs.Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == "Grenzwert");
+            });
+        }
+
+        [Fact]
+        public void LoggerReadAndSettingsWritten()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Aufzeichnung);
+                ListView logger = p.Get<ListView>("m_LVwLogger");
+                Assert.Equal("30.11.2025", Cell(logger, 0, 0));
+                Assert.StartsWith("10", Cell(logger, 0, 1));
+                Assert.Equal("31.10.2025", Cell(logger, 1, 0));
+                ListView periods = p.Get<ListView>("m_LVwPeriode"), times = p.Get<ListView>("m_LVwIntegrationszeit");
+                Assert.Equal(1, (int)periods.SelectedItems[0].Tag);
+                Assert.Equal(60, (int)times.SelectedItems[0].Tag);
+
+                periods.Items.Cast<ListViewItem>().Single(i => (int)i.Tag == 7).Selected = true;
+                times.Items.Cast<ListViewItem>().Single(i => (int)i.Tag == 15).Selected = true;
+                p.Get<DateTimePicker>("m_DTP_Stichtag1").Value = new DateTime(DateTime.Today.Year, 9, 30);
+                p.Get<RadioButton>("m_RBnBenutzerDatum").Checked = true;
+                p.Get<DateTimePicker>("m_DTP_BenutzerDatum").Value = new DateTime(2027, 1, 2, 3, 4, 0);
+                p.Get<CheckBox>("m_CBxResetLoggerData").Checked = true;
+                p.Write();
+
+                // Write_Aufzeichnung shows the tab again from the meter
+                Assert.Equal(7, (int)periods.SelectedItems[0].Tag);
+                Assert.Equal(15, (int)times.SelectedItems[0].Tag);
+                Assert.Equal(new DateTime(DateTime.Today.Year, 9, 30), p.Get<DateTimePicker>("m_DTP_Stichtag1").Value.Date);
+                Assert.StartsWith("02.01.2027 03:0", p.Get<TextBox>("m_EBxDatumMB").Text);
+                Assert.DoesNotContain(logger.Items.Cast<ListViewItem>(), i => i.Text.Length > 0);
+            });
+        }
+
+        [Fact]
+        public void ServiceEventsListed()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Service);
+                ListView events = p.Get<ListView>("m_LVwService");
+                Assert.Equal(2, events.Items.Count);
+                Assert.Equal("02.03.25 10:15", Cell(events, 0, 0));
+                Assert.Equal("Überlauf Energie 1", Cell(events, 0, 1));
+                Assert.Equal("Einschalten", Cell(events, 1, 1));
+            });
+        }
+
+        [Fact]
+        public void ReqUd2ReadoutSelections()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.ReqUD2);
+                ListView list = p.Get<ListView>("m_LVwStandard");
+                Assert.Contains(list.Items.Cast<ListViewItem>(), i => i.SubItems[2].Text == "12345");
+                int all = list.Items.Count;
+
+                p.Get<RadioButton>("m_RBnRQUD2Stichtag1").Checked = true;
+                Application.DoEvents();
+                Assert.True(list.Items.Count < all);
+                Assert.Contains(list.Items.Cast<ListViewItem>(), i => i.SubItems[2].Text == "31.12.2025");
+                Assert.All(list.Items.Cast<ListViewItem>(), i => Assert.Equal("1", i.SubItems[1].Text));
+                Assert.Contains("0F03006A0", p.Line.Log);
+            });
+        }
+
+        [Fact]
+        public void ExportToFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Export);
+                    p.Get<TreeView>("m_TVwExport").Nodes[0].Checked = true;
+                    Plugin.AnswerFileDialog(file);
+                    p.Write();
+                });
+                string text = File.ReadAllText(file);
+                Assert.Contains("Energie Eingang 1\t12.345 kWh", text.Replace(',', '.'));
+                Assert.Contains("Temperatur Vorlauf\t70.5 C", text.Replace(',', '.'));
+                Assert.Contains("Aufzeichnung 1\t30.11.2025\t10.000 kWh", text.Replace(',', '.'));
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void CommandsFrontPanelDisplayAndCounterReset()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Cmd);
+                p.Call("m_BtnCmd_Up_Click", null, EventArgs.Empty);
+                p.Call("m_BtnCmd_LichtAn_Click", null, EventArgs.Empty);
+                Assert.Contains("0F19", p.Line.Log);
+                // the display light as the plug-in reads it (VelnefenMB.GetAttribute / GetHintergrund)
+                object device = p.Get<object>("m_Device");
+                Type t = device.GetType();
+                const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+                object[] args = { t.GetField("Hintergrund", all).GetValue(null) };
+                Assert.True((bool)t.GetMethod("GetAttribute", all).Invoke(device, args));
+                object[] light = { args[0], false };
+                Assert.True((bool)t.GetMethod("GetHintergrund", all).Invoke(device, light));
+                Assert.True((bool)light[1]);
+
+                p.Call("m_BtnCmd_Zaehler_Click", null, EventArgs.Empty);
+                p.Tab(Page.Parameter);
+                Assert.StartsWith("0", p.Get<TextBox>("m_TBxEnergie").Text);
+            });
+        }
+
+        [Fact]
+        public void BackupToFileAndRestore()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-backup-" + Guid.NewGuid().ToString("N") + ".txt");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Backup);
+                    Plugin.AnswerFileDialog(file);
+                    p.Call("m_BtnSichern_Click", null, EventArgs.Empty);
+                    Assert.Contains("52\t3C\tIntegrationszeit", File.ReadAllLines(file));
+
+                    p.Tab(Page.Aufzeichnung);
+                    p.Get<ListView>("m_LVwPeriode").Items.Cast<ListViewItem>().Single(i => (int)i.Tag == 30).Selected = true;
+                    p.Get<ListView>("m_LVwIntegrationszeit").Items.Cast<ListViewItem>().Single(i => (int)i.Tag == 120).Selected = true;
+                    p.Write();
+                    Assert.Equal(30, (int)p.Get<ListView>("m_LVwPeriode").SelectedItems[0].Tag);
+
+                    p.Tab(Page.Backup);
+                    Plugin.AnswerFileDialog(file);
+                    p.Call("m_BtnLaden_Click", null, EventArgs.Empty);
+                    p.Tab(Page.Aufzeichnung);
+                    Assert.Equal(1, (int)p.Get<ListView>("m_LVwPeriode").SelectedItems[0].Tag);
+                    Assert.Equal(60, (int)p.Get<ListView>("m_LVwIntegrationszeit").SelectedItems[0].Tag);
+                });
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void LastErrorsShown()
+        {
+            Plugin.Run(p =>
+            {
+                p.Control.LastError = "Write_Karten - Ausgänge\tTestfehler";
+                p.Tab(Page.Fehler);
+                string text = p.Get<TextBox>("m_EBxLastError").Text;
+                Assert.Contains("ControlVelnefenMB :", text);
+                Assert.Contains("Testfehler", text);
+            });
+        }
+
+        [Fact]
+        public void DebugTabOnlyForDevelopmentAccountsAndItsConversion()
+        {
+            Plugin.Run(p =>
+            {
+                bool dev = System.Security.Principal.WindowsIdentity.GetCurrent().Name.Contains("dev");
+                Assert.Equal(dev, p.Get<TabControl>("m_TabCtrlMain").TabPages.ContainsKey("m_TabDebug"));
+                p.Call("DisplayTabDebug");
+                p.Get<ListBox>("m_LBxDataTypes").SelectedIndex = 1;
+                p.Get<TextBox>("m_EBxDebugInput").Text = "3F 3C";
+                p.Write();
+                Assert.Equal(new DateTime(2025, 12, 31).ToShortDateString(), p.Get<TextBox>("m_EBxDebugOutput").Text);
             });
         }
     }

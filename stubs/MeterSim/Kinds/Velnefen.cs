@@ -8,18 +8,21 @@ namespace MeterSim.Kinds
     /// <summary>
     /// VELNEFEN MB. Vendor memory is addressed as block * 256 + offset (data file: at="BBOO"); the
     /// manufacturer data of a CI 51 telegram (behind the 12-byte header, or without it) is
-    /// 02 &lt;offset&gt; &lt;block&gt; &lt;len&gt; read (RSP_UD with the record 0F offset block bytes),
-    /// 00 &lt;offset&gt; &lt;block&gt; &lt;len&gt; the same for the memory dump, 03 &lt;offset&gt; &lt;block&gt; &lt;bytes&gt; write,
-    /// 0A raise the lock level, 14/15 display light off/on, other commands acknowledged.
-    /// A readout selection picks records of the same storage, tariff, subunit and quantity (any unit of
-    /// it; an exact VIF picks only that one); an empty CI 51 telegram goes back to the full readout.
-    /// The text field record (VIF FD 11) shows the text of memory block 1E, written in chunks of 6 bytes.
+    /// 02 &lt;offset&gt; &lt;block&gt; &lt;len&gt; read (RSP_UD with the record 0F offset block bytes, the bytes LSB
+    /// first: highest address first), 00 &lt;offset&gt; &lt;block&gt; &lt;len&gt; the same for the memory dump,
+    /// 03 &lt;offset&gt; &lt;block&gt; &lt;bytes&gt; write (LSB first: the last byte to the lowest address),
+    /// 0A raise the lock level, 14/15 display light off/on, other commands acknowledged. Multi-byte values
+    /// (floats, type F) stand in memory most significant byte first, texts first character first.
+    /// A readout selection picks the records of the same storage, tariff, subunit and VIF, else the first
+    /// register of that quantity (any unit of it); an empty CI 51 telegram goes back to the full readout.
+    /// The text field record (VIF FD 11) shows the text of memory block 1E, the pulse value records the floats
+    /// of block 14.
     /// Writing 00 to block 48 offset 0 clears the logger (records of storage 3 and above, read by selection only).
     /// </summary>
     public class Velnefen : Meter
     {
         private const int TextBlock = 0x1E00, TextLength = 40;
-        private const int LockLevel = 0x0E00, Light = 0x4C00, LoggerReset = 0x4800;
+        private const int LockLevel = 0x0E00, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400;
 
         public override void Load(XmlElement e)
         {
@@ -71,14 +74,14 @@ namespace MeterSim.Kinds
         {
             List<byte> p = new List<byte>(Header());
             p.Add(0x0F); p.Add((byte)addr); p.Add((byte)(addr >> 8));
-            for (int i = 0; i < len; i++) p.Add(Memory[(addr + i) & 0xFFFF]);
+            for (int i = len - 1; i >= 0; i--) p.Add(Memory[(addr + i) & 0xFFFF]);
             Access = (Access + 1) & 0xFF;
             return LongFrame(0x08, Primary, 0x72, p.ToArray());
         }
 
         protected override void WriteMemory(int addr, byte[] data)
         {
-            for (int i = 0; i < data.Length; i++) Memory[(addr + i) & 0xFFFF] = data[i];
+            for (int i = 0; i < data.Length; i++) Memory[(addr + i) & 0xFFFF] = data[data.Length - 1 - i];
             if (addr == LoggerReset && data.Length > 0 && data[0] == 0)
             {
                 Records.RemoveAll(r => r.Storage >= 3);
@@ -91,6 +94,8 @@ namespace MeterSim.Kinds
             {
                 byte[] v = r.Vif;
                 if (r.DataField == 0x0D && v.Length == 2 && v[0] == 0xFD && (v[1] & 0x7F) == 0x11) r.Data = TextRecordData();
+                // pulse values of input 1 and 2 (VIFE 28/29) are the floats at 1400 and 1404
+                if (r.DataField == 0x05 && v.Length == 2 && (v[1] & 0x7E) == 0x28) r.Data = FloatRecordData(PulseValues + 4 * (v[1] & 1));
             }
             List<DataRecord> sel = Selection;
             Selection = null;
@@ -113,35 +118,45 @@ namespace MeterSim.Kinds
             return list;
         }
 
-        /// <summary>Length byte, then the text chunks of block 1E each turned round (telegram order).</summary>
+        /// <summary>Length byte, then the text of block 1E last character first (telegram order).</summary>
         private byte[] TextRecordData()
         {
             byte[] b = new byte[TextLength + 1];
             b[0] = TextLength;
-            for (int chunk = 0; chunk < TextLength; chunk += 6)
-            {
-                int n = Math.Min(6, TextLength - chunk);
-                for (int i = 0; i < n; i++) b[1 + chunk + i] = Memory[TextBlock + chunk + n - 1 - i];
-            }
+            for (int j = 0; j < TextLength; j++) b[1 + j] = Memory[TextBlock + TextLength - 1 - j];
             return b;
         }
 
+        /// <summary>The float at addr (most significant byte first) as REAL4 record data.</summary>
+        private byte[] FloatRecordData(int addr)
+        {
+            return new byte[] { Memory[addr + 3], Memory[addr + 2], Memory[addr + 1], Memory[addr] };
+        }
+
         private static bool Picks(DataRecord s, DataRecord r, List<DataRecord> all)
+        {
+            if (!SameVife(s, r)) return false;
+            byte[] a = s.Vif;
+            if (a.Length == 1 && (a[0] & 0x7F) == 0x7E) return true;
+            if ((a[0] & 0x7F) == (r.Vif[0] & 0x7F)) return true;
+            if (a[0] == 0xFD || a[0] == 0xFB) return false;
+            // no record in the unit asked for: the first register of that quantity
+            foreach (DataRecord o in all)
+            {
+                if (SameVife(s, o) && ((a[0] & 0x7F) == (o.Vif[0] & 0x7F) || Quantity(o.Vif[0]) == Quantity(a[0]))) return o == r;
+            }
+            return false;
+        }
+
+        /// <summary>Same storage, tariff, subunit and VIF extensions (any VIF 7E: any extensions).</summary>
+        private static bool SameVife(DataRecord s, DataRecord r)
         {
             if (s.Storage != r.Storage || s.Tariff != r.Tariff || s.Subunit != r.Subunit) return false;
             byte[] a = s.Vif, b = r.Vif;
             if (a.Length == 1 && (a[0] & 0x7F) == 0x7E) return true;
             if (a.Length != b.Length || a.Length == 0) return false;
             for (int i = 1; i < a.Length; i++) if ((a[i] & 0x7F) != (b[i] & 0x7F)) return false;
-            if ((a[0] & 0x7F) == (b[0] & 0x7F)) return true;
-            foreach (DataRecord o in all)
-            {
-                // an exact VIF asks for that unit only
-                byte[] c = o.Vif;
-                if (o != r && o.Storage == r.Storage && o.Tariff == r.Tariff && o.Subunit == r.Subunit && c.Length == a.Length
-                    && (c[0] & 0x7F) == (a[0] & 0x7F)) return false;
-            }
-            return a[0] == 0xFD || a[0] == 0xFB ? false : Quantity(a[0]) == Quantity(b[0]);
+            return true;
         }
 
         /// <summary>EN 13757-3 primary VIF ranges of one quantity (any unit or resolution of it).</summary>
