@@ -80,10 +80,12 @@ namespace MBus.Tests
         }
 
         private static Control _ui;
+        private static bool _blocked;
 
         /// <summary>Runs body on the one UI thread (STA, in Application.Run as in the program), failing after timeoutMs.</summary>
-        public static void Run(Action body, int timeoutMs = 120000)
+        public static void Run(Action body, int timeoutMs = 90000)
         {
+            if (_blocked) throw new TimeoutException("the UI thread is still blocked by an earlier test");
             if (_ui == null)
             {
                 ManualResetEvent ready = new ManualResetEvent(false);
@@ -106,19 +108,24 @@ namespace MBus.Tests
             {
                 try { body(); } catch (Exception ex) { error = ex; } finally { done.Set(); }
             }));
-            if (!done.WaitOne(timeoutMs)) throw new TimeoutException("test did not finish in time");
+            if (!done.WaitOne(timeoutMs))
+            {
+                _blocked = true;
+                throw new TimeoutException("test did not finish in time");
+            }
             if (error != null) throw new Exception("test failed", error);
         }
 
-        /// <summary>A meter line with only the given meters of stubs/MeterSim/meters.xml (by primary address), on the given lines.</summary>
-        public static MeterLine Line(string lines, params int[] primaries)
+        /// <summary>A meter line with only the given meters of stubs/MeterSim/meters.xml (by primary address);
+        /// those in irda (unless null) also in front of the IrDA head, the others on the COM line only.</summary>
+        public static MeterLine Line(int[] irda, params int[] primaries)
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(Path.Combine(MeterLine.RepoRoot, "stubs/MeterSim/meters.xml"));
             foreach (XmlElement m in doc.DocumentElement.GetElementsByTagName("meter").Cast<XmlElement>().ToList())
             {
                 if (!primaries.Contains(int.Parse(m.GetAttribute("primary")))) m.ParentNode.RemoveChild(m);
-                else if (lines != null) m.SetAttribute("lines", lines);
+                else if (irda != null) m.SetAttribute("lines", irda.Contains(int.Parse(m.GetAttribute("primary"))) ? "com irda" : "com");
             }
             string file = Path.Combine(Path.GetTempPath(), "meters-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".xml");
             doc.Save(file);

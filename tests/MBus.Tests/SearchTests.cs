@@ -1,8 +1,10 @@
 // Issue 3: the device search in each mode, through DeviceManager / COMDevices against the meter stand-in.
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using CyteLor;
 using Device;
 using TestShared;
 using Xunit;
@@ -12,20 +14,6 @@ namespace MBus.Tests
     public class SearchTests
     {
         [Fact]
-        public void PrimaryRange()
-        {
-            using (MeterLine line = new MeterLine())
-            {
-                Host.Run(() =>
-                {
-                    Host host = new Host(line);
-                    List<DeviceData> found = host.Search(connCondition.primary, 1, 4);
-                    Assert.Equal(3, found.Count);
-                }, 30000);
-            }
-        }
-
-        [Fact]
         public void PointToPointSearchFindsTheOneMeterOnTheLine()
         {
             using (MeterLine line = Host.Line(null, 1))
@@ -33,11 +21,84 @@ namespace MBus.Tests
                 Host.Run(() =>
                 {
                     Host host = new Host(line);
-                    List<DeviceData> found = host.Search(connCondition.complete, 254, 254);
-                    DeviceData d = Assert.Single(found);
+                    DeviceData d = Assert.Single(host.Search(connCondition.complete, 254, 254));
                     Assert.Equal(new object[] { 1, 12345678, "AMT", "60", "TALRILIA IS" }, new object[] { d.PrimaryAddress, d.SecondaryAddress, d.ManufacturerCode, d.Version, d.DeviceName });
                     Assert.Equal("123456", Host.Point(d, "Volume").Value);
                     Assert.Contains(host.Dialogs, x => x.StartsWith("SearchProgress"));
+                });
+            }
+        }
+
+        [Fact]
+        public void PrimarySearchFindsTheSingleAddressAndTheRange()
+        {
+            using (MeterLine line = Host.Line(null, 1, 2, 3))
+            {
+                Host.Run(() =>
+                {
+                    Host host = new Host(line);
+                    DeviceData d = Assert.Single(host.Search(connCondition.primary, 2, 2));
+                    Assert.Equal(new object[] { 12345690, "AMT heat" }, new object[] { d.SecondaryAddress, d.DeviceName });
+                    List<DeviceData> found = host.Search(connCondition.primary, 1, 4);
+                    // the list keeps what earlier searches found
+                    Assert.Equal(new[] { "2 AMT heat", "1 TALRILIA IS", "3 -" }, found.Select(x => x.PrimaryAddress + " " + x.DeviceName));
+                    Assert.Equal("ELS", found[2].ManufacturerCode);
+                });
+            }
+        }
+
+        [Fact]
+        public void SecondarySearchFindsTheSingleAddressAndTheRange()
+        {
+            using (MeterLine line = Host.Line(null, 1, 2, 3))
+            {
+                Host.Run(() =>
+                {
+                    Host host = new Host(line);
+                    DeviceData d = Assert.Single(host.Search(connCondition.secondary, 34567890, 34567890));
+                    Assert.Equal(3, d.PrimaryAddress);
+                    // two AMT meters in the range answer the wildcard selection together: the search narrows the mask
+                    List<DeviceData> found = host.Search(connCondition.secondary, 12345600, 12345699);
+                    Assert.Equal(new[] { 34567890, 12345678, 12345690 }, found.Select(x => x.SecondaryAddress));
+                });
+            }
+        }
+
+        [Fact]
+        public void CancelEndsTheSearch()
+        {
+            using (MeterLine line = Host.Line(null, 1, 2, 3))
+            {
+                Host.Run(() =>
+                {
+                    Host host = new Host(line);
+                    Stopwatch sw = Stopwatch.StartNew();
+                    host.Search(connCondition.primary, 0, 250, f =>
+                    {
+                        Timer t = new Timer { Interval = 2000 };
+                        t.Tick += (s, e) => { t.Stop(); ((Button)f.Controls.Find("btnCancel", true)[0]).PerformClick(); };
+                        t.Start();
+                    });
+                    Assert.True(sw.ElapsedMilliseconds < 15000, "cancel took " + sw.ElapsedMilliseconds);
+                    Assert.Equal(new[] { 1, 2, 3 }, host.List.Devices.Select(x => x.PrimaryAddress));
+                    Assert.DoesNotContain("107BFA", line.Log);
+                });
+            }
+        }
+
+        [Fact]
+        public void SearchOnALineWithoutMetersEnds()
+        {
+            using (MeterLine line = Host.Line(null))
+            {
+                Host.Run(() =>
+                {
+                    Host host = new Host(line);
+                    Assert.Empty(host.Search(connCondition.primary, 1, 3));
+                    Assert.Empty(host.Search(connCondition.secondary, 12345678, 12345678));
+                    // only the search dialogs came up: no message, no error
+                    Assert.NotEmpty(host.Dialogs);
+                    Assert.All(host.Dialogs, d => Assert.StartsWith("SearchProgress", d));
                 });
             }
         }
