@@ -185,12 +185,12 @@ namespace DeviceDriver
 		private Assembly resolvePluginAssembly(object sender, ResolveEventArgs args)
 		{
 			AssemblyName asnName = new AssemblyName(args.Name);
-			String strFile = (String.IsNullOrEmpty(asnName.CultureName) ? "" : asnName.CultureName + "\\") + asnName.Name + ".dll";
+			String strFile = Path.Combine(String.IsNullOrEmpty(asnName.CultureName) ? "" : asnName.CultureName, asnName.Name + ".dll");
 			if (Directory.Exists(_strDeviceDriverPath))
 			{
 				foreach (String strDirectory in Directory.GetDirectories(_strDeviceDriverPath))
 				{
-					if (File.Exists(strDirectory + "\\" + strFile)) return Assembly.LoadFrom(strDirectory + "\\" + strFile);
+					if (File.Exists(Path.Combine(strDirectory, strFile))) return Assembly.LoadFrom(Path.Combine(strDirectory, strFile));
 				}
 			}
 			return null;
