@@ -17,7 +17,7 @@ namespace Velnefen.Tests
         }
 
         [Fact]
-        public void ConnectShowsDeviceTab()
+        public void DeviceTabReadAfterConnect()
         {
             Plugin.Run(p =>
             {
@@ -256,6 +256,21 @@ namespace Velnefen.Tests
                 p.Get<TextBox>("m_EBxDebugInput").Text = "3F 3C";
                 p.Write();
                 Assert.Equal(new DateTime(2025, 12, 31).ToShortDateString(), p.Get<TextBox>("m_EBxDebugOutput").Text);
+
+                // memory dump of block 24 (the outputs)
+                string file = Path.Combine(Path.GetTempPath(), "velnefen-dump-" + Guid.NewGuid().ToString("N") + ".csv");
+                try
+                {
+                    p.Get<TextBox>("m_EBxDumpFrom").Text = "24";
+                    p.Get<TextBox>("m_EBxDumpTo").Text = "24";
+                    Plugin.AnswerFileDialog(file);
+                    p.Call("m_BtnDump_Click", null, EventArgs.Empty);
+                    string[] lines = File.ReadAllLines(file).Where(l => l.Length > 0).ToArray();
+                    Assert.Equal(16, lines.Length);
+                    // 16 bytes a row, highest address left: output 1 (80 = limit, 42480000 = 50.0) and output 0
+                    Assert.Equal("00\t24\t00 00 00 00 48 42 80 00 00 00 00 00 00 80 3F 20", lines[0].TrimEnd());
+                }
+                finally { File.Delete(file); }
             });
         }
     }
