@@ -424,11 +424,11 @@ namespace Device
         {
             //Falls ein Error auf der Schnittstelle passiert ist, während der Suche
             // Shown while the progress dialog is still open: on Mono a box shown after its Close returns at once and ShowDialog never returns.
-	        if(!e.Cancelled && !((bool)e.Result))
+	        if(!e.Cancelled && (e.Error != null || !((bool)e.Result)))
 	        {
                 // Reached only when the run was not cancelled. Cancelled is tested first because
                 // reading Result of a cancelled run throws. The search driver must set e.Result to
-                // a bool, and false means an interface error.
+                // a bool, and false (or an exception in the search, e.Error) means an interface error.
                 MessageBox.Show(ResourceFormatter.CreateInstance().getString("connectionerror"),
                                      ResourceFormatter.CreateInstance().getString("error"),
 							         MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -213,6 +213,25 @@ namespace Host.Tests
         }
 
         [Fact]
+        public void SearchThatThrows_EndsWithTheConnectionErrorMessage()
+        {
+            Gui.Run(() =>
+            {
+                using (Host h = new Host())
+                {
+                    h.Start();
+                    // IrDA line: without the adapter library the search itself throws (with it, no adapter answers).
+                    h.Devices.ConnectionSettings.ConnectionCategory = 1;
+                    Environment.SetEnvironmentVariable("IRDASEARCH_PORT", Path.Combine(h.Dir, "no-such-tty"));
+                    var shown = Gui.Modal(() => ((Button)Gui.Get(Gui.Get(h.Form, "scsSearchConditions"), "btnSearch")).PerformClick(),
+                                          f => { if (!(f is SearchProgress)) f.Close(); });
+                    Assert.Equal(new[] { "Scanning...", "Error" }, shown.Select(f => f.Text));
+                    Assert.True(shown[0].IsDisposed);
+                }
+            });
+        }
+
+        [Fact]
         public void MeterChanged_ListFollowsWithoutReloadingThePlugin()
         {
             Gui.Run(() =>
