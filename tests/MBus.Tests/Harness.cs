@@ -80,12 +80,10 @@ namespace MBus.Tests
         }
 
         private static Control _ui;
-        private static bool _blocked;
 
         /// <summary>Runs body on the one UI thread (STA, in Application.Run as in the program), failing after timeoutMs.</summary>
         public static void Run(Action body, int timeoutMs = 90000)
         {
-            if (_blocked) throw new TimeoutException("the UI thread is still blocked by an earlier test");
             if (_ui == null)
             {
                 ManualResetEvent ready = new ManualResetEvent(false);
@@ -110,7 +108,7 @@ namespace MBus.Tests
             }));
             if (!done.WaitOne(timeoutMs))
             {
-                _blocked = true;
+                _ui = null; // the blocked thread is left; the next test gets a new UI thread
                 throw new TimeoutException("test did not finish in time");
             }
             if (error != null) throw new Exception("test failed", error);

@@ -102,5 +102,21 @@ namespace MBus.Tests
                 });
             }
         }
+
+        [Fact]
+        public void SearchWithoutALineEndsWithTheConnectionError()
+        {
+            Environment.SetEnvironmentVariable("MBUSRACLIB_COM9", "/nonexistent/com9");
+            try
+            {
+                Host.Run(() =>
+                {
+                    Host host = new Host(null);
+                    Assert.Empty(host.Search(connCondition.complete, 254, 254));
+                    Assert.Equal("MessageBoxForm: " + ResourceFormatter.CreateInstance().getString("error"), host.Dialogs.Last());
+                }, 30000);
+            }
+            finally { Environment.SetEnvironmentVariable("MBUSRACLIB_COM9", null); }
+        }
     }
 }
