@@ -339,9 +339,9 @@ namespace Device
             // values are limited to the list items 300, 2400 and 9600.
             _cnsConnectionSettings.Baudrate = int.Parse(cmbCommunicationSpeed.SelectedItem.ToString());
             _cnsConnectionSettings.TimeoutOffset = tcbTimeOutOffset.Value;
-            // Drops the "COM" prefix, so "COM12" becomes 12. With no port selected, the previously
-            // saved port is kept.
-            if (cmbComPorts.SelectedIndex != -1) { _cnsConnectionSettings.ComPort = int.Parse(((string)cmbComPorts.SelectedItem).Substring(3)); }
+            // Drops the "COM" prefix, so "COM12" becomes 12. With no port selected, or a port not
+            // named COM<n> (Mono lists /dev/tty... names), the previously saved port is kept.
+            if (cmbComPorts.SelectedIndex != -1 && ((string)cmbComPorts.SelectedItem).StartsWith("COM")) { _cnsConnectionSettings.ComPort = int.Parse(((string)cmbComPorts.SelectedItem).Substring(3)); }
             // The button's DialogResult is OK, so Close still ends ShowDialog with OK.
             Close();
         }

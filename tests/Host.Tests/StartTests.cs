@@ -34,6 +34,27 @@ namespace Host.Tests
         }
 
         [Fact]
+        public void ConnectionDialog_AcceptStoresTheSettings()
+        {
+            Gui.Run(() =>
+            {
+                using (Host h = new Host())
+                {
+                    h.Start();
+                    Gui.Modal(() => h.Item(1, 0).PerformClick(), f =>
+                    {
+                        ((ComboBox)Gui.Get(f, "cmbCommunicationSpeed")).SelectedItem = "9600";
+                        ((TrackBar)Gui.Get(f, "tcbTimeOutOffset")).Value = 200;
+                        ((Button)Gui.Get(f, "btnAccept")).PerformClick();
+                    });
+                    Assert.Equal(9600, h.Devices.ConnectionSettings.Baudrate);
+                    Assert.Equal(200, h.Devices.ConnectionSettings.TimeoutOffset);
+                    Assert.Equal(1, h.Devices.ConnectionSettings.ComPort);
+                }
+            });
+        }
+
+        [Fact]
         public void LanguageSwitch_ChangesMenuAndStatusTexts()
         {
             Gui.Run(() =>
