@@ -72,15 +72,19 @@ namespace MBus.Tests
         [Fact]
         public void IrDABroadcastNeedsExactlyOneDevice()
         {
-            using (MeterLine line = Host.Line(new[] { 1, 2 }, 1, 2))
+            // two meters in front of the IrDA head, then none: each time the program's message and nothing sent
+            foreach (int[] irda in new[] { new[] { 1, 2 }, new int[0] })
             {
-                Host.Run(() =>
+                using (MeterLine line = Host.Line(irda, 1, 2))
                 {
-                    Host host = new Host(line, IrDA);
-                    host.Watch(() => host.Manager.setDate(255, new DateTime(2020, 2, 1, 12, 30, 0)));
-                    Assert.Equal(new[] { "MessageBoxForm: " + ResourceFormatter.CreateInstance().getString("error") }, host.Dialogs);
-                    Assert.DoesNotContain("51046D", line.Log);
-                });
+                    Host.Run(() =>
+                    {
+                        Host host = new Host(line, IrDA);
+                        host.Watch(() => host.Manager.setDate(255, new DateTime(2020, 2, 1, 12, 30, 0)));
+                        Assert.Equal(new[] { "MessageBoxForm: " + ResourceFormatter.CreateInstance().getString("error") }, host.Dialogs);
+                        Assert.DoesNotContain("51046D", line.Log);
+                    });
+                }
             }
         }
     }

@@ -75,11 +75,18 @@ namespace MBus.Tests
                     Stopwatch sw = Stopwatch.StartNew();
                     host.Search(connCondition.primary, 0, 250, f =>
                     {
-                        Timer t = new Timer { Interval = 2000 };
-                        t.Tick += (s, e) => { t.Stop(); ((Button)f.Controls.Find("btnCancel", true)[0]).PerformClick(); };
+                        // Cancel once the three meters are listed
+                        Timer t = new Timer { Interval = 100 };
+                        t.Tick += (s, e) =>
+                        {
+                            if (host.List.Devices.Count < 3) return;
+                            t.Stop();
+                            sw.Restart();
+                            ((Button)f.Controls.Find("btnCancel", true)[0]).PerformClick();
+                        };
                         t.Start();
                     });
-                    Assert.True(sw.ElapsedMilliseconds < 15000, "cancel took " + sw.ElapsedMilliseconds);
+                    Assert.True(sw.ElapsedMilliseconds < 5000, "cancel took " + sw.ElapsedMilliseconds);
                     Assert.Equal(new[] { 1, 2, 3 }, host.List.Devices.Select(x => x.PrimaryAddress));
                     Assert.DoesNotContain("107BFA", line.Log);
                 });
