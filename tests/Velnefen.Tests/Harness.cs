@@ -36,7 +36,8 @@ namespace Velnefen.Tests
         public readonly TestHost Host;
         public readonly ControlVelnefenMB Control;
 
-        public Plugin(int baud = 2400)
+        /// <param name="type">the host's address type as Initialize gets it (0 primary, 1 secondary)</param>
+        public Plugin(int type = 0, int primary = 5)
         {
             Line = new MeterLine(null, Com);
             Host = new TestHost();
@@ -45,18 +46,18 @@ namespace Velnefen.Tests
             Host.Controls.Add(Control);
             Host.Size = new System.Drawing.Size(800, 600);
             Host.Show();
-            Control.Initialize(0, 0, "COM" + Com, baud, 0, 5, 20250001, "80", "AMT");
+            Control.Initialize(0, type, "COM" + Com, 2400, 0, primary, 20250001, "80", "AMT");
             Control.connect();
         }
 
         /// <summary>Runs body on an STA thread (WinForms), fails after the timeout.</summary>
-        public static void Run(Action<Plugin> body, int timeoutMs = 120000)
+        public static void Run(Action<Plugin> body, int timeoutMs = 120000, int type = 0, int primary = 5)
         {
             Exception error = null;
             Thread t = new Thread(() =>
             {
                 Plugin p = null;
-                try { using (p = new Plugin()) body(p); }
+                try { using (p = new Plugin(type, primary)) body(p); }
                 catch (Exception ex) { error = ex; if (p != null) LastLog = p.LastError + "\n" + p.Line.Log; }
             });
             t.SetApartmentState(ApartmentState.STA);

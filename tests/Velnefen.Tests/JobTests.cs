@@ -33,6 +33,30 @@ namespace Velnefen.Tests
         }
 
         [Fact]
+        public void SecondaryAddressingSelectsTheMeter()
+        {
+            Plugin.Run(p =>
+            {
+                Assert.Equal("Heizung Haus A", p.Get<TextBox>("m_EBxTextFeld1").Text.TrimEnd());
+                Assert.Equal("20250001", p.Get<Label>("m_TxtFabNr").Text);
+                Assert.Contains("FD5201002520B405FFFFFFFF", p.Line.Log);
+                Assert.Contains("FD5101002520B405FFFFFFFFFFFF0F02", p.Line.Log);
+            }, type: 1, primary: 0);
+        }
+
+        [Fact]
+        public void AbsentMeterTriesEachBaudRateAndShowsNothing()
+        {
+            Plugin.Run(p =>
+            {
+                // connect: the host's baud rate, then 9600, 300 and 2400; the device tab tries again
+                Assert.True(System.Text.RegularExpressions.Regex.Matches(p.Line.Log, "com <- 10[57]B09").Count >= 8);
+                Assert.Equal("", p.Get<TextBox>("m_EBxTextFeld1").Text);
+                Assert.Empty(p.Host.Errors);
+            }, primary: 9);
+        }
+
+        [Fact]
         public void OverviewReadsMeter()
         {
             Plugin.Run(p =>
