@@ -12,11 +12,17 @@ using TestShared;
 
 namespace MBus.Tests
 {
-    /// <summary>A DeviceManager with its DeviceList and one driver (AMT 60/14), on a temp config folder.</summary>
+    /// <summary>
+    /// A DeviceManager with its DeviceList and SearchCondition in a shown window, drivers for AMT 60/61 and 14,
+    /// on a temp config folder: joined as TALRILIAWinII joins them. Disposed when its Run ends.
+    /// </summary>
     class Host : IDisposable
     {
         public readonly DeviceManager Manager = new DeviceManager();
         public readonly DeviceList List = new DeviceList();
+        public readonly SearchCondition Condition = new SearchCondition();
+        private readonly Form _window = new Form();
+        private static readonly List<Host> _live = new List<Host>();
         public readonly string ConfigDir = Path.Combine(Path.GetTempPath(), "mbustests-" + Guid.NewGuid().ToString("N").Substring(0, 8)) + "/";
         /// <summary>Forms that came up modally while Watch ran: "type: caption".</summary>
         public readonly List<string> Dialogs = new List<string>();
@@ -28,24 +34,41 @@ namespace MBus.Tests
                 new DeviceDriverData("TalriliaIS.dll", new Version(1, 0, 0, 0), "TalriliaIS", "TalriliaIS.TalriliaIS", "TALRILIA IS", "", "AMT", "60;61"),
                 new DeviceDriverData("DefaultPlugin.dll", new Version(1, 0, 0, 0), "DefaultPlugin", "Default.DefaultPlugin", "AMT heat", "", "AMT", "14") };
             Manager.DeviceList = List;
+            Manager.SearchCondition = Condition;
+            Condition.SearchForDevices += () => Manager.DeviceSearch();
+            List.Dock = DockStyle.Left;
+            Condition.Dock = DockStyle.Right;
+            _window.Controls.Add(List);
+            _window.Controls.Add(Condition);
+            _window.Show();
+            _live.Add(this);
             Manager.ConnectionSettings.ComPort = line == null ? 9 : line.ComPort;
             Manager.ConnectionSettings.Baudrate = 2400;
             Manager.ConnectionSettings.TimeoutOffset = 50;
             Manager.ConnectionSettings.ConnectionCategory = category;
         }
 
-        /// <summary>Search condition as SearchCondition sets it (mode, single or range), then the search with its dialog.</summary>
+        /// <summary>Sets mode, single address or range in the SearchCondition control as a user would, then clicks Search.</summary>
         public List<DeviceData> Search(connCondition mode, int lower, int upper, Action<Form> answer = null)
         {
-            SearchConditionSettings s = Manager.SearchConditions;
-            s.ConnectionType = (int)mode;
-            s.DeviceRange = lower != upper;
-            s.SingleDevice = lower == upper;
-            s.SinglePrimary = s.SingleSecondary = lower;
-            s.PrimaryLowerValue = s.SecondaryLowerValue = lower;
-            s.PrimaryUpperValue = s.SecondaryUpperValue = upper;
-            Watch(() => Manager.DeviceSearch(), answer);
+            ((ComboBox)Field(Condition, "cmbSearchMode")).SelectedIndex = (int)mode;
+            if (mode != connCondition.complete)
+            {
+                ((RadioButton)Field(Condition, lower == upper ? "robSingleDevice" : "robAllDevices")).Checked = true;
+                if (lower == upper) ((NumericUpDown)Field(Condition, "nudSingleAddress")).Value = lower;
+                else
+                {
+                    ((NumericUpDown)Field(Condition, "nudFrom")).Value = lower;
+                    ((NumericUpDown)Field(Condition, "nudTo")).Value = upper;
+                }
+            }
+            Watch(() => ((Button)Field(Condition, "btnSearch")).PerformClick(), answer);
             return List.Devices;
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
         }
 
         /// <summary>Runs open (which may show modal dialogs); each new form is recorded and handed to answer
@@ -76,6 +99,8 @@ namespace MBus.Tests
 
         public void Dispose()
         {
+            _window.Close();
+            _window.Dispose();
             try { Directory.Delete(ConfigDir, true); } catch (Exception) { }
         }
 
@@ -104,7 +129,13 @@ namespace MBus.Tests
             ManualResetEvent done = new ManualResetEvent(false);
             _ui.BeginInvoke((Action)(() =>
             {
-                try { body(); } catch (Exception ex) { error = ex; } finally { done.Set(); }
+                try { body(); } catch (Exception ex) { error = ex; }
+                finally
+                {
+                    foreach (Host h in _live) h.Dispose();
+                    _live.Clear();
+                    done.Set();
+                }
             }));
             if (!done.WaitOne(timeoutMs))
             {
