@@ -167,7 +167,7 @@ namespace DeviceDriver
                         Logger.addLine("    - IsDll", _bolLoggerIsRunning);
 
                         //Adding founded Dll
-                        addDLL(FoundedDirectory + "\\" + fi.Name);
+                        addDLL(Path.Combine(FoundedDirectory, fi.Name));
                     }
                 }
 			}
