@@ -325,6 +325,7 @@ namespace VelnefenMB
             // 
             this.label1.Location = new System.Drawing.Point(433, 509);
             this.label1.Size = new System.Drawing.Size(50, 20);
+            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.label1.Name = "label1";
             this.label1.Text = "";
             // 
@@ -332,6 +333,7 @@ namespace VelnefenMB
             // 
             this.m_TxtFabNr.Location = new System.Drawing.Point(165, 509);
             this.m_TxtFabNr.Size = new System.Drawing.Size(90, 20);
+            this.m_TxtFabNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.m_TxtFabNr.Name = "m_TxtFabNr";
             this.m_TxtFabNr.Text = "m_TxtFabNr";
             // 
@@ -705,6 +707,7 @@ namespace VelnefenMB
             // 
             this.m_TxtAdr.Location = new System.Drawing.Point(3, 509);
             this.m_TxtAdr.Size = new System.Drawing.Size(110, 20);
+            this.m_TxtAdr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.m_TxtAdr.Name = "m_TxtAdr";
             this.m_TxtAdr.Text = "m_TxtAdr";
             // 
@@ -712,6 +715,7 @@ namespace VelnefenMB
             // 
             this.m_TxtAdrNr.Location = new System.Drawing.Point(119, 509);
             this.m_TxtAdrNr.Size = new System.Drawing.Size(40, 20);
+            this.m_TxtAdrNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.m_TxtAdrNr.Name = "m_TxtAdrNr";
             this.m_TxtAdrNr.Text = "m_TxtAdrNr";
             // 
@@ -931,6 +935,7 @@ namespace VelnefenMB
             // 
             this.m_BtnWrite.Location = new System.Drawing.Point(609, 509);
             this.m_BtnWrite.Size = new System.Drawing.Size(130, 25);
+            this.m_BtnWrite.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.m_BtnWrite.Name = "m_BtnWrite";
             this.m_BtnWrite.Text = "m_BtnWrite";
             this.m_BtnWrite.Click += new System.EventHandler(this.m_BtnWrite_Click);
@@ -2201,6 +2206,7 @@ namespace VelnefenMB
             // 
             this.m_TxtSchutzgradNr.Location = new System.Drawing.Point(357, 509);
             this.m_TxtSchutzgradNr.Size = new System.Drawing.Size(70, 20);
+            this.m_TxtSchutzgradNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.m_TxtSchutzgradNr.Name = "m_TxtSchutzgradNr";
             this.m_TxtSchutzgradNr.Text = "m_TxtSchutzgradNr";
             // 
@@ -2208,6 +2214,7 @@ namespace VelnefenMB
             // 
             this.m_TxtSchutzgrad.Location = new System.Drawing.Point(261, 509);
             this.m_TxtSchutzgrad.Size = new System.Drawing.Size(90, 20);
+            this.m_TxtSchutzgrad.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.m_TxtSchutzgrad.Name = "m_TxtSchutzgrad";
             this.m_TxtSchutzgrad.Text = "m_TxtSchutzgrad";
             // 
