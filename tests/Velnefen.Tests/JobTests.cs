@@ -78,12 +78,16 @@ namespace Velnefen.Tests
             {
                 p.Get<TextBox>("m_EBxTextFeld1").Text = "Kesselhaus Nord".PadRight(20);
                 p.Get<NumericUpDown>("m_NUD_Primary").Value = 7;
+                p.Get<ComboBox>("m_CBxBaudrate").SelectedIndex = 2;
                 p.Write();
                 // Write_Geraet reads the tab again from the meter, now at address 7
                 Assert.Equal("Kesselhaus Nord", p.Get<TextBox>("m_EBxTextFeld1").Text.TrimEnd());
                 Assert.Equal("7", p.Get<Label>("m_TxtAdrNr").Text);
                 Assert.Equal(new[] { 5, 7 }, p.Host.Changes.Single());
                 Assert.Contains("107B07", p.Line.Log.Replace("105B07", "107B07"));
+                // baud switch (CI BD) to 9600, the port reopened at 9600
+                Assert.Contains("07BDFFFFFFFFB405FFFFFFFFFFFF", p.Line.Log);
+                Assert.Equal("9600", p.Get<ComboBox>("m_CBxBaudrate").Text);
             });
         }
 
