@@ -340,13 +340,11 @@ namespace MBusRacLib
             return "";
         }
 
-        /// <summary>IEEE single as 8 hex digits, most significant byte first ("2.5" -> "40200000").</summary>
+        /// <summary>IEEE single as 8 hex digits in telegram order, least significant byte first ("2.5" -> "00002040").</summary>
         public string get_APPFloatToHexAsc(string value)
         {
             float f = float.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
-            byte[] b = BitConverter.GetBytes(f);
-            Array.Reverse(b);
-            return Telegram.Hex(b, 0, 4);
+            return Telegram.Hex(BitConverter.GetBytes(f), 0, 4);
         }
 
         private static byte[] HexToBytes(string hex)
