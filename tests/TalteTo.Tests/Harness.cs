@@ -38,7 +38,6 @@ namespace TalteTo.Tests
 
         public Plugin(bool bolConnect = true, string strLicensee = null)
         {
-            Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
             Dir = Path.Combine(Path.GetTempPath(), "talteto-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             string strData = Path.Combine(Dir, "device.txt");
