@@ -13,7 +13,7 @@ using TestShared;
 namespace MBus.Tests
 {
     /// <summary>
-    /// A DeviceManager with its DeviceList and SearchCondition in a shown window, drivers for AMT 60/61 and 14,
+    /// A DeviceManager with its DeviceList and SearchCondition in a shown window, drivers for AMT 15 and 14,
     /// on a temp config folder: joined as TALRILIAWinII joins them. Disposed when its Run ends.
     /// </summary>
     class Host : IDisposable
@@ -31,7 +31,7 @@ namespace MBus.Tests
         {
             Manager.loadConfiguration(ConfigDir);
             Manager.AvailableDeviceDrivers = new List<DeviceDriverData> {
-                new DeviceDriverData("TalriliaIS.dll", new Version(1, 0, 0, 0), "TalriliaIS", "TalriliaIS.TalriliaIS", "TALRILIA IS", "", "AMT", "60;61"),
+                new DeviceDriverData("Water.dll", new Version(1, 0, 0, 0), "Water", "Water.Water", "AMT water", "", "AMT", "15"),
                 new DeviceDriverData("DefaultPlugin.dll", new Version(1, 0, 0, 0), "DefaultPlugin", "Default.DefaultPlugin", "AMT heat", "", "AMT", "14") };
             Manager.DeviceList = List;
             Manager.SearchCondition = Condition;

@@ -22,7 +22,7 @@ namespace MBus.Tests
                 {
                     Host host = new Host(line, IrDA);
                     DeviceData d = Assert.Single(host.Search(connCondition.primary, 0, 3));
-                    Assert.Equal(new object[] { 1, 12345678, "AMT", "60", "TALRILIA IS" }, new object[] { d.PrimaryAddress, d.SecondaryAddress, d.ManufacturerCode, d.Version, d.DeviceName });
+                    Assert.Equal(new object[] { 1, 12345678, "AMT", "15", "AMT water" }, new object[] { d.PrimaryAddress, d.SecondaryAddress, d.ManufacturerCode, d.Version, d.DeviceName });
                     Assert.Equal("123456", Host.Point(d, "Volume").Value);
                     foreach (connCondition mode in new[] { connCondition.secondary, connCondition.complete })
                     {

@@ -22,7 +22,7 @@ namespace MBus.Tests
                 {
                     Host host = new Host(line);
                     DeviceData d = Assert.Single(host.Search(connCondition.complete, 254, 254));
-                    Assert.Equal(new object[] { 1, 12345678, "AMT", "60", "TALRILIA IS" }, new object[] { d.PrimaryAddress, d.SecondaryAddress, d.ManufacturerCode, d.Version, d.DeviceName });
+                    Assert.Equal(new object[] { 1, 12345678, "AMT", "15", "AMT water" }, new object[] { d.PrimaryAddress, d.SecondaryAddress, d.ManufacturerCode, d.Version, d.DeviceName });
                     Assert.Equal("123456", Host.Point(d, "Volume").Value);
                     Assert.Contains(host.Dialogs, x => x.StartsWith("SearchProgress"));
                 });
@@ -41,7 +41,7 @@ namespace MBus.Tests
                     Assert.Equal(new object[] { 12345690, "AMT heat" }, new object[] { d.SecondaryAddress, d.DeviceName });
                     List<DeviceData> found = host.Search(connCondition.primary, 1, 4);
                     // the list keeps what earlier searches found
-                    Assert.Equal(new[] { "2 AMT heat", "1 TALRILIA IS", "3 -" }, found.Select(x => x.PrimaryAddress + " " + x.DeviceName));
+                    Assert.Equal(new[] { "2 AMT heat", "1 AMT water", "3 -" }, found.Select(x => x.PrimaryAddress + " " + x.DeviceName));
                     Assert.Equal("ELS", found[2].ManufacturerCode);
                 });
             }
