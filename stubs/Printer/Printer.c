@@ -86,6 +86,8 @@ void *ppdOpenFile(const char *filename)
     FILE *fp = fopen(filename, "r");
     if (fp == NULL) return NULL;
     fclose(fp);
+    /* The description file cupsGetPPD made is not needed any more (Mono leaves it). */
+    if (strncmp(filename, "/tmp/printer", 12) == 0) unlink(filename);
     ppd_t *p = calloc(1, sizeof(ppd_t));
     p->file.language_level = 2;
     p->file.manufacturer = p->file.modelname = p->file.nickname = p->file.shortnickname = p->file.product = PRINTER;
