@@ -217,7 +217,7 @@ namespace MBusRacLib
 
         private static bool Complete(List<byte> b)
         {
-            if (b[0] == 0xE5) return b.Count == 1 ? true : false;
+            if (b[0] == 0xE5) return true;
             if (b[0] == 0x10) return b.Count >= 5;
             if (b[0] == 0x68 && b.Count >= 2) return b.Count >= b[1] + 6;
             return false;
