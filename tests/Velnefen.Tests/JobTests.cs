@@ -79,6 +79,8 @@ namespace Velnefen.Tests
                 p.Get<TextBox>("m_EBxTextFeld1").Text = "Kesselhaus Nord".PadRight(20);
                 p.Get<NumericUpDown>("m_NUD_Primary").Value = 7;
                 p.Get<ComboBox>("m_CBxBaudrate").SelectedIndex = 2;
+                p.Get<NumericUpDown>("m_NUD_Impulswert1").Value = 12.5m;
+                p.Call("m_NUD_Impulswert_KeyPress", null, new KeyPressEventArgs('5'));
                 p.Write();
                 // Write_Geraet reads the tab again from the meter, now at address 7
                 Assert.Equal("Kesselhaus Nord", p.Get<TextBox>("m_EBxTextFeld1").Text.TrimEnd());
@@ -88,6 +90,7 @@ namespace Velnefen.Tests
                 // baud switch (CI BD) to 9600, the port reopened at 9600
                 Assert.Contains("07BDFFFFFFFFB405FFFFFFFFFFFF", p.Line.Log);
                 Assert.Equal("9600", p.Get<ComboBox>("m_CBxBaudrate").Text);
+                Assert.Equal(12.5m, p.Get<NumericUpDown>("m_NUD_Impulswert1").Value);
             });
         }
 
@@ -103,18 +106,17 @@ namespace Velnefen.Tests
                 Assert.Equal("50 kW", limit.SubItems[4].Text);
                 Assert.Equal("Relais", p.Get<TextBox>("m_TBxAusgang1").Text);
 
-                string nr = limit.Text;
                 limit.Selected = true;
                 Plugin.OnForm<OutputFunction>(d =>
                 {
                     Assert.True(d.Controls.Find("m_RBtnFunktionGrenzwert", true).Cast<RadioButton>().Single().Checked);
-                    d.Controls.Find("m_RBtnFunktionInaktiv", true).Cast<RadioButton>().Single().Checked = true;
+                    d.Controls.Find("m_EBxParameter1", true)[0].Text = "75";
                     ((Button)d.Controls.Find("m_BtnSchreiben", true)[0]).PerformClick();
                 });
                 p.Write();
                 // Write_Karten reads the outputs again
-                Assert.Equal("Inaktiv", outputs.Items.Cast<ListViewItem>().Single(i => i.Text == nr).SubItems[1].Text);
-                Assert.DoesNotContain(outputs.Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == "Grenzwert");
+                limit = outputs.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Grenzwert");
+                Assert.Equal("75 kW", limit.SubItems[4].Text);
             });
         }
 
