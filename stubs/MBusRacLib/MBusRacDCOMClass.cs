@@ -15,7 +15,9 @@ namespace MBusRacLib
     /// Master side of an M-Bus line. Every call is complete when it returns (APPReceiveTest is then
     /// no longer 255): 0-3 the kind of a valid answer (0 long frame with data, 1 other long frame,
     /// 2 short frame, 3 E5), 4 no valid answer. APPReceiveError: 0 valid answer, 1 nothing received
-    /// (timeout, or a broadcast), 3 bytes received but no valid frame (collision, checksum).
+    /// (timeout, or a broadcast), 3 bytes received but no valid frame (collision, checksum); such a
+    /// frame is sent again up to COMRetries times. The first answer byte is awaited COMTimeout +
+    /// COMTimeoutOffset ms, the next ones COMTimeoutByte ms; COMDeadtime ms pass before each send.
     /// COM&lt;n&gt; is mapped to a device path by the environment variable MBUSRACLIB_COM&lt;n&gt;, else by the
     /// appSettings key "COM&lt;n&gt;" in MBusRacLib.dll.config, else "COM&lt;n&gt;" on Windows and
     /// /dev/ttyS&lt;n-1&gt; elsewhere.
