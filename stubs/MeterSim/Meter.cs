@@ -238,7 +238,7 @@ namespace MeterSim
         }
 
         /// <summary>
-        /// One record write: 017A sets the primary address; else the record of the same quantity takes
+        /// One record write: 017A sets the primary address (0-250); else the record of the same quantity takes
         /// the value (a time point is converted between types F and G; storage 0 sets the clock).
         /// Returns false when the meter has no such record.
         /// </summary>
@@ -246,6 +246,8 @@ namespace MeterSim
         {
             if (w.VifCode == 0x7A && w.Vif.Length == 1 && w.Data.Length > 0)
             {
+                // 251-255 are no primary addresses
+                if (w.Data[0] > 250) return false;
                 Primary = w.Data[0];
                 foreach (DataRecord r in Records) if (r.SameQuantity(w)) r.Data = (byte[])w.Data.Clone();
                 return true;
