@@ -45,13 +45,14 @@ namespace Velnefen.Tests
         }
 
         [Fact]
-        public void AbsentMeterTriesEachBaudRateAndShowsNothing()
+        public void AbsentMeterTriesEachBaudRateAndReadsNoFurther()
         {
             Plugin.Run(p =>
             {
                 // connect: the host's baud rate, then 9600, 300 and 2400; the device tab tries again
                 Assert.True(System.Text.RegularExpressions.Regex.Matches(p.Line.Log, "com <- 10[57]B09").Count >= 8);
-                Assert.Equal("", p.Get<TextBox>("m_EBxTextFeld1").Text);
+                // without an answer the device tab reads nothing more
+                Assert.DoesNotContain("com <- 68", p.Line.Log);
                 Assert.Empty(p.Host.Errors);
             }, primary: 9);
         }
