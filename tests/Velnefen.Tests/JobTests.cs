@@ -77,6 +77,12 @@ namespace Velnefen.Tests
         {
             Plugin.Run(p =>
             {
+                // locked (level 2): raising the temporary lock level twice opens the parameters
+                Assert.False(p.Get<NumericUpDown>("m_NUD_Impulswert1").Enabled);
+                p.Call("m_BtnErhoehen_Click", null, EventArgs.Empty);
+                p.Call("m_BtnErhoehen_Click", null, EventArgs.Empty);
+                Assert.Equal("0", p.Get<TextBox>("m_TBxLockTemp").Text);
+                Assert.True(p.Get<NumericUpDown>("m_NUD_Impulswert1").Enabled);
                 p.Get<TextBox>("m_EBxTextFeld1").Text = "Kesselhaus Nord".PadRight(20);
                 p.Get<NumericUpDown>("m_NUD_Primary").Value = 7;
                 p.Get<ComboBox>("m_CBxBaudrate").SelectedIndex = 2;

@@ -11,7 +11,7 @@ namespace MeterSim.Kinds
     /// 02 &lt;offset&gt; &lt;block&gt; &lt;len&gt; read (RSP_UD with the record 0F offset block bytes, the bytes LSB
     /// first: highest address first), 00 &lt;offset&gt; &lt;block&gt; &lt;len&gt; the same for the memory dump,
     /// 03 &lt;offset&gt; &lt;block&gt; &lt;bytes&gt; write (LSB first: the last byte to the lowest address),
-    /// 0A raise the lock level, 14/15 display light off/on, other commands acknowledged. Multi-byte values
+    /// 0A raise the temporary lock level (byte 3E03), 14/15 display light off/on, other commands acknowledged. Multi-byte values
     /// (floats, type F) stand in memory most significant byte first, texts first character first.
     /// A readout selection picks the records of the same storage, tariff, subunit and VIF, else the first
     /// register of that quantity (any unit of it); an empty CI 51 telegram goes back to the full readout.
@@ -22,7 +22,7 @@ namespace MeterSim.Kinds
     public class Velnefen : Meter
     {
         private const int TextBlock = 0x1E00, TextLength = 40;
-        private const int LockLevel = 0x0E00, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400;
+        private const int LockLevelTemp = 0x3E03, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400;
 
         public override void Load(XmlElement e)
         {
@@ -59,9 +59,9 @@ namespace MeterSim.Kinds
             }
             if (d.Length >= 1 && d[0] == 0x0A)
             {
-                // Sperrstufe erhöhen: level 2 (00) -> 1 (80) -> 0 (C0)
-                int level = Memory[LockLevel] & 0xC0;
-                Memory[LockLevel] = (byte)((Memory[LockLevel] & 0x3F) | (level == 0x00 ? 0x80 : 0xC0));
+                // Sperrstufe erhöhen (the temporary one): level 2 (00) -> 1 (80) -> 0 (C0, all parameters open)
+                int level = Memory[LockLevelTemp] & 0xC0;
+                Memory[LockLevelTemp] = (byte)((Memory[LockLevelTemp] & 0x3F) | (level == 0x00 ? 0x80 : 0xC0));
             }
             if (d.Length >= 1 && (d[0] == 0x14 || d[0] == 0x15))
             {
