@@ -13,7 +13,7 @@
 #include <unistd.h>
 
 #define MAX_DEVICES 32
-#define TIMEOUT_MS 150
+#define TIMEOUT_MS 250 /* a meter answers within 330 bit times + 50 ms (190 ms at 2400 baud) */
 #define BYTE_TIMEOUT_MS 50
 
 struct device {
