@@ -32,6 +32,7 @@ namespace TalteTo.Tests
             t.GetField("CONFIGPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(strDir, "config") + "/");
             try
             {
+                using (TestShared.MeterLine line = new TestShared.MeterLine())
                 using (TALRILIAWinII.TALRILIAWinII host = new TALRILIAWinII.TALRILIAWinII())
                 {
                     host.WindowState = FormWindowState.Normal;
@@ -39,11 +40,19 @@ namespace TalteTo.Tests
                     Application.DoEvents();
                     Device.DeviceManager devices = Plugin.Get<Device.DeviceManager>(host, "_dvmDeviceManager");
                     Device.DeviceList list = Plugin.Get<Device.DeviceList>(host, "devDeviceList");
-                    devices.SearchConditions.ConnectionType = 1;
-                    devices.ConnectionSettings.ComPort = 1;
-                    list.Devices.Add(new Device.DeviceData { ManufacturerCode = "AMT", Version = "D4", PrimaryAddress = 30, SecondaryAddress = 40000030 });
-                    devices.AvailableDeviceDrivers = Plugin.Get<DeviceDriver.DeviceDriverManager>(host, "_ddmDeviceDriverManager").AvilableDeviceDrivers;
-                    list.Refresh();
+                    devices.ConnectionSettings.ComPort = line.ComPort;
+                    devices.ConnectionSettings.Baudrate = 2400;
+
+                    // Search by the primary address as a user would.
+                    Device.SearchCondition scs = Plugin.Get<Device.SearchCondition>(host, "scsSearchConditions");
+                    Plugin.Get<ComboBox>(scs, "cmbSearchMode").SelectedIndex = (int)Device.connCondition.primary;
+                    Plugin.Get<RadioButton>(scs, "robSingleDevice").Checked = true;
+                    Plugin.Get<NumericUpDown>(scs, "nudSingleAddress").Value = 30;
+                    using (Dialogs d = new Dialogs(f => true, 60))
+                    {
+                        Plugin.Get<Button>(scs, "btnSearch").PerformClick();
+                        Dialogs.Wait(() => list.Devices.Count > 0, 60);
+                    }
                     ListView lsvMeters = Plugin.Get<ListView>(list, "lsvDevices");
                     Assert.Equal("VELNEFEN master", lsvMeters.Items[0].Text);
                     lsvMeters.Items[0].Selected = true;
