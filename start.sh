@@ -18,4 +18,7 @@ for p in 014_Default/DefaultPlugin 001_TalriliaIS/TalriliaIS 005_aquadataPlugin/
   done
 done
 [ -f stubs/start-standins.sh ] && . stubs/start-standins.sh
+# the print system stand-in (stubs/Printer): print jobs land as .ps files in $PRINTER_SPOOL
+export LD_LIBRARY_PATH="$PWD/stubs/Printer/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
+export PRINTER_SPOOL=${PRINTER_SPOOL:-/tmp}
 mono 003_TALRILIAWinII/bin/Debug/net48/TALRILIAWinII.exe "$@"
