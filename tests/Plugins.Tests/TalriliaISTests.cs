@@ -107,7 +107,7 @@ namespace Plugins.Tests
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal(new[] { "10,21000010,AMT,68 -> 12,21000010,AMT,68" }, s.Host.Changes);
                     string[] sent = Payloads(line, mark, "10000021");
-                    Assert.Equal(new[] { "0F03000A07", "0F03001440A00000", "0F03003288130000",
+                    Assert.Equal(new[] { "0F03000A07", "0F0300140000A040", "0F03003288130000",
                         "0F03001E2065706D7550", "0F03061E202020202037",
                         "0F030C1E202020202020", "0F03121E202020202020", "0F03181E202020202020", "0F031E1E2020",
                         "017A0C", "0F06", "0F0D", "50" }, sent);

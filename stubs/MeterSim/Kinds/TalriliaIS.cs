@@ -2,7 +2,7 @@
 //
 // Vendor memory (0F02 read / 0F03 write): the 16-bit address goes LSB first (<offset> <block>).
 //   0002 firmware version, 0A00 medium, 0C00 version byte (unit and debounce filter), 0E00 lock byte
-//   (00/40 = unlocked), 1400 pulse value (float, most significant byte first), 1E00-1E1F measuring point
+//   (00/40 = unlocked), 1400 pulse value (float, LSB first), 1E00-1E1F measuring point
 //   label (32 characters kept last character first: a write's offset is the text position), 3200 meter
 //   reading (int32, LSB first, kWh/MJ), 3400 meter reading in 0.1 m3 (int32), 3401 pulse count (int32).
 // The readout records of the reading (0403, 0413 in litres, 046E) and of the pulse value (05 86/96 28/38)
@@ -83,7 +83,7 @@ namespace MeterSim.Kinds
                 if (v.Length == 1 && v[0] == 0x6E) r.Data = r.Encode(Int32At(0x3401).ToString());
                 if (v.Length == 2 && (v[0] == 0x86 || v[0] == 0x96) && r.DataField == 0x5 && Memory.Length >= 0x1404)
                 {
-                    r.Data = new byte[] { Memory[0x1403], Memory[0x1402], Memory[0x1401], Memory[0x1400] };
+                    r.Data = new byte[] { Memory[0x1400], Memory[0x1401], Memory[0x1402], Memory[0x1403] };
                 }
             }
             return base.Readout();
