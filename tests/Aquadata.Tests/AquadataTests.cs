@@ -11,6 +11,11 @@ namespace Aquadata.Tests
 {
     public class AquadataTests
     {
+        public AquadataTests()
+        {
+            Gui.Culture = new System.Globalization.CultureInfo("de-DE");
+        }
+
         [Fact]
         public void Load_ReadsAndShowsMeter_StatusBitsLoggerListToolTips()
         {
@@ -60,7 +65,7 @@ namespace Aquadata.Tests
                 using (MeterLine line = new MeterLine())
                 using (Started s = new Started(line))
                 {
-                    int before = Meter.Requests(line).Count;
+                    int before = line.Requests().Length;
                     Gui.Get<Control>(s.Plugin, "txtFabricationNumber").Text = "";
                     Gui.Get<ListView>(s.Plugin, "lsvVorwerte").Items.Clear();
                     Gui.Click(s.Plugin, "btnReadParameters_Click");
@@ -68,7 +73,7 @@ namespace Aquadata.Tests
                     Assert.Equal("71234567", s.Text("txtFabricationNumber"));
                     Assert.Equal(12, Gui.Get<ListView>(s.Plugin, "lsvVorwerte").Items.Count);
                     // REQ_UD2 to address 20, then the memory reads of next billing date, pulse value and lock byte
-                    string[] sent = Meter.Requests(line).Skip(before).ToArray();
+                    string[] sent = line.Requests().Skip(before).ToArray();
                     Assert.Matches("^10[57]B14", sent[0]);
                     Assert.Contains("510F02001602", sent[1]);
                     Assert.Contains("510F02001402", sent[2]);
@@ -98,7 +103,7 @@ namespace Aquadata.Tests
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal(new[] { "20,30000020,AMT,E8 -> 21,30000021,AMT,E8" }, s.Host.Changes);
                     // read back from the meter under its new address
-                    Assert.Matches("^10[57]B15", Meter.Requests(line).Last(r => r.StartsWith("10")));
+                    Assert.Matches("^10[57]B15", line.Requests().Last(r => r.StartsWith("10")));
                     Assert.Equal("21", s.Text("txtMbusPrimary"));
                     Assert.Equal("30000021", s.Text("txtMbusSecondary"));
                     Assert.Equal(new DateTime(2027, 6, 30), Gui.Get<DateTimePicker>(s.Plugin, "dtpNextDueDay").Value);
@@ -157,7 +162,7 @@ namespace Aquadata.Tests
                         Assert.InRange(Deviation(s), 89, 91);
                         Gui.Click(s.Plugin, "btnParametrizeSystemtime_Click");
                         Assert.Empty(s.Host.Errors);
-                        Assert.Contains(Meter.Requests(line), r => r.Contains("51046D"));
+                        Assert.Contains(line.Requests(), r => r.Contains("51046D"));
                         Assert.InRange(Deviation(s), -1, 1);
                         Assert.Equal(DateTime.Now.ToString("dd.MM.yyyy"), s.Text("txtDeviceTime").Substring(0, 10));
                     }
@@ -210,7 +215,7 @@ namespace Aquadata.Tests
                     Assert.False(hidden.Visible);
                     Gui.Click(s.Plugin, "btnSetProtection_Click");
                     Assert.Empty(s.Host.Errors);
-                    Assert.Contains("510F0A", Meter.Requests(line).Last());
+                    Assert.Contains("510F0A", line.Requests().Last());
                     // shown after the next read: write protection set, locked values disabled
                     Gui.Click(s.Plugin, "btnReadParameters_Click");
                     Assert.True(Gui.Checked(s.Plugin, "pcbWriteProtection"));
@@ -223,7 +228,7 @@ namespace Aquadata.Tests
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal("22", s.Text("txtMbusPrimary"));
                     Assert.Equal("101,234", s.Text("txtMeterIndex"));
-                    Assert.DoesNotContain(Meter.Requests(line), r => r.Contains("510413"));
+                    Assert.DoesNotContain(line.Requests(), r => r.Contains("510413"));
                 }
             });
         }
@@ -244,7 +249,7 @@ namespace Aquadata.Tests
                     Assert.Equal(new[] { "20,30000020,AMT,E8 -> 20,30000099,AMT,E8" }, s.Host.Changes);
                     Assert.Equal("30000099", s.Text("txtMbusSecondary"));
                     // every session selects (CI 52 at 253) and ends with SND_NKE to 253
-                    string[] sent = Meter.Requests(line).ToArray();
+                    string[] sent = line.Requests();
                     Assert.Contains("5299000030FFFFFFFF", sent[sent.Length - 6]);
                     Assert.StartsWith("1040FD", sent.Last());
                 }

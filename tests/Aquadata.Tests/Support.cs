@@ -1,5 +1,5 @@
-// Test helpers: a German GUI thread with a time limit, the aquadata control started as the host starts it,
-// its private members, modal dialogs, and the frames the meter stand-in received.
+// Test helpers: the aquadata control started as the host starts it, its status pictures, the meter clock
+// (the GUI helpers are in tests/Shared/Gui.cs).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -12,92 +12,20 @@ using aquadataPlugin;
 using PluginInterface;
 using TestShared;
 
-namespace Aquadata.Tests
+namespace TestShared
 {
-    static class Gui
+    static partial class Gui
     {
-        /// <summary>Runs body on a fresh STA thread in culture de-DE; fails after timeoutMs.</summary>
-        public static void Run(Action body, int timeoutMs = 90000)
-        {
-            Exception error = null;
-            Thread t = new Thread(() => { try { body(); } catch (Exception ex) { error = ex; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.CurrentCulture = t.CurrentUICulture = new CultureInfo("de-DE");
-            t.IsBackground = true;
-            t.Start();
-            if (!t.Join(timeoutMs)) throw new TimeoutException("GUI test did not finish in time");
-            if (error != null) throw new Exception("GUI test failed", error);
-        }
-
-        public static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
-        public static void Click(object o, string handler)
-        {
-            o.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { o, EventArgs.Empty });
-        }
-
-        /// <summary>Calls open (which shows a modal dialog); each new visible form is handed to answer.</summary>
-        public static void Modal(Action open, Action<Form> answer)
-        {
-            HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 150 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.Visible && seen.Add(f)) answer(f);
-            };
-            timer.Start();
-            try { open(); } finally { timer.Stop(); timer.Dispose(); }
-        }
-
-        /// <summary>Answers a file dialog with a full path and its accept button.</summary>
-        public static void SaveAs(Form dialog, string path)
-        {
-            ComboBox name = All(dialog).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown);
-            name.Text = path;
-            ((Button)dialog.AcceptButton).PerformClick();
-        }
-
-        public static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control x in c.Controls)
-            {
-                yield return x;
-                foreach (Control y in All(x)) yield return y;
-            }
-        }
-
         /// <summary>True when a status picture shows the checked box (its centre is filled).</summary>
         public static bool Checked(object o, string pictureBox)
         {
             return ((Bitmap)Get<PictureBox>(o, pictureBox).Image).GetPixel(6, 6).R < 128;
         }
-
-        public static void Pump()
-        {
-            for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(20); }
-        }
     }
+}
 
-    class RecordingHost : IPluginHost
-    {
-        public List<string> Errors = new List<string>();
-        public List<string> Changes = new List<string>();
-
-        public void Error(int intErrorCode, string strErrorMessage, IPlugin Plugin)
-        {
-            Errors.Add(intErrorCode + ": " + strErrorMessage);
-        }
-
-        public void MeterChanged(int op, int os, string om, string ov, int np, int ns, string nm, string nv)
-        {
-            Changes.Add(op + "," + os + "," + om + "," + ov + " -> " + np + "," + ns + "," + nm + "," + nv);
-        }
-    }
-
+namespace Aquadata.Tests
+{
     /// <summary>The plug-in control on a shown form, started as the host does: Host, Initialize (9 args), connect.</summary>
     sealed class Started : IDisposable
     {
@@ -132,13 +60,6 @@ namespace Aquadata.Tests
 
     static class Meter
     {
-        /// <summary>The frames the meters received (hex), in order.</summary>
-        public static List<string> Requests(MeterLine line)
-        {
-            return line.Log.Split('\n').Where(l => l.StartsWith("com <- "))
-                .Select(l => l.Substring(7).Split(' ')[0].Trim()).ToList();
-        }
-
         /// <summary>Puts the meter clock off by the given minutes (SND_UD 046D, as a service tool would).</summary>
         public static void SetClock(MeterLine line, int primary, DateTime time)
         {

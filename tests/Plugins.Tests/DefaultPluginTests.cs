@@ -65,8 +65,8 @@ namespace Plugins.Tests
                     Assert.Equal("7", Gui.Get<TextBox>(s.Plugin, "tbxPrimaryAddress").Text);
                     Assert.Equal(9, Rows(s.Plugin).Length);
                     // the meter now answers at its new address only
-                    Assert.Contains("5190563412FFFFFFFFFFFFFFFF017A07", Meters.Requests(line).Single(r => r.Contains("017A")));
-                    string last = Meters.Requests(line).Last();
+                    Assert.Contains("5190563412FFFFFFFFFFFFFFFF017A07", line.Requests().Single(r => r.Contains("017A")));
+                    string last = line.Requests().Last();
                     Assert.Equal("07", last.Substring(4, 2));
                 }
             });
@@ -127,7 +127,7 @@ namespace Plugins.Tests
                         Assert.Empty(s.Host.Errors);
                         Assert.Equal("Unknown device", Gui.Get<Label>(s.Plugin, "lblDeviceName").Text);
                         Assert.Equal(new[] { "Energy ", "2500000", "[Wh]" }, Rows(s.Plugin)[0]);
-                        string[] sent = Meters.Requests(line).ToArray();
+                        string[] sent = line.Requests();
                         Assert.Contains("5290785634FFFFFFFF", sent[0]);
                         Assert.Equal("FD", sent[1].Substring(4, 2));
                         Assert.Equal("1040FD3D16", sent[2]);

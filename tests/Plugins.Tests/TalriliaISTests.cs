@@ -18,7 +18,7 @@ namespace Plugins.Tests
         static int Medium(TIS p) { return Gui.Get<ComboBox>(p, "cmbMedium").SelectedIndex; }
 
         /// <summary>Requests of the meters since the mark (frame hex).</summary>
-        static string[] Since(MeterLine line, int mark) { return Meters.Requests(line).Skip(mark).ToArray(); }
+        static string[] Since(MeterLine line, int mark) { return line.Requests().Skip(mark).ToArray(); }
 
         /// <summary>The user data of the SND_UDs since the mark, behind CI 51 and the address header if there is one.</summary>
         static string[] Payloads(MeterLine line, int mark, string id)
@@ -68,7 +68,7 @@ namespace Plugins.Tests
                 {
                     Type(s.Plugin, "tbxName", "edited");
                     Type(s.Plugin, "tbxMeterReading", "1");
-                    int mark = Meters.Requests(line).Count;
+                    int mark = line.Requests().Length;
                     Gui.Click(s.Plugin, "btnReadOut_Click");
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal("Keller Haus 3", Text(s.Plugin, "tbxName").TrimEnd());
@@ -102,7 +102,7 @@ namespace Plugins.Tests
                     Type(s.Plugin, "tbxPulseValue", "5");
                     Type(s.Plugin, "tbxMeterReading", "5000");
                     Type(s.Plugin, "tbxBusAddress", "12");
-                    int mark = Meters.Requests(line).Count;
+                    int mark = line.Requests().Length;
                     Write(s.Plugin);
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal(new[] { "10,21000010,AMT,68 -> 12,21000010,AMT,68" }, s.Host.Changes);
@@ -138,7 +138,7 @@ namespace Plugins.Tests
                     Gui.Get<CheckBox>(s.Plugin, "ckbLocSet").Checked = true;
                     Gui.Get<CheckBox>(s.Plugin, "ckbSetPCSystemTime").Checked = true;
                     Gui.Get<CheckBox>(s.Plugin, "ckbBaud300").Checked = true;
-                    int mark = Meters.Requests(line).Count;
+                    int mark = line.Requests().Length;
                     Write(s.Plugin);
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal(new[] { "10,21000010,AMT,68 -> 10,21000010,AMT,62" }, s.Host.Changes);
@@ -173,7 +173,7 @@ namespace Plugins.Tests
                     Gui.Get<ComboBox>(s.Plugin, "cmbMedium").SelectedIndex = 3;
                     Type(s.Plugin, "tbxMeterReading", "77");
                     Type(s.Plugin, "tbxName", "Neu");
-                    int mark = Meters.Requests(line).Count;
+                    int mark = line.Requests().Length;
                     Write(s.Plugin);
                     Assert.Empty(s.Host.Errors);
                     Assert.Single(s.Host.Changes);
@@ -219,7 +219,7 @@ namespace Plugins.Tests
                         Assert.True(Checked(s.Plugin, "ckbUnitM3"));
                         Assert.Equal("10", Text(s.Plugin, "tbxPulseValue"));
                         Assert.Equal("1000", Text(s.Plugin, "tbxMeterReadingBillingDate"));
-                        Assert.Equal("1040FD3D16", Meters.Requests(line).Last());
+                        Assert.Equal("1040FD3D16", line.Requests().Last());
                     }
                     using (var s = new Started<TIS>(line, 1, 40, 21000040, "68"))
                     {

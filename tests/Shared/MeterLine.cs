@@ -2,6 +2,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 
@@ -50,6 +51,13 @@ namespace TestShared
         public string Log
         {
             get { lock (_log) return _log.ToString(); }
+        }
+
+        /// <summary>The frames the meters received on the COM line (hex), in order.</summary>
+        public string[] Requests()
+        {
+            return Log.Split('\n').Where(l => l.StartsWith("com <- "))
+                .Select(l => l.Substring(7).Split(' ')[0].Trim()).ToArray();
         }
 
         private Process Start(string file, string args)
