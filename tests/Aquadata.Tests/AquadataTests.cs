@@ -52,7 +52,6 @@ namespace Aquadata.Tests
                     Assert.StartsWith("Primäre MBus Adresse.", tips.GetToolTip(Gui.Get<Control>(s.Plugin, "txtMbusPrimary")));
                     Assert.Equal("Die Kennung des Herstellers (AMT=Dradatia).", tips.GetToolTip(Gui.Get<Control>(s.Plugin, "lblMbusManufacturer")));
                     Assert.Equal("Gerätezeit", s.Text("gbxDeviceTime"));
-                    Shots.Take("aquadata-loaded");
                 }
             });
         }
@@ -97,9 +96,7 @@ namespace Aquadata.Tests
                     Gui.Get<Control>(s.Plugin, "txtOutputImpulse").Text = "25";
                     Gui.Get<Control>(s.Plugin, "txtMeterIndex").Text = "150,5";
                     Gui.Get<ComboBox>(s.Plugin, "cboMedium").SelectedValue = "22";
-                    Shots.Take("aquadata-write-before");
                     Gui.Click(s.Plugin, "btnWriteParameters_Click");
-                    Shots.Take("aquadata-write-after");
                     Assert.Empty(s.Host.Errors);
                     Assert.Equal(new[] { "20,30000020,AMT,E8 -> 21,30000021,AMT,E8" }, s.Host.Changes);
                     // read back from the meter under its new address
@@ -296,7 +293,6 @@ namespace Aquadata.Tests
                     Assert.Equal(DeviceDriver.DeviceDriverInfoState.CONNECTED, Gui.Get<DeviceDriver.DeviceDriverInfo>(host, "ddiDeviceDriverInfo").State);
                     Assert.Equal("71234567", Gui.Get<Control>(plugin, "txtFabricationNumber").Text);
                     Assert.Equal("Serial number:", Gui.Get<Control>(plugin, "lblSerialNumber").Text);
-                    Shots.Take("aquadata-in-host");
                     // a language change as the host makes it: the German texts come from the plug-in's folder
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de");
                     plugin.cultureChanged();

@@ -75,22 +75,6 @@ namespace Aquadata.Tests
 
 namespace Aquadata.Tests
 {
-    static class Shots
-    {
-        /// <summary>Screenshot of the X display into $AQUADATA_SHOTS/name.png when that variable is set.</summary>
-        public static void Take(string name)
-        {
-            string dir = Environment.GetEnvironmentVariable("AQUADATA_SHOTS");
-            if (string.IsNullOrEmpty(dir)) return;
-            Gui.Pump();
-            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start("import", "-window root " + System.IO.Path.Combine(dir, name + ".png")))
-                p.WaitForExit(10000);
-        }
-    }
-}
-
-namespace Aquadata.Tests
-{
     /// <summary>The main program on a temporary installation whose plugins folder holds the aquadata plug-in.</summary>
     static class Installed
     {
