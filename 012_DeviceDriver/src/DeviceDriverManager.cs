@@ -50,10 +50,14 @@ namespace DeviceDriver
 		
 		#region Properties
 
+		/// <summary>
+		/// The host names the folder with backslashes; plug-ins and their libraries are loaded from it, so it is
+		/// kept with the platform's separator (Mono finds a plug-in's .config and native libraries beside it).
+		/// </summary>
 		public String DeviceDriverPath
 		{
 			get{return _strDeviceDriverPath;}
-			set{_strDeviceDriverPath=value;}
+			set{_strDeviceDriverPath=value.Replace('\\', Path.DirectorySeparatorChar);}
 		}
 
 		public List<DeviceDriverData> AvilableDeviceDrivers

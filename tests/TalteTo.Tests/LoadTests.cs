@@ -27,7 +27,8 @@ namespace TalteTo.Tests
             foreach (string strLang in new string[] { "de", "en" }) Directory.CreateDirectory(Path.Combine(strDir, "documentation", strLang));
             Environment.SetEnvironmentVariable("DEVICECONNECTION_DATA", null);
             Type t = typeof(TALRILIAWinII.TALRILIAWinII);
-            t.GetField("DEVICEDRIVERPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(strDir, "plugins"));
+            // (named with a backslash, as the program names its own)
+            t.GetField("DEVICEDRIVERPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, strDir + "\\plugins");
             t.GetField("DOCUPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(strDir, "documentation") + "/");
             t.GetField("CONFIGPATH", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(strDir, "config") + "/");
             try
