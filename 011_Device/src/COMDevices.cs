@@ -292,9 +292,9 @@ namespace Device
                         btySecondaryAddress[i] = getNibbleAtPosition(i, intLowerValue);
                     }
                 }
-                // Stops on overflow of digit 0, on cancellation, or when the digits reach the
-                // upper bound. With an upper bound of 0, no selection is sent.
-                while (!bolEnd && (intBasisAdr < intUpperValue && !bgwWorker.CancellationPending))
+                // Stops on overflow of digit 0, on cancellation, or when the digits pass the
+                // upper bound.
+                while (!bolEnd && (intBasisAdr <= intUpperValue && !bgwWorker.CancellationPending))
                 {
                     Thread.Sleep(intWaitTime);
                     // Runs before every send. It masks the digits after the current position and
@@ -310,7 +310,8 @@ namespace Device
                         {
                             // A clean reply is one meter: report it and step to the next value. A
                             // reply that is not clean narrows the mask by one digit, starting from
-                            // the lower bound's digit there. At the last digit it steps instead.
+                            // the lower bound's digit there while the digits before it are the lower
+                            // bound's, else from 0. At the last digit it steps instead.
                             if (mbsMbus.APPReceiveError == 0 && mbsMbus.APPReceiveTest != 4)
                             {
                                 DeviceData mtrFoundMeter = getMeter(mbsMbus, intLowerValue, intUpperValue, true);
@@ -324,7 +325,8 @@ namespace Device
                             else if (intPosition < 7)
                             {
                                 intPosition++;
-                                btySecondaryAddress[intPosition] = getNibbleAtPosition(intPosition, intLowerValue);
+                                int intDivisor = (int)Math.Pow(10, 8 - intPosition);
+                                btySecondaryAddress[intPosition] = getActualSecondaryAddress(btySecondaryAddress) / intDivisor == intLowerValue / intDivisor ? getNibbleAtPosition(intPosition, intLowerValue) : (byte)0;
                             }
                             else
                             {

@@ -57,8 +57,9 @@ namespace MBus.Tests
                     Host host = new Host(line);
                     DeviceData d = Assert.Single(host.Search(connCondition.secondary, 34567890, 34567890));
                     Assert.Equal(3, d.PrimaryAddress);
-                    // two AMT meters in the range answer the wildcard selection together: the search narrows the mask
-                    List<DeviceData> found = host.Search(connCondition.secondary, 12345600, 12345699);
+                    // two AMT meters answer the wildcard selection together: the search narrows the mask from digit 0
+                    // on (above the lower bound's 9) down to the upper bound, where the second meter sits
+                    List<DeviceData> found = host.Search(connCondition.secondary, 12299999, 12345690);
                     Assert.Equal(new[] { 34567890, 12345678, 12345690 }, found.Select(x => x.SecondaryAddress));
                 });
             }
