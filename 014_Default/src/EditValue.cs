@@ -37,10 +37,9 @@ namespace Default
 			// 
 			// nudNewValue
 			// 
-			// The range is the one byte an address telegram carries; the meter decides which
-			// addresses it takes.
+			// The range is the primary addresses a meter takes (0 - 250), as the plug-in shows.
 			this.nudNewValue.Location = new System.Drawing.Point(12, 8);
-			this.nudNewValue.Maximum = new decimal(new int[] {255, 0, 0, 0});
+			this.nudNewValue.Maximum = new decimal(new int[] {250, 0, 0, 0});
 			this.nudNewValue.Minimum = new decimal(new int[] {0, 0, 0, 0});
 			this.nudNewValue.Name = "nudNewValue";
 			this.nudNewValue.Size = new System.Drawing.Size(132, 20);

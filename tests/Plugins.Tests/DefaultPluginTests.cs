@@ -73,15 +73,15 @@ namespace Plugins.Tests
         }
 
         [Fact]
-        public void Edit_AddressTheMeterRefuses_ReportsAddressError()
+        public void Edit_MeterDoesNotAnswer_ReportsAddressError()
         {
             Gui.Run(() =>
             {
                 using (MeterLine line = new MeterLine())
-                using (var s = new Started<DefaultPlugin>(line, 1, 10, 21000010, "68"))
+                using (var s = new Started<DefaultPlugin>(line, 1, 99, 99999999, "68"))
                 {
-                    Assert.Equal("TALRILIA IS", Gui.Get<Label>(s.Plugin, "lblDeviceName").Text);
-                    Edit(s.Plugin, 251);
+                    s.Host.Errors.Clear();
+                    Edit(s.Plugin, 7);
                     Assert.Equal(new[] { "25: The meter did not accept the new primary address." }, s.Host.Errors);
                     Assert.Empty(s.Host.Changes);
                 }
