@@ -220,6 +220,9 @@ namespace Setup.Tests
             string text = Read(log);
             Assert.Contains("TalriliaWin Installation Manager started up.", text);
             Assert.Contains("Entered state : DRATAVIO.StateSelectLanguage", text);
+            // the configuration's parameters are listed under both headings
+            Assert.Matches(@"Default Configuration Parameter:\s+Section : \s+Tag     : \s+Key     : ConfigFile", text);
+            Assert.Matches(@"Current Configuration Parameter:\s+Section : \s+Tag     : \s+Key     : INSTALLDIR\s+Value   : /opt/Dradatia", text);
         }
 
         static string Read(string file)
