@@ -67,10 +67,9 @@ namespace MyPage
 				this.Cursor = Cursors.Default;
 				_bolDragStarted = false;
 				int intMousePositionX, intMousePositionY;
-				// The handler is wired only to lblIdentifier, so sender is always that Label.
 				// Screen coordinates let the receiver locate the drop target outside this control.
-				intMousePositionX = ((Label)sender).PointToScreen(e.Location).X;
-				intMousePositionY = ((Label)sender).PointToScreen(e.Location).Y;
+				intMousePositionX = Control.MousePosition.X;
+				intMousePositionY = Control.MousePosition.Y;
 				_mfpData.dragAndDropPage(intMousePositionX, intMousePositionY);
 			}
 		}

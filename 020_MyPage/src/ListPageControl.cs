@@ -219,11 +219,11 @@ namespace MyPage
 				int intMousePositionX;
 				int intMousePositionY;
 
-				// The cast holds because only the two labels route mouse events here. The point is
-				// in screen pixels.
-				Point theLabelPoint =  ((Label)sender).PointToScreen( e.Location );
+				// The release point is passed in screen pixels: the cursor's (under Mono, e.Location of
+				// a release left of the label has a wrong Y).
+				Point theLabelPoint =  Control.MousePosition;
 				intMousePositionX = theLabelPoint.X;
-				intMousePositionY = ((Label)sender).PointToScreen( e.Location ).Y;
+				intMousePositionY = theLabelPoint.Y;
 
 				_mfpData.dragAndDropPage( intMousePositionX, intMousePositionY );
 			}

@@ -88,7 +88,7 @@ namespace MyPage
             {
                 Cursor = Cursors.Default;
                 _bolDragStarted = false;
-                Point pntScreen = ((Label)sender).PointToScreen(e.Location);
+                Point pntScreen = Control.MousePosition;
                 _mfpData.dragAndDropPage(pntScreen.X, pntScreen.Y);
             }
         }
@@ -296,7 +296,7 @@ namespace MyPage
             {
                 Cursor = Cursors.Default;
                 _bolDragStarted = false;
-                Point pntScreen = ((Label)sender).PointToScreen(e.Location);
+                Point pntScreen = Control.MousePosition;
                 _mfpData.dragAndDropPage(pntScreen.X, pntScreen.Y);
             }
         }
@@ -448,7 +448,7 @@ namespace MyPage
             {
                 Cursor = Cursors.Default;
                 _bolDragStarted = false;
-                Point pntScreen = ((Label)sender).PointToScreen(e.Location);
+                Point pntScreen = Control.MousePosition;
                 _mfpData.dragAndDropPage(pntScreen.X, pntScreen.Y);
             }
         }

@@ -83,7 +83,7 @@ namespace MyPage
             {
                 Cursor = Cursors.Default;
                 _bolDragStarted = false;
-                Point pntScreen = ((Label)sender).PointToScreen(e.Location);
+                Point pntScreen = Control.MousePosition;
                 _mfpData.dragAndDropPage(pntScreen.X, pntScreen.Y);
             }
         }

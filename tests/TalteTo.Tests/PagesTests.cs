@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using MatrixAdministrator;
 using Xunit;
@@ -198,20 +199,20 @@ namespace TalteTo.Tests
                 Panel pnlPages = Plugin.Get<Panel>(frmMain, "pnlPages");
                 Assert.Equal(new string[] { "FloatPageControl" }, Types(pnlPages));
 
-                // Drag the unit page from the row and release it over the main screen.
+                // Drag the unit page from the row and release it over the main screen (left of the label).
                 p.Select(0, 0);
                 Label lblIdentifier = Plugin.Get<Label>(p.Pages[3], "lblIdentifier");
-                System.Drawing.Point pntLabel = lblIdentifier.PointToScreen(System.Drawing.Point.Empty);
-                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, frmMain.Left + 60 - pntLabel.X, frmMain.Top + 120 - pntLabel.Y, 0);
-                Plugin.Call(p.Pages[3], "PageMouseDown", lblIdentifier, e);
-                Plugin.Call(p.Pages[3], "PageMouseUp", lblIdentifier, e);
-                Application.DoEvents();
+                Drag(lblIdentifier.PointToScreen(new System.Drawing.Point(5, 5)), new System.Drawing.Point(frmMain.Left + 60, frmMain.Top + 120));
 
                 Assert.Equal("1.0.0.3;1.0.0.4;;;", p.Device(0, 0, 12, 9));
                 Assert.Equal(new string[] { "FloatPageControl", "ListPageControl" }, Types(pnlPages));
                 Assert.Empty(p.Host.Errors);
                 frmMain.Close();
                 Assert.Null(p.Field<Form>("_mscEditMainScreen"));
+                p.Field<ToolStripButton>("tsbMainScreen").PerformClick();
+                frmMain = p.Field<Form>("_mscEditMainScreen");
+                Assert.Equal(new string[] { "FloatPageControl", "ListPageControl" }, Types(Plugin.Get<Panel>(frmMain, "pnlPages")));
+                frmMain.Close();
             }
         }
 
@@ -239,6 +240,26 @@ namespace TalteTo.Tests
                 Assert.Equal("&Main Screen", frmMain.Text);
                 frmMain.Close();
             }
+        }
+
+        [DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(string strName);
+        [DllImport("libX11.so.6")] private static extern int XFlush(IntPtr ipDisplay);
+        [DllImport("libX11.so.6")] private static extern int XCloseDisplay(IntPtr ipDisplay);
+        [DllImport("libXtst.so.6")] private static extern int XTestFakeMotionEvent(IntPtr ipDisplay, int intScreen, int x, int y, ulong lngDelay);
+        [DllImport("libXtst.so.6")] private static extern int XTestFakeButtonEvent(IntPtr ipDisplay, uint intButton, bool bolPress, ulong lngDelay);
+
+        /// <summary>A drag as the user makes it: the X server (XTest) presses the left button at one screen point and releases it at the other.</summary>
+        private static void Drag(System.Drawing.Point pntFrom, System.Drawing.Point pntTo)
+        {
+            IntPtr ipDisplay = XOpenDisplay(null);
+            foreach (System.Drawing.Point pnt in new System.Drawing.Point[] { pntFrom, pntTo })
+            {
+                XTestFakeMotionEvent(ipDisplay, -1, pnt.X, pnt.Y, 0);
+                XTestFakeButtonEvent(ipDisplay, 1, pnt == pntFrom, 0);
+                XFlush(ipDisplay);
+                Dialogs.Wait(() => false, 1);
+            }
+            XCloseDisplay(ipDisplay);
         }
 
         private static string[] Types(Control ctlParent)
