@@ -279,6 +279,9 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
+            // Remember the input focus matrix number (the row's own matrix)
+            _intActiveMatrixNumber = _ipvRowNavigator.ActiveMatrix - 1;
+
             // Clear panel
             _rpvColumnNavigator.clearPanel();
             _rpvColumnNavigator.clearChannel();

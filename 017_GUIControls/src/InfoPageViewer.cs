@@ -123,7 +123,9 @@ namespace GUIControls
             else
             {
                 // Any node that is not top-level counts as a row. The row index passed here is
-                // zero-based, unlike the matrix number.
+                // zero-based, unlike the matrix number. The row's own matrix becomes the active one,
+                // though another matrix's rows were shown last.
+                _intActiveMatrix = e.Node.Parent.Index;
                 RowChanged(this.ActiveRow, _trvColumnNavigator.SelectedNode.Text);
             }
         }

@@ -55,6 +55,16 @@ namespace TalteTo.Tests
                 Plugin.Call(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "_tctChannel_Clicked", tct, EventArgs.Empty);
                 Assert.Equal("31", Dialogs.Find<TextBox>(p.Pages[0]).Text);
                 Assert.Equal("NoPageControl", p.Pages[2].GetType().Name);
+
+                // A row of either matrix, with the other's rows still expanded, shows its own pages.
+                p.Select(1);
+                Label lblCaption = Plugin.Get<Label>(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "lblCaption");
+                trv.SelectedNode = trv.Nodes[0].Nodes[1];
+                Assert.Equal("Device: Bus", lblCaption.Text);
+                Assert.Equal("30", Dialogs.Find<TextBox>(p.Pages[0]).Text);
+                trv.SelectedNode = trv.Nodes[1].Nodes[1];
+                Assert.Equal("Inputs: Input 2", lblCaption.Text);
+                Assert.Equal("90.5", Dialogs.Find<TextBox>(p.Pages[0], "tbxValue").Text);
                 Assert.Empty(p.Host.Errors);
             }
         }
