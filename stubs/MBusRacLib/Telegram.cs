@@ -221,11 +221,14 @@ namespace MBusRacLib
             return n == 0 ? "s" : n == 1 ? "min" : n == 2 ? "h" : "d";
         }
 
-        /// <summary>Unit with its factor: "[Wh] *1000", "[m3] *0.001", "[Wh]" for 10^0.</summary>
+        /// <summary>
+        /// Unit with its power of ten and factor: "[Wh] 10E3 (factor 1000)", "[m3] 10E-3 (factor 0.001)", "[Wh]"
+        /// for 10^0. VelnefenMB reads the power after "10E", TalriliaIS the factor's digits 1 and 0 at the end.
+        /// </summary>
         private static void Unit(Record r, string name, string unit, int exp)
         {
             string f = "";
-            if (exp != 0) f = " *" + Math.Pow(10, exp).ToString("0.#########", CultureInfo.InvariantCulture);
+            if (exp != 0) f = " 10E" + exp + " (factor " + Math.Pow(10, exp).ToString("0.#########", CultureInfo.InvariantCulture) + ")";
             r.Description = name + " [" + unit + "]" + f;
         }
 

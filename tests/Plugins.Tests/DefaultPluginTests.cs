@@ -41,8 +41,8 @@ namespace Plugins.Tests
                     Assert.Equal("AMTRON N", Gui.Get<Label>(s.Plugin, "lblDeviceName").Text);
                     string[][] rows = Rows(s.Plugin);
                     Assert.Equal(9, rows.Length);
-                    Assert.Equal(new[] { "Energy ", "4711", "[Wh] *1000" }, rows[0]);
-                    Assert.Equal(new[] { "Volume ", "98765", "[m3] *0.001" }, rows[1]);
+                    Assert.Equal(new[] { "Energy ", "4711", "[Wh] 10E3 (factor 1000)" }, rows[0]);
+                    Assert.Equal(new[] { "Volume ", "98765", "[m3] 10E-3 (factor 0.001)" }, rows[1]);
                     Assert.Equal(new[] { "Baud rate ", "2400", "[Baud]" }, rows[8]);
                 }
             });
@@ -109,7 +109,7 @@ namespace Plugins.Tests
                     Assert.Equal("Version byte\t14", lines[3]);
                     Assert.Equal("", lines[4]);
                     Assert.Equal("Description\tValue\tUnit", lines[5]);
-                    Assert.Equal("Energy \t4711\t[Wh] *1000", lines[6]);
+                    Assert.Equal("Energy \t4711\t[Wh] 10E3 (factor 1000)", lines[6]);
                     Assert.Equal(15, lines.Length);
                 }
             });
