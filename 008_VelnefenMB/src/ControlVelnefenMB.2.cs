@@ -481,8 +481,8 @@ namespace VelnefenMB
                     }
 
                     // A multi-record attribute, such as a due-date or logger entry, is spread over
-                    // fixed columns in this order: energy in kWh, volume in m3, time, a second
-                    // energy, a second time, then flow in m3/h.
+                    // fixed columns in this order: energy in kWh, volume in m3, time, power in
+                    // kW, a second time, then flow in m3/h.
                     if (null != attr.DataList  &&  0 < attr.DataList.Count  &&  DataType.NoData != attr.DataList[0].Type)
                     {
                         if (attr.DataList.Count > 1)
@@ -547,7 +547,7 @@ namespace VelnefenMB
                                 VelnefenMB.GetDigits(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, ref intDig, ref decDig, ref Konvertierbar);
                                 if (Konvertierbar)
                                 {
-                                    tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, "kWh");
+                                    tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, "kW");
                                 }
                                 else
                                 {

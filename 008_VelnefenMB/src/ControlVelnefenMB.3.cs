@@ -158,7 +158,7 @@ namespace VelnefenMB
                 m_TBxTempKaltseite.Text = read[i_TempKalt].Value + " °C";
                 m_TBxTempDifferenz.Text = read[i_TempDiff].Value + " K";
                 m_TBxDurchfluss.Text = read[i_Flow].Value + " m3/h";
-                m_TBxLeistung.Text = VelnefenMB.ChangeUnit(read[i_Power], VelnefenMB.Leistung1Format);
+                m_TBxLeistung.Text = VelnefenMB.ChangeUnit(read[i_Power].Data.Value, read[i_Power].Data.Description, "kW");
                 m_TBxLaufzeit.Text = read[i_Runtime].Value + " h";
 
                 bool bNamur = false;

@@ -68,6 +68,10 @@ namespace Velnefen.Tests
                 Assert.Equal("Kaltseite", p.Get<TextBox>("m_TBxEinbauseite").Text);
                 Assert.Equal("70.5 °C", p.Get<TextBox>("m_TBxTempWarmseite").Text.Replace(',', '.'));
                 Assert.Equal("4321 h", p.Get<TextBox>("m_TBxLaufzeit").Text);
+                // records 0406 (kWh), 0415 (0.1 m3), 052E (kW)
+                Assert.Equal("12345 kWh", p.Get<TextBox>("m_TBxEnergie").Text);
+                Assert.Equal("678.9 m3", p.Get<TextBox>("m_TBxVolumen").Text);
+                Assert.Equal("12.5 kW", p.Get<TextBox>("m_TBxLeistung").Text);
                 Assert.Equal("23", p.Get<TextBox>("m_TBxFW").Text);
             });
         }
@@ -135,7 +139,8 @@ namespace Velnefen.Tests
                 p.Tab(Page.Aufzeichnung);
                 ListView logger = p.Get<ListView>("m_LVwLogger");
                 Assert.Equal("30.11.2025", Cell(logger, 0, 0));
-                Assert.StartsWith("10", Cell(logger, 0, 1));
+                Assert.Equal("10000 kWh", Cell(logger, 0, 1));
+                Assert.Equal("20.5 kW", Cell(logger, 0, 4));
                 Assert.Equal("31.10.2025", Cell(logger, 1, 0));
                 ListView periods = p.Get<ListView>("m_LVwPeriode"), times = p.Get<ListView>("m_LVwIntegrationszeit");
                 Assert.Equal(1, (int)periods.SelectedItems[0].Tag);
@@ -205,9 +210,9 @@ namespace Velnefen.Tests
                     p.Write();
                 });
                 string text = File.ReadAllText(file);
-                Assert.Contains("Energie Eingang 1\t12.345 kWh", text.Replace(',', '.'));
+                Assert.Contains("Energie Eingang 1\t12345 kWh", text.Replace(',', '.'));
                 Assert.Contains("Temperatur Vorlauf\t70.5 C", text.Replace(',', '.'));
-                Assert.Contains("Aufzeichnung 1\t30.11.2025\t10.000 kWh", text.Replace(',', '.'));
+                Assert.Contains("Aufzeichnung 1\t30.11.2025\t10000 kWh", text.Replace(',', '.'));
             }
             finally { File.Delete(file); }
         }
