@@ -141,9 +141,10 @@ namespace MeterSim.Kinds
             if ((a[0] & 0x7F) == (r.Vif[0] & 0x7F)) return true;
             if (a[0] == 0xFD || a[0] == 0xFB) return false;
             // no record in the unit asked for: the first register of that quantity
+            if (all.Exists(o => SameVife(s, o) && (a[0] & 0x7F) == (o.Vif[0] & 0x7F))) return false;
             foreach (DataRecord o in all)
             {
-                if (SameVife(s, o) && ((a[0] & 0x7F) == (o.Vif[0] & 0x7F) || Quantity(o.Vif[0]) == Quantity(a[0]))) return o == r;
+                if (SameVife(s, o) && Quantity(o.Vif[0]) == Quantity(a[0])) return o == r;
             }
             return false;
         }
