@@ -238,6 +238,7 @@ namespace MBusRacLib
             if (len == 0) return "";
             if (v == 0x6D && len == 4) { r.TypeName = "TypF "; return DateF(b, pos); }
             if (v == 0x6C && len == 2) { r.TypeName = "TypG "; return DateG(b, pos); }
+            if (v == 0x6D && len == 3) { r.TypeName = "TypJ "; return (b[pos + 2] & 0x1F).ToString("00") + ":" + (b[pos + 1] & 0x3F).ToString("00") + ":" + (b[pos] & 0x3F).ToString("00"); }
             switch (type)
             {
                 case 0x5:
