@@ -8,8 +8,9 @@ namespace MeterSim.Kinds
     /// <summary>
     /// VELNEFEN MB. Vendor memory is addressed as block * 256 + offset (data file: at="BBOO"); the
     /// manufacturer data of a CI 51 telegram (behind the 12-byte header, or without it) is
-    /// 02 &lt;offset&gt; &lt;block&gt; &lt;len&gt; read (RSP_UD with the record 0F offset block bytes, the bytes LSB
-    /// first: highest address first), 00 &lt;offset&gt; &lt;block&gt; &lt;len&gt; the same for the memory dump,
+    /// 02 &lt;offset&gt; &lt;block&gt; &lt;len&gt; read (RSP_UD with the record 0F, the address of the parameter in the
+    /// meter's RAM for the blocks it keeps there (see Ram), else offset block, then the bytes LSB first: highest
+    /// address first), 00 &lt;offset&gt; &lt;block&gt; &lt;len&gt; the same with offset block for the memory dump,
     /// 03 &lt;offset&gt; &lt;block&gt; &lt;bytes&gt; write (LSB first: the last byte to the lowest address),
     /// 0A raise the temporary lock level (byte 3E03), 14/15 display light off/on, other commands acknowledged. Multi-byte values
     /// (floats, type F) stand in memory most significant byte first, texts first character first.
@@ -23,6 +24,11 @@ namespace MeterSim.Kinds
     {
         private const int TextBlock = 0x1E00, TextLength = 40;
         private const int LockLevelTemp = 0x3E03, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400;
+        /// <summary>The parameter blocks the meter keeps in RAM: block, RAM address of its offset 0.</summary>
+        private static readonly Dictionary<int, int> Ram = new Dictionary<int, int>
+        {
+            { 0x0C, 0xB7F5 }, { 0x10, 0xB699 }, { 0x12, 0xB69F }, { 0x16, 0xB6CE }, { 0x18, 0xB6DA }, { 0x1A, 0xB6E8 }, { 0x24, 0xB628 }, { 0x66, 0xB6F6 }
+        };
 
         public override void Load(XmlElement e)
         {
@@ -50,7 +56,8 @@ namespace MeterSim.Kinds
         {
             if (d.Length >= 4 && (d[0] == 0x02 || d[0] == 0x00))
             {
-                return ReadMemory((d[2] << 8) | d[1], d[3]);
+                int addr = (d[2] << 8) | d[1], ram;
+                return ReadMemory(addr, d[3], d[0] == 0x02 && Ram.TryGetValue(d[2], out ram) ? ram + d[1] : addr);
             }
             if (d.Length >= 3 && d[0] == 0x03)
             {
@@ -70,10 +77,11 @@ namespace MeterSim.Kinds
             return Ack();
         }
 
-        protected override byte[] ReadMemory(int addr, int len)
+        /// <summary>The record 0F, the address at (LSB first) and len bytes from addr.</summary>
+        private byte[] ReadMemory(int addr, int len, int at)
         {
             List<byte> p = new List<byte>(Header());
-            p.Add(0x0F); p.Add((byte)addr); p.Add((byte)(addr >> 8));
+            p.Add(0x0F); p.Add((byte)at); p.Add((byte)(at >> 8));
             for (int i = len - 1; i >= 0; i--) p.Add(Memory[(addr + i) & 0xFFFF]);
             Access = (Access + 1) & 0xFF;
             return LongFrame(0x08, Primary, 0x72, p.ToArray());
