@@ -886,7 +886,7 @@ namespace VelnefenMB
                                 bool ent1 = true, ent2 = true;
                                 VelnefenMB.NamurFilter.Data.Value = VelnefenMB.NamurFilter.ResponseHeader + parts[1];
                                 m_Device.GetNamurFilter(VelnefenMB.NamurFilter, ref ent1, ref ent2);
-                                m_Device.SetNamurFilter(ent1, ent2);
+                                m_Device.SetNamurFilter(!ent1, !ent2);
                                 break;
 
                             case AttributeId.Stichtag1:

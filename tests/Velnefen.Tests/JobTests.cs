@@ -246,7 +246,7 @@ namespace Velnefen.Tests
         [Fact]
         public void BackupToFileAndRestore()
         {
-            string file = Path.Combine(Path.GetTempPath(), "velnefen-backup-" + Guid.NewGuid().ToString("N") + ".txt");
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-backup-" + Guid.NewGuid().ToString("N") + ".txt"), again = file + ".2.txt";
             try
             {
                 Plugin.Run(p =>
@@ -268,9 +268,15 @@ namespace Velnefen.Tests
                     p.Tab(Page.Aufzeichnung);
                     Assert.Equal(1, (int)p.Get<ListView>("m_LVwPeriode").SelectedItems[0].Tag);
                     Assert.Equal(60, (int)p.Get<ListView>("m_LVwIntegrationszeit").SelectedItems[0].Tag);
+
+                    // saved again: the same file
+                    p.Tab(Page.Backup);
+                    Plugin.AnswerFileDialog(again);
+                    p.Call("m_BtnSichern_Click", null, EventArgs.Empty);
+                    Assert.Equal(File.ReadAllLines(file), File.ReadAllLines(again));
                 });
             }
-            finally { File.Delete(file); }
+            finally { File.Delete(file); File.Delete(again); }
         }
 
         [Fact]
