@@ -19,11 +19,12 @@ namespace MeterSim.Kinds
     /// The text field record (VIF FD 11) shows the text of memory block 1E, the pulse value records the floats
     /// of block 14.
     /// Writing 00 to block 48 offset 0 clears the logger (records of storage 3 and above, read by selection only).
+    /// Block 08 holds the secondary address (BCD, most significant byte first): the meter answers under it.
     /// </summary>
     public class Velnefen : Meter
     {
         private const int TextBlock = 0x1E00, TextLength = 40;
-        private const int LockLevelTemp = 0x3E03, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400;
+        private const int LockLevelTemp = 0x3E03, Light = 0x4C00, LoggerReset = 0x4800, PulseValues = 0x1400, SecondaryAddress = 0x0800;
         /// <summary>The parameter blocks the meter keeps in RAM: block, RAM address of its offset 0.</summary>
         private static readonly Dictionary<int, int> Ram = new Dictionary<int, int>
         {
@@ -34,6 +35,7 @@ namespace MeterSim.Kinds
         {
             base.Load(e);
             if (Memory.Length < 0x10000) Array.Resize(ref Memory, 0x10000);
+            Array.Copy(Hex.ToBytes(Id), 0, Memory, SecondaryAddress, 4);
         }
 
         protected override byte[] WriteData(byte[] data)
@@ -90,6 +92,7 @@ namespace MeterSim.Kinds
         protected override void WriteMemory(int addr, byte[] data)
         {
             for (int i = 0; i < data.Length; i++) Memory[(addr + i) & 0xFFFF] = data[data.Length - 1 - i];
+            if (addr < SecondaryAddress + 4 && addr + data.Length > SecondaryAddress) Id = Hex.Of(DataRecord.Sub(Memory, SecondaryAddress, 4));
             if (addr == LoggerReset && data.Length > 0 && data[0] == 0)
             {
                 Records.RemoveAll(r => r.Storage >= 3);
@@ -104,6 +107,7 @@ namespace MeterSim.Kinds
                 if (r.DataField == 0x0D && v.Length == 2 && v[0] == 0xFD && (v[1] & 0x7F) == 0x11) r.Data = TextRecordData();
                 // pulse values of input 1 and 2 (VIFE 28/29) are the floats at 1400 and 1404
                 if (r.DataField == 0x05 && v.Length == 2 && (v[1] & 0x7E) == 0x28) r.Data = FloatRecordData(PulseValues + 4 * (v[1] & 1));
+                if (r.VifCode == 0x78 && r.Data.Length == 4) r.Data = IdBytes;
             }
             List<DataRecord> sel = Selection;
             Selection = null;
