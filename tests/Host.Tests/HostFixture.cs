@@ -40,23 +40,7 @@ namespace Host.Tests
         /// <summary>Calls open (which shows modal dialogs); every new form is handed to answer, which must close it.</summary>
         public static List<Form> Modal(Action open, Action<Form> answer)
         {
-            HashSet<Form> before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            List<Form> seen = new List<Form>();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 150 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (!before.Contains(f) && !seen.Contains(f) && f.Visible)
-                    {
-                        seen.Add(f);
-                        answer(f);
-                    }
-                }
-            };
-            timer.Start();
-            try { open(); } finally { timer.Stop(); timer.Dispose(); }
-            return seen;
+            return TestShared.Gui.Modal(open, answer);
         }
 
         /// <summary>Calls show, which opens a context menu and tracks it; a helper thread closes the menu again
@@ -89,7 +73,7 @@ namespace Host.Tests
 
         public static void Pump()
         {
-            for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(20); }
+            TestShared.Gui.Pump();
         }
     }
 

@@ -1,4 +1,4 @@
-// Test helpers of the plug-in tests: a GUI thread with a time limit, answering modal dialogs, private
+// Test helpers of the GUI tests (plug-ins, host): a GUI thread with a time limit, answering modal dialogs, private
 // members, and a plug-in host that records what the plug-in tells it.
 using System;
 using System.Collections.Generic;
