@@ -235,7 +235,7 @@ namespace TalriliaIS
             // Items.Clear dropped the selection, so it is restored from the device value, which
             // needs the container to exist. A medium code beyond the list leaves nothing selected
             // (SelectedIndex -1).
-            if (_aicDeviceParameters.Medium < cmbMedium.Items.Count)
+            if (_aicDeviceParameters != null && _aicDeviceParameters.Medium < cmbMedium.Items.Count)
             {
                 cmbMedium.SelectedIndex = _aicDeviceParameters.Medium;
             }
