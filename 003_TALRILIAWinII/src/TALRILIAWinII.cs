@@ -378,7 +378,27 @@ namespace TALRILIAWinII
 
     private void mniAppResetClick(object sender, System.EventArgs e)
     {
-      _dvmDeviceManager.appReset(255); //Broadcast: 255
+      try
+      {
+        if (_ipiActivePlugin != null)
+        {
+          _ipiActivePlugin.disconnect();
+        }
+        _dvmDeviceManager.appReset(255); //Broadcast: 255
+        if (_ipiActivePlugin != null)
+        {
+          _ipiActivePlugin.connect();
+        }
+      }
+      catch (Exception ex)
+      {
+        CyteLor.ResourceFormatter formatError = CyteLor.ResourceFormatter.CreateInstance();
+        System.Windows.Forms.MessageBox.Show(ex.ToString(), formatError.getString("error") + ":", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        if (_ipiActivePlugin != null)
+        {
+          _ipiActivePlugin.connect();
+        }
+      }
     }
 
     private void mniInfoClick(object sender, System.EventArgs e)
