@@ -327,14 +327,14 @@ namespace aquadataPlugin
             this.btnExportParameterInformation.Enabled = false;
         }
         /// <summary>
-        /// Runs in every finally block, so the buttons come back even after a failed action. This
-        /// also enables btnParametrizeSystemtime again after displayDeviceData disabled it.
+        /// Runs in every finally block, so the buttons come back even after a failed action.
+        /// btnParametrizeSystemtime stays disabled while the last read showed the lock bit set.
         /// </summary>
         private void setGuiReady()
         {
             this.Cursor = Cursors.Default;
             
-            this.btnParametrizeSystemtime.Enabled = true;
+            this.btnParametrizeSystemtime.Enabled = _aquadataDeviceParameters == null || !_aquadataDeviceParameters.Sperrbit;
             this.btnWriteParameters.Enabled = true;
             this.btnReadParameters.Enabled = true;
             this.btnExportParameterInformation.Enabled = true;
