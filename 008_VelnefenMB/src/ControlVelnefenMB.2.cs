@@ -560,14 +560,13 @@ namespace VelnefenMB
                                 }
                             }
                             i++;
-                            // The value is guarded by the count check, but the header line still
-                            // indexes record i, so a short list can throw when the header is being
-                            // written.
+                            // The value and the header column are both guarded by the count check,
+                            // so a short list leaves both columns empty.
                             tmp = (i < attr.DataList.Count) ? DecodeTimeOfDay(((Data)attr.DataList[i]).Value) : "";
                             line += '\t' + tmp;
                             if (writeHead)
                             {
-                                header += '\t' + ((Data)attr.DataList[i]).Description;
+                                header += '\t' + ((i < attr.DataList.Count) ? ((Data)attr.DataList[i]).Description : "");
                             }
 
                             i++;
@@ -652,6 +651,7 @@ namespace VelnefenMB
             StreamWriter s = null;
             int i = -1;
             List<Attribute> read;
+            bool readOk = false;
 
             if (null == (s = GetOutputFile(string.Format("VelnefenMB_Backup_{0}.txt", m_Device.SecondaryAddress),
                 "txt files (*.txt)|*.txt|All files (*.*)|*.*")))
@@ -695,11 +695,21 @@ namespace VelnefenMB
                 m_Progress.SubProgressStartValue = 0;
                 m_Progress.SubProgressEndValue = read.Count;
                 m_Progress.Show();
-                m_Device.GetAttributes(ref read, new ProgressTickEvent(ProgressTick));
+                if ((ulong)m_Device.GetAttributes(ref read, new ProgressTickEvent(ProgressTick)) < (ulong)read.Count)
+                {
+                    string errOutput = "";
+                    m_Device.GetMBusState(ref errOutput);
+                    System.Windows.Forms.MessageBox.Show(errOutput, "MBus");
+                }
+                else
+                {
+                    readOk = true;
+                }
             }
             catch (Exception err)
             {
                 LastError = "BackupData - Get Attributes\t" + err.ToString();
+                System.Windows.Forms.MessageBox.Show(err.Message, "MBus");
             }
             finally
             {
@@ -714,6 +724,8 @@ namespace VelnefenMB
             {
                 string line = "";
                 string tmp = "";
+                if (!readOk)
+                    return;
                 foreach (Attribute attr in read)
                 {
                     try
