@@ -350,14 +350,13 @@ namespace Communication
             if (((2 <= (int)type) && ((int)type <= 7)) || (DataType.UnitPrecision == type))
             {
                 int yte = 0;
-                int mask = 0xFF;
                 // The loop always emits at least one byte, least significant first. For
-                // UnitPrecision only one byte is written; for INTn it runs from INT1 up to the
-                // given type, so INT4 gives four bytes. Example: 0x1234 as INT2 gives "3412".
-                for (DataType dt = DataType.INT1; (((int)dt <= (int)type) && (DataType.UnitPrecision != type)) || (DataType.INT1 == dt); dt++)
+                // UnitPrecision only one byte is written; for INTn it writes n bytes, so INT4
+                // gives four bytes. Example: 0x1234 as INT2 gives "3412".
+                int count = (DataType.UnitPrecision == type) ? 1 : (DataType.INT6 == type) ? 6 : (DataType.INT8 == type) ? 8 : ((int)type - (int)DataType.INT1 + 1);
+                for (int n = 0; n < count; n++)
                 {
-                    sRet += String.Format("{0:x02}", (value & mask) >> yte);
-                    mask <<= 8;
+                    sRet += String.Format("{0:x02}", ((long)value >> yte) & 0xFF);
                     yte += 8;
                 }
             }
@@ -1075,8 +1074,23 @@ namespace Communication
                     case 0x06:
                         DataLen = 6;
                         break;
+                    case 0x07:
+                        DataLen = 8;
+                        break;
+                    case 0x09:
+                        DataLen = 1;
+                        break;
+                    case 0x0A:
+                        DataLen = 2;
+                        break;
+                    case 0x0B:
+                        DataLen = 3;
+                        break;
                     case 0x0C:
                         DataLen = 4;
+                        break;
+                    case 0x0E:
+                        DataLen = 6;
                         break;
                 }
 
@@ -1315,8 +1329,8 @@ namespace Communication
 
         public String GetVersionByte()
         {
-            // The generation number must give at least two hex digits, otherwise Substring throws.
-            return this.m_RacDCOM.APPGenerationNo.ToString("X").Substring(0, 2);
+            // The low byte of the generation number is given as two hex digits.
+            return (this.m_RacDCOM.APPGenerationNo & 0xFF).ToString("X2").Substring(0, 2);
         }
 
         public int GetMedium()
