@@ -335,9 +335,9 @@ namespace Device
             // Stores the list position, so 0 means "COM" and 1 means "IrDA"; reordering the items
             // changes the meaning of saved settings.
             _cnsConnectionSettings.ConnectionCategory = cmbConnectionType.SelectedIndex;
-            // A speed must be selected here, since a null SelectedItem cannot be parsed. The
+            // With no speed selected, the previously saved speed is kept. The
             // values are limited to the list items 300, 2400 and 9600.
-            _cnsConnectionSettings.Baudrate = int.Parse(cmbCommunicationSpeed.SelectedItem.ToString());
+            if (cmbCommunicationSpeed.SelectedIndex != -1) { _cnsConnectionSettings.Baudrate = int.Parse(cmbCommunicationSpeed.SelectedItem.ToString()); }
             _cnsConnectionSettings.TimeoutOffset = tcbTimeOutOffset.Value;
             // Drops the "COM" prefix, so "COM12" becomes 12. With no port selected, or a port not
             // named COM<n> (Mono lists /dev/tty... names), the previously saved port is kept.
