@@ -128,9 +128,9 @@ namespace Device
 
                             for (intPrimaryAddress = intLowerValue; (intPrimaryAddress) <= intUpperValue && (!bgwWorker.CancellationPending); intPrimaryAddress++)
                             {
-                                // A budget of 50 ms with 100 ms steps makes the wait loop run
-                                // exactly once: sleep 100 ms, 50 - 100 = -50, one readMeter call.
-                                intMaxTimeout = 50;
+                                // A budget of 1000 ms with 100 ms steps lets the wait loop poll
+                                // up to ten times until the meter replies.
+                                intMaxTimeout = 1000;
                                 // Starts nonzero so that the wait loop is entered at least once.
                                 intMBusError = 1;
 
@@ -145,7 +145,7 @@ namespace Device
                                         readMeter(ref intErrorCode, ref intMBusError, ref intReadPrimaryAddress, ref intSecondaryAddress, chrVersionByte, chrManufacturerByte, payloadBytes);
                                     }
 
-                                    // Both codes must be 0; a reply arriving after the single poll
+                                    // Both codes must be 0; a reply arriving after the last poll
                                     // is not picked up.
                                     if (intErrorCode == 0 && intMBusError == 0)
                                     {
