@@ -267,6 +267,7 @@ namespace DRATAVIO
                     }
                 }
                 input.Close();
+                bResult = true;
             }
             catch (Exception e)
             {
