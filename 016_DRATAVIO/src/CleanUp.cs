@@ -66,12 +66,15 @@ namespace DRATAVIO
         else
           Helper.Log = " --- This product could NOT be found.";
 
-        results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
+        sw.Flush();
+        results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer(), 0, (int)ms.Length);
 
       }
       catch ( Exception ex )
       {
-        results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
+        if (null != sw)
+          sw.Flush();
+        results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer(), 0, (int)ms.Length);
         results += "\r\n\r\n" + ex.ToString();
       }
       finally
