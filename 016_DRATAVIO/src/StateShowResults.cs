@@ -35,13 +35,13 @@ namespace DRATAVIO
 				switch (perform)
 				{
 					// Enters the following state with this one as its predecessor. The state that
-					// call returns is not kept, so the caller gets the base result.
+					// call returns is handed back to the caller.
 					case State.EnumAction.Excution:
 						// Failures while entering are logged here, and the base result is still
 						// returned.
 						try
 						{
-							Next.Enter(this);
+							state = Next.Enter(this);
 						}
 						catch (Exception exc)
 						{
