@@ -539,7 +539,10 @@ namespace GUIControls
 
             foreach (TreeNode TreeNode in treenodetemp)
             {
-                templayer3.Nodes.Add(TreeNode);
+                if (TreeNode.ImageIndex != 10 && TreeNode.ImageIndex != 9)
+                {
+                    templayer3.Nodes.Add(TreeNode);
+                }
             }
 
             if (templayer != null)
