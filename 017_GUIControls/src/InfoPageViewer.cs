@@ -90,6 +90,7 @@ namespace GUIControls
             TreeNode treenodelocal = null;
 
             _trvColumnNavigator.Nodes.Clear();
+            _intActiveMatrix = -1;
             foreach (string strMatrix in strMatrices)
             {
  
@@ -118,7 +119,8 @@ namespace GUIControls
 
             if(foundIt == true)
             {
-                MatrixChanged(i,_trvColumnNavigator.Nodes[i-1].Text);
+                if (MatrixChanged != null)
+                    MatrixChanged(i,_trvColumnNavigator.Nodes[i-1].Text);
             }
             else
             {
@@ -126,7 +128,8 @@ namespace GUIControls
                 // zero-based, unlike the matrix number. The row's own matrix becomes the active one,
                 // though another matrix's rows were shown last.
                 _intActiveMatrix = e.Node.Parent.Index;
-                RowChanged(this.ActiveRow, _trvColumnNavigator.SelectedNode.Text);
+                if (RowChanged != null)
+                    RowChanged(this.ActiveRow, _trvColumnNavigator.SelectedNode.Text);
             }
         }
         
