@@ -823,7 +823,7 @@ namespace TalteTo
         }
 
         /// <summary>
-        /// objError is either an Int32 error code or a List&lt;ValidPage&gt; of failed pages. Any
+        /// objError is an Int32 error code, a List&lt;ValidPage&gt; of failed pages, or null when the job threw. Any
         /// exception text is appended after the code text, so both can show at once.
         /// </summary>
         void _pghMatrixAdministartor_WorkFinishedEvent(object objError, Exception excExcpetion)
@@ -838,7 +838,7 @@ namespace TalteTo
                 btnClone.Enabled = true;
             }
             //check if error returned is an error code
-            if (objError.GetType() == typeof(System.Int32))
+            if (objError is System.Int32)
             {
                 int intErrorCode = (int)objError;
                 // Code 0 counts as success and leaves the error tab hidden.
@@ -849,7 +849,7 @@ namespace TalteTo
                 }
             }
             //check if a list of error pages return and is not an empty list.
-            else if (objError.GetType() == typeof(List<ValidPage>))
+            else if (objError is List<ValidPage>)
             {
                 List<ValidPage> objErrorPages = (List<ValidPage>)objError;
                 if (objErrorPages != null && objErrorPages.Count > 0)

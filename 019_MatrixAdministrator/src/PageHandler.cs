@@ -1927,10 +1927,13 @@ namespace MatrixAdministrator
       // The worker is released before the GUI is told. A handler that starts a new job therefore
       // finds no old worker in its way. WorkFinishedEvent needs an attached handler, because the
       // delegate is invoked without a null check.
-      stopWork();
+      if (sender == this._bgwWorker)
+      {
+        stopWork();
+      }
       // Passes on the job's result (failure count or list of failed pages) together with any
       // exception the job threw.
-      WorkFinishedEventDelegate(e.Result, e.Error);
+      WorkFinishedEventDelegate(null == e.Error ? e.Result : null, e.Error);
     }
     #endregion
   }
