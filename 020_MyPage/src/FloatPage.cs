@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using TalteToLanguage;
 
@@ -226,14 +227,14 @@ namespace MyPage
 				// replacement stays.
 				try
 				{
-					if(Single.Parse(strValue) < Single.Parse(this._strLowerValue))
+					if(Single.Parse(strValue, CultureInfo.InvariantCulture) < Single.Parse(this._strLowerValue, CultureInfo.InvariantCulture))
 					{
 						// The limit text replaces the value as it is. With limits "0" and "100",
 						// "150" becomes "100".
 						strValue = this._strLowerValue;
 					}
 
-					if(Single.Parse(strValue) > Single.Parse(this._strUpperValue))
+					if(Single.Parse(strValue, CultureInfo.InvariantCulture) > Single.Parse(this._strUpperValue, CultureInfo.InvariantCulture))
 					{
 						strValue = this._strUpperValue;
 					}
