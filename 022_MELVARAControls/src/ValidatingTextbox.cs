@@ -249,8 +249,9 @@ namespace MELVARA.Controls
 							SelectionLength = _iLastValidSelectionLength;
 							disableWarning();
 						}
-						// In hard mode this returns before base.OnTextChanged, so TextChanged
-						// subscribers are not raised, whether the edit was kept or rolled back.
+						// In hard mode TextChanged subscribers are raised here and the method
+						// returns, whether the edit was kept or rolled back.
+						base.OnTextChanged(e);
 						return;
 					}
 
