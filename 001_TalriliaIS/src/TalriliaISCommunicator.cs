@@ -738,9 +738,8 @@ namespace TalriliaIS
 
         private String getVersionByte(MBusRacLib.MBusRacDCOMClass mbsCommunicator)
         {
-            // Only the first two hex digits of the generation number are kept; a value below 0x10
-            // gives one digit and Substring throws.
-            String strEncoded = ((mbsCommunicator.APPGenerationNo.ToString("X")));
+            // The generation number is given as two hex digits, also below 0x10.
+            String strEncoded = ((mbsCommunicator.APPGenerationNo.ToString("X2")));
             return strEncoded.Substring(0, 2);
         }
 
