@@ -218,6 +218,7 @@ namespace Aquadata.Tests
                     Assert.True(Gui.Checked(s.Plugin, "pcbWriteProtection"));
                     Assert.False(Gui.Get<Control>(s.Plugin, "txtMeterIndex").Enabled);
                     Assert.False(Gui.Get<Control>(s.Plugin, "dtpNextDueDay").Enabled);
+                    Assert.False(Gui.Get<Control>(s.Plugin, "btnParametrizeSystemtime").Enabled);
                     // a locked meter still takes its primary address; the reading is not sent
                     Gui.Get<Control>(s.Plugin, "txtMbusPrimary").Text = "22";
                     Gui.Get<Control>(s.Plugin, "txtMeterIndex").Text = "1";

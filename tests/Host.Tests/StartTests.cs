@@ -50,6 +50,13 @@ namespace Host.Tests
                     Assert.Equal(9600, h.Devices.ConnectionSettings.Baudrate);
                     Assert.Equal(200, h.Devices.ConnectionSettings.TimeoutOffset);
                     Assert.Equal(1, h.Devices.ConnectionSettings.ComPort);
+
+                    // a saved speed that the list does not hold is kept when none is chosen
+                    h.Devices.ConnectionSettings.Baudrate = 1200;
+                    h.Item(0, 2).PerformClick();
+                    h.Start();
+                    Gui.Modal(() => h.Item(1, 0).PerformClick(), f => ((Button)Gui.Get(f, "btnAccept")).PerformClick());
+                    Assert.Equal(1200, h.Devices.ConnectionSettings.Baudrate);
                 }
             });
         }

@@ -224,6 +224,9 @@ namespace Plugins.Tests
                     using (var s = new Started<TIS>(line, 1, 40, 21000040, "68"))
                     {
                         Assert.StartsWith("1: System.Exception: Read error\n\nCommunication failed", Assert.Single(s.Host.Errors));
+                        // a language change still relabels the plug-in that has read nothing
+                        s.Plugin.cultureChanged();
+                        Assert.Equal("Serial number", Text(s.Plugin, "lblSerialNumber"));
                     }
                 }
             });

@@ -165,6 +165,18 @@ namespace TalteTo.Tests
                 Assert.Equal("99.9;", p.Device(1, 0, 0, 3));
                 Edit(p, 2, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "0.1");
                 Assert.Equal("0.5;", p.Device(1, 0, 0, 3));
+                // the limits are read with a decimal point under a German culture too
+                System.Globalization.CultureInfo culOld = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    Edit(p, 2, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "150");
+                    Assert.Equal("99.9;", p.Device(1, 0, 0, 3));
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culOld;
+                }
                 p.Select(1);
                 p.Select(1, 1);
                 Edit(p, 1, f => Assert.Equal("0 ... 20", Dialogs.Find<Label>(f, "lblLimits").Text));

@@ -202,6 +202,16 @@ namespace TalteTo.Tests
                     Assert.True(Dialogs.Wait(() => !Dialogs.Find<ProgressBar>(f, "pgbClone").Visible));
                     Assert.Empty(Plugin.Get<ListView>(f, "livErrorPages").Items);
                     Assert.False(Plugin.Get<TabControl>(f, "tbcFunctionTab").TabPages.Contains(Plugin.Get<TabPage>(f, "tbpError")));
+
+                    // a clone file gone since it was chosen: the job's error is shown
+                    File.Move(strClone, strClone + ".away");
+                    Dialogs.Find<Button>(f, "btnClone").PerformClick();
+                    // Cancel (still enabled only if the job's end was not handled) lets the form close.
+                    try { Assert.True(Dialogs.Wait(() => !Dialogs.Find<ProgressBar>(f, "pgbClone").Visible)); }
+                    finally { Dialogs.Find<Button>(f, "btnCancel").PerformClick(); }
+                    Assert.True(Plugin.Get<TabControl>(f, "tbcFunctionTab").TabPages.Contains(Plugin.Get<TabPage>(f, "tbpError")));
+                    Assert.Contains("Exception", Plugin.Get<Label>(f, "lblException").Text);
+                    File.Move(strClone + ".away", strClone);
                     Dialogs.Find<Button>(f, "btnClose").PerformClick();
                     return true;
                 }))
