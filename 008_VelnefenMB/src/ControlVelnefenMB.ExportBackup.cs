@@ -6,7 +6,6 @@ using System.Globalization;
 using static Communication.MBus;
 using static VelnefenMB.VelnefenMB;
 using Attribute = VelnefenMB.VelnefenMB.Attribute;
-using Data = VelnefenMB.VelnefenMB.CookedData;
 
 namespace VelnefenMB
 {
@@ -420,11 +419,11 @@ namespace VelnefenMB
                         // first data record's value and description.
                         case AttributeId.Leistung:
                         case AttributeId.Leistung2:
-                            line += VelnefenMB.ChangeUnit(attr.DataList[0].Value, ((Data)attr.DataList[0]).Description, "kW");
+                            line += VelnefenMB.ChangeUnit(attr.DataList[0].Value, attr.DataList[0].Description, "kW");
                             break;
                         case AttributeId.Durchfluss:
                         case AttributeId.Durchfluss2:
-                            line += VelnefenMB.ChangeUnit(attr.DataList[0].Value, ((Data)attr.DataList[0]).Description, "m3/h");
+                            line += VelnefenMB.ChangeUnit(attr.DataList[0].Value, attr.DataList[0].Description, "m3/h");
                             break;
 
                         case AttributeId.TemperaturVorlauf:
@@ -475,7 +474,7 @@ namespace VelnefenMB
                             }
                             else
                             {
-                                line = "\t???" + '\t' + '\t' + attr.DataList[0].Type.ToString() + '\t' + ((Data)attr.DataList[0]).Unit + '\t' + ((Data)attr.DataList[0]).Description;
+                                line = "\t???" + '\t' + '\t' + attr.DataList[0].Type.ToString() + '\t' + attr.DataList[0].Unit + '\t' + attr.DataList[0].Description;
                             }
                             break;
                     }
@@ -499,7 +498,7 @@ namespace VelnefenMB
                             {
                                 // Record 0 gives the header's first column. When the header
                                 // already exists, i is just moved past record 0.
-                                header = string.Format("\t{0}", ((Data)attr.DataList[i++]).Unit);
+                                header = string.Format("\t{0}", attr.DataList[i++].Unit);
                             }
                             else
                             {
@@ -507,10 +506,10 @@ namespace VelnefenMB
                             }
                             if (i < attr.DataList.Count)
                             {
-                                VelnefenMB.GetDigits(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, ref intDig, ref decDig, ref Konvertierbar);
+                                VelnefenMB.GetDigits(attr.DataList[i].Value, attr.DataList[i].Description, ref intDig, ref decDig, ref Konvertierbar);
                                 if (Konvertierbar)
                                 {
-                                    tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, "kWh");
+                                    tmp = VelnefenMB.ChangeUnit(attr.DataList[i].Value, attr.DataList[i].Description, "kWh");
                                 }
                                 else
                                 {
@@ -519,35 +518,35 @@ namespace VelnefenMB
                                 line += '\t' + tmp;
                                 if (writeHead)
                                 {
-                                    header += '\t' + ((Data)attr.DataList[i]).Description;
+                                    header += '\t' + attr.DataList[i].Description;
                                 }
                             }
 
                             i++;
                             // Indexes i and 2 with no bounds check. The unit always comes from
                             // record 2, whatever i is at this point.
-                            tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[2]).Description, "m3");
+                            tmp = VelnefenMB.ChangeUnit(attr.DataList[i].Value, attr.DataList[2].Description, "m3");
                             line += '\t' + tmp;
                             if (writeHead)
                             {
-                                header += '\t' + ((Data)attr.DataList[i]).Description;
+                                header += '\t' + attr.DataList[i].Description;
                             }
 
                             i++;
-                            tmp = DecodeTimeOfDay(((Data)attr.DataList[i]).Value);
+                            tmp = DecodeTimeOfDay(attr.DataList[i].Value);
                             line += '\t' + tmp;
                             if (writeHead)
                             {
-                                header += '\t' + ((Data)attr.DataList[i]).Description;
+                                header += '\t' + attr.DataList[i].Description;
                             }
 
                             i++;
                             if (i < attr.DataList.Count)
                             {
-                                VelnefenMB.GetDigits(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, ref intDig, ref decDig, ref Konvertierbar);
+                                VelnefenMB.GetDigits(attr.DataList[i].Value, attr.DataList[i].Description, ref intDig, ref decDig, ref Konvertierbar);
                                 if (Konvertierbar)
                                 {
-                                    tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, "kW");
+                                    tmp = VelnefenMB.ChangeUnit(attr.DataList[i].Value, attr.DataList[i].Description, "kW");
                                 }
                                 else
                                 {
@@ -556,26 +555,26 @@ namespace VelnefenMB
                                 line += '\t' + tmp;
                                 if (writeHead)
                                 {
-                                    header += '\t' + ((Data)attr.DataList[i]).Description;
+                                    header += '\t' + attr.DataList[i].Description;
                                 }
                             }
                             i++;
                             // The value and the header column are both guarded by the count check,
                             // so a short list leaves both columns empty.
-                            tmp = (i < attr.DataList.Count) ? DecodeTimeOfDay(((Data)attr.DataList[i]).Value) : "";
+                            tmp = (i < attr.DataList.Count) ? DecodeTimeOfDay(attr.DataList[i].Value) : "";
                             line += '\t' + tmp;
                             if (writeHead)
                             {
-                                header += '\t' + ((i < attr.DataList.Count) ? ((Data)attr.DataList[i]).Description : "");
+                                header += '\t' + ((i < attr.DataList.Count) ? attr.DataList[i].Description : "");
                             }
 
                             i++;
                             if (i < attr.DataList.Count)
                             {
-                                VelnefenMB.GetDigits(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, ref intDig, ref decDig, ref Konvertierbar);
+                                VelnefenMB.GetDigits(attr.DataList[i].Value, attr.DataList[i].Description, ref intDig, ref decDig, ref Konvertierbar);
                                 if (Konvertierbar)
                                 {
-                                    tmp = VelnefenMB.ChangeUnit(((Data)attr.DataList[i]).Value, ((Data)attr.DataList[i]).Description, "m3/h");
+                                    tmp = VelnefenMB.ChangeUnit(attr.DataList[i].Value, attr.DataList[i].Description, "m3/h");
                                 }
                                 else
                                 {
@@ -584,7 +583,7 @@ namespace VelnefenMB
                                 line += '\t' + tmp;
                                 if (writeHead)
                                 {
-                                    header += '\t' + ((Data)attr.DataList[i]).Description;
+                                    header += '\t' + attr.DataList[i].Description;
                                 }
                             }
                             // Removes every bracketed part such as "[kWh]" from the header

@@ -44,40 +44,40 @@ namespace VelnefenMB
                 ListViewItem item = null;
                 // Aufzeichnungsintervall
                 m_LVwPeriode.Items.Clear();
-                item = new ListViewItem(PeriodeAufzeichnung((uint)0));
+                item = new ListViewItem(PeriodeAufzeichnung(0));
                 item.Tag = 0;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)1));
+                item = new ListViewItem(PeriodeAufzeichnung(1));
                 item.Tag = 1;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)2));
+                item = new ListViewItem(PeriodeAufzeichnung(2));
                 item.Tag = 2;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)3));
+                item = new ListViewItem(PeriodeAufzeichnung(3));
                 item.Tag = 3;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)7));
+                item = new ListViewItem(PeriodeAufzeichnung(7));
                 item.Tag = 7;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)15));
+                item = new ListViewItem(PeriodeAufzeichnung(15));
                 item.Tag = 15;
                 m_LVwPeriode.Items.Add(item);
-                item = new ListViewItem(PeriodeAufzeichnung((uint)30));
+                item = new ListViewItem(PeriodeAufzeichnung(30));
                 item.Tag = 30;
                 m_LVwPeriode.Items.Add(item);
 
                 // Integrationszeit
                 m_LVwIntegrationszeit.Items.Clear();
-                item = new ListViewItem(IntegrationsZeit((uint)15));
+                item = new ListViewItem(IntegrationsZeit(15));
                 item.Tag = 15;
                 m_LVwIntegrationszeit.Items.Add(item);
-                item = new ListViewItem(IntegrationsZeit((uint)30));
+                item = new ListViewItem(IntegrationsZeit(30));
                 item.Tag = 30;
                 m_LVwIntegrationszeit.Items.Add(item);
-                item = new ListViewItem(IntegrationsZeit((uint)60));
+                item = new ListViewItem(IntegrationsZeit(60));
                 item.Tag = 60;
                 m_LVwIntegrationszeit.Items.Add(item);
-                item = new ListViewItem(IntegrationsZeit((uint)120));
+                item = new ListViewItem(IntegrationsZeit(120));
                 item.Tag = 120;
                 m_LVwIntegrationszeit.Items.Add(item);
 
@@ -402,17 +402,17 @@ namespace VelnefenMB
                 m_Device.GetLocklevel(items[iLockLevel], ref level, ref blinken);
                 switch (level)
                 {
-                    case (byte)0:
+                    case 0:
                         {
                             m_RBnLevel0.Checked = true;
                             break;
                         }
-                    case (byte)1:
+                    case 1:
                         {
                             m_RBnLevel1.Checked = true;
                             break;
                         }
-                    case (byte)2:
+                    case 2:
                         {
                             m_RBnLevel2.Checked = true;
                             break;

@@ -2338,7 +2338,7 @@ namespace VelnefenMB
                 if (5 <= s.Length)
                 {
                     hex = byte.Parse(s.Substring(4, 2), NumberStyles.AllowHexSpecifier);
-                    DecodeAusgang(ref ret.Ausgang[0], (byte)(hex));
+                    DecodeAusgang(ref ret.Ausgang[0], hex);
                     DecodeAusgang(ref ret.Ausgang[1], (byte)(hex >> 2));
                     DecodeAusgang(ref ret.Ausgang[2], (byte)(hex >> 4));
                     DecodeAusgang(ref ret.Ausgang[3], (byte)(hex >> 6));
@@ -2808,7 +2808,7 @@ namespace VelnefenMB
             bool ret = false;
             try
             {
-                string s = ((MBusParameter)param).DIF_Request;
+                string s = param.DIF_Request;
                 bool suitable = true;
                 s = s.Replace("xx", string.Format("{0:x02}", param.VIF_min));
 
@@ -3252,7 +3252,7 @@ namespace VelnefenMB
                     if (GetAttribute(ref a))
                     {
                         byte b = (byte)int.Parse(a.Value, NumberStyles.AllowHexSpecifier);
-                        b &= (byte)0xE7;
+                        b &= 0xE7;
                         switch (int.Parse(integrationszeit, NumberStyles.AllowHexSpecifier))
                         {
                             case 0x0F:
@@ -4628,7 +4628,7 @@ namespace VelnefenMB
             int pos = (a.Data != null && a.Data.Value != null ? a.Data.Value.Length - 1 : -1);
             if (0 < pos)
             {
-                ret = (byte)(int.Parse(a.Data.Value.Substring(pos - 1, 2), NumberStyles.AllowHexSpecifier) & (byte)0x03);
+                ret = (byte)(int.Parse(a.Data.Value.Substring(pos - 1, 2), NumberStyles.AllowHexSpecifier) & 0x03);
             }
             return ret;
         }
@@ -4704,7 +4704,7 @@ namespace VelnefenMB
                             {
                                 s = a.Data.Value.Substring(len - 1, 2);
                                 byte b = (byte)(int.Parse(s, NumberStyles.AllowHexSpecifier) & 0xFC);
-                                byte e = (byte)(int.Parse(s, NumberStyles.AllowHexSpecifier) & (byte)0x03);
+                                byte e = (byte)(int.Parse(s, NumberStyles.AllowHexSpecifier) & 0x03);
                                 ret = (new string[4]{
                                     "1.0 ", 
                                     "0.1 ", 
