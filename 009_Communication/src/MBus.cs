@@ -582,10 +582,10 @@ namespace Communication
                 if (8 <= value.Length)
                 {
                     sByte = value.Substring(6, 2);
-                    dtRetVal = dtRetVal.AddMinutes((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0x3F));
+                    dtRetVal = dtRetVal.AddMinutes((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0x3F));
 
                     sByte = value.Substring(4, 2);
-                    dtRetVal = dtRetVal.AddHours((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0x1F));
+                    dtRetVal = dtRetVal.AddHours((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0x1F));
                 }
 
                 if (4 <= value.Length)
@@ -594,16 +594,16 @@ namespace Communication
                     // The values are added to DateTime's minimum (year 1, January 1), so one is
                     // taken off the day and the month, and the year total is offset by 1999
                     // instead of 2000.
-                    dtRetVal = dtRetVal.AddDays((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0x1F) - 1);
-                    dtRetVal = dtRetVal.AddYears((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0xE0) >> 5);
+                    dtRetVal = dtRetVal.AddDays((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0x1F) - 1);
+                    dtRetVal = dtRetVal.AddYears((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0xE0) >> 5);
 
                     sByte = value.Substring(0, 2);
-                    dtRetVal = dtRetVal.AddMonths((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0x0F) - 1);
+                    dtRetVal = dtRetVal.AddMonths((byte)(Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0x0F) - 1);
                     // The high nibble masked with 0xF0 and shifted right by one is year bits 3-6,
                     // which joins the three low bits added from the day byte. Example: bytes
                     // "2117" give day 23, month 1, year 2000+17+... per the layout written by
                     // HexCode(DateTime).
-                    dtRetVal = dtRetVal.AddYears((byte)((Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & (byte)0xF0) >> 1) + 1999);
+                    dtRetVal = dtRetVal.AddYears((byte)((Int32.Parse(sByte, System.Globalization.NumberStyles.AllowHexSpecifier) & 0xF0) >> 1) + 1999);
                 }
             }
             catch (Exception ex)
