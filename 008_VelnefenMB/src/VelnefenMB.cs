@@ -2008,8 +2008,7 @@ namespace VelnefenMB
 
         internal string GetMBusData(MBusData data)
         {
-            string res = RequestData(data.Request, data.ReqUD2Needed);
-            return res;
+            return RequestData(data.Request, data.ReqUD2Needed);
         }
         internal string RequestData(string ReadCode, bool ReqUD2Needed)
         {

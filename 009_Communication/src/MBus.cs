@@ -1273,11 +1273,10 @@ namespace Communication
             String sRet = "";
 
             char c;
-            String s = source;
 
-            for (int i = 0; i < s.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
-                c = s[i];
+                c = source[i];
 
                 if (keep.Contains(c + ""))
                     sRet += c;
