@@ -345,9 +345,9 @@ namespace Communication
         {
             string sRet = "";
 
-            // The numeric ranges test DataType ordinals: 2..7 are INT1..INT8 and 10..13 are
-            // BCD2..BCD8, so reordering the enum changes which branch runs.
-            if (((2 <= (int)type) && ((int)type <= 7)) || (DataType.UnitPrecision == type))
+            // The ranges test DataType ordinals (INT1..INT8 are 2..7, BCD2..BCD8 are 10..13), so
+            // reordering the enum changes which branch runs.
+            if (((DataType.INT1 <= type) && (type <= DataType.INT8)) || (DataType.UnitPrecision == type))
             {
                 int yte = 0;
                 // The loop always emits at least one byte, least significant first. For
@@ -368,7 +368,7 @@ namespace Communication
                     sRet += String.Format("{0:x02}", (value >> (8 * i)) & 0xFF);
                 }
             }
-            else if ((10 <= (int)type) && ((int)type <= 13))
+            else if ((DataType.BCD2 <= type) && (type <= DataType.BCD8))
             {
                 int r;
                 // Always writes four BCD bytes (eight digits), whatever BCD width is asked for,
