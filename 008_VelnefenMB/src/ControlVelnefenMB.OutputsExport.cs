@@ -69,22 +69,22 @@ namespace VelnefenMB
 					m_LBxDamping.Enabled = true;
 					switch (b)
 					{
-					case 128:
+					case (byte)EnumDaempfung.Zeit2s:
 						b = 0;
 						break;
-					case 1:
+					case (byte)EnumDaempfung.Zeit15s:
 						b = 1;
 						break;
-					case 3:
+					case (byte)EnumDaempfung.Zeit30s:
 						b = 2;
 						break;
-					case 5:
+					case (byte)EnumDaempfung.Zeit1min:
 						b = 3;
 						break;
-					case 20:
+					case (byte)EnumDaempfung.Zeit3min:
 						b = 4;
 						break;
-					case 127:
+					case (byte)EnumDaempfung.Zeit20min:
 						b = 5;
 						break;
 					}

@@ -364,7 +364,7 @@ namespace VelnefenMB
 																 bool useFIFO)
 		{
 	  	uint  ComPortNr    = 1;
-			Communication.MBus.AddressMode AdrMode = 0;
+			Communication.MBus.AddressMode AdrMode = Communication.MBus.AddressMode.None;
 
 			try
 			{
@@ -385,7 +385,7 @@ namespace VelnefenMB
 			}
 
 			// Addresses, variant and manufacturer are only taken over when the port opens;
-			// otherwise the connection type is reset to 0 and the previous addresses remain.
+			// otherwise the connection type is reset to None and the previous addresses remain.
 			if (this.m_Device.InitCommunication(ComPortNr, (uint) COMSpeed, useFIFO) == true)
 			{
 				// unchecked keeps only the low byte, so a Primary of 300 is stored as 44 instead
@@ -397,7 +397,7 @@ namespace VelnefenMB
 			  this.m_Device.Manufacturer      = manufacturer;
 			}
 			else
-				this.m_Device.Connection.Type = 0;
+				this.m_Device.Connection.Type = Communication.MBus.AddressMode.None;
 		}
 
 		public override void cultureChanged()
@@ -485,17 +485,17 @@ namespace VelnefenMB
 			// page shifts nothing before it, since it is the last index.
 			switch (m_TabCtrlMain.SelectedIndex)
 			{
-				case 0:  DisplayTabParameter();         break;
-				case 1:  DisplayTabGeraet();            break;
-				case 2:  DisplayTabKarten();            break;
-				case 3:  DisplayTabAufzeichnung();      break;
-				case 4:  DisplayTabService();           break;
-				case 5:  DisplayTabStandardTelegram();  break;
-				case 6:  DisplayTabExport();            break;
-				case 7:  DisplayTabCmd();               break;
-				case 8:  DisplayTabImport();            break;
-				case 9:  DisplayTabLastError();         break;
-				case 10: DisplayTabDebug();             break;
+				case (int)EnumTabPage.Parameter:     DisplayTabParameter();         break;
+				case (int)EnumTabPage.Geraet:        DisplayTabGeraet();            break;
+				case (int)EnumTabPage.Karten:        DisplayTabKarten();            break;
+				case (int)EnumTabPage.Aufzeichnung:  DisplayTabAufzeichnung();      break;
+				case (int)EnumTabPage.Service:       DisplayTabService();           break;
+				case (int)EnumTabPage.ReqUD2:        DisplayTabStandardTelegram();  break;
+				case (int)EnumTabPage.Export:        DisplayTabExport();            break;
+				case (int)EnumTabPage.Cmd:           DisplayTabCmd();               break;
+				case (int)EnumTabPage.Backup:        DisplayTabImport();            break;
+				case (int)EnumTabPage.Fehler:        DisplayTabLastError();         break;
+				case (int)EnumTabPage.Debug:         DisplayTabDebug();             break;
 			}
 		}
 
@@ -622,15 +622,15 @@ namespace VelnefenMB
 					byte Daempfung = 0;
 
 					// List position maps to the damping value sent to the device; the first entry
-					// maps to 128, not 0.
+					// maps to Zeit2s (128), not 0.
 					switch (m_LBxDamping.SelectedIndex)
 					{
-						case 0: Daempfung = 128; break;
-						case 1: Daempfung = 1;   break;
-						case 2: Daempfung = 3;   break;
-						case 3: Daempfung = 5;   break;
-						case 4: Daempfung = 20;  break;
-						case 5: Daempfung = 127; break;
+						case 0: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit2s;   break;
+						case 1: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit15s;  break;
+						case 2: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit30s;  break;
+						case 3: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit1min; break;
+						case 4: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit3min; break;
+						case 5: Daempfung = (byte)VelnefenMB.EnumDaempfung.Zeit20min; break;
 					}
 					m_Device.SetDaempfung(Daempfung);
 				}

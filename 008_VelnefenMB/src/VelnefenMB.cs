@@ -2736,13 +2736,13 @@ namespace VelnefenMB
                         byte by = (byte)int.Parse(a.Value, NumberStyles.AllowHexSpecifier);
                         switch (by & 0xC0)
                         {
-                            case 0x80:
+                            case (int)EnumLockLevel.LockLevel1:
                                 level = 1;
                                 break;
-                            case 0x00:
+                            case (int)EnumLockLevel.LockLevel2:
                                 level = 2;
                                 break;
-                            case 0xC0:
+                            case (int)EnumLockLevel.LockLevel0:
                                 level = 0;
                                 break;
                             default:
