@@ -999,17 +999,17 @@ namespace VelnefenMB
             string message = T("DateiBlockiert");
             string caption = T("Dateifehler");
 
-            OpenFileDialog saveFileDialog1 = new OpenFileDialog();
-            saveFileDialog1.FileName = proposal;
-            saveFileDialog1.CheckFileExists = true;
+            OpenFileDialog openFileDialog1 = new OpenFileDialog();
+            openFileDialog1.FileName = proposal;
+            openFileDialog1.CheckFileExists = true;
             do
             {
                 try
                 {
-                    if (DialogResult.OK == saveFileDialog1.ShowDialog())
+                    if (DialogResult.OK == openFileDialog1.ShowDialog())
                     {
-                        s = new StreamReader(saveFileDialog1.FileName);
-                        fileName = saveFileDialog1.FileName;
+                        s = new StreamReader(openFileDialog1.FileName);
+                        fileName = openFileDialog1.FileName;
                     }
                     else
                     {

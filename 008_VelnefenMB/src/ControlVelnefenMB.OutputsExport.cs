@@ -99,13 +99,13 @@ namespace VelnefenMB
 
 				List <uint> werte = m_Device.GetEreigniswerte ();
 				m_Progress.SubProgressNextStep ();   // Sub3
-				List <FunktionAusgang> ff = m_Device.GetFunktionAusgang (); 
+				List <FunktionAusgang> funktionen = m_Device.GetFunktionAusgang (); 
 				m_Progress.SubProgressNextStep ();   // Sub4
 				UpdateAddresses ();
 
 				m_LVwKarten.Items.Clear ();
 				int i = 1;
-				foreach (FunktionAusgang ausgang in ff)
+				foreach (FunktionAusgang ausgang in funktionen)
 				{
 					ListViewItem line = m_LVwKarten.Items.Add ("" + i);
 					if (i <= 8)

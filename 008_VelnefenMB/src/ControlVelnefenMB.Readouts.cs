@@ -162,8 +162,8 @@ namespace VelnefenMB
                 m_TBxLaufzeit.Text = read[i_Runtime].Value + " h";
 
                 bool bNamur = false;
-                bool bActive = false;
-                if (m_Device.GetNamurFilter(read[i_Namur], ref bNamur, ref bActive))
+                bool bNamur2 = false;
+                if (m_Device.GetNamurFilter(read[i_Namur], ref bNamur, ref bNamur2))
                 {
                     m_TBxEntprellFilter1.Text = bNamur ? T("Ja") : T("Nein");
                 }

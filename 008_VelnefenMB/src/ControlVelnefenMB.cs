@@ -455,7 +455,7 @@ namespace VelnefenMB
 			byte            LockLevelTemporary;
 			VelnefenMB.Attribute LevelAttr  = VelnefenMB.LockLevel;
 			VelnefenMB.Attribute LevelTAttr = VelnefenMB.LockLevelTemp;
-			bool            LevelEnabled = false;
+			bool            LevelBlink = false;
 
 			LockLevel          = 99;
 			LockLevelTemporary = 99;
@@ -463,9 +463,9 @@ namespace VelnefenMB
 			// Both levels start at 99 so a value that could not be read shows as 99 rather than a
 			// real level.
 			if (m_Device.GetAttribute(ref LevelAttr))
-				m_Device.GetLocklevel(LevelAttr, ref LockLevel, ref LevelEnabled);
+				m_Device.GetLocklevel(LevelAttr, ref LockLevel, ref LevelBlink);
 			if (m_Device.GetAttribute(ref LevelTAttr))
-				m_Device.GetLocklevel(LevelTAttr, ref LockLevelTemporary, ref LevelEnabled);
+				m_Device.GetLocklevel(LevelTAttr, ref LockLevelTemporary, ref LevelBlink);
 
 			m_Device.GetBusInfo();
 			m_TxtFabNr.Text             = m_Device.Serialnumber.ToString();

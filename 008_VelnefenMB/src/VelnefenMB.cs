@@ -2047,20 +2047,20 @@ namespace VelnefenMB
         {
             try
             {
-                string[] t1 = source.Split(new char[] { '|' });
+                string[] fields = source.Split(new char[] { '|' });
 
                 CookedData d = null;
-                for (int i = 2; i < t1.Length; i += 2)
+                for (int i = 2; i < fields.Length; i += 2)
                 {
                     if (2 == i)
                     {
-                        ExtractCookedData(list[0], t1[i - 1], t1[i]);
+                        ExtractCookedData(list[0], fields[i - 1], fields[i]);
                         list[0].RawData = ExtractRawData(m_MBus.RawDataHex, 0);
                     }
                     else
                     {
                         d = new CookedData();
-                        ExtractCookedData(d, t1[i - 1], t1[i]);
+                        ExtractCookedData(d, fields[i - 1], fields[i]);
                         list.Add(d);
                         d.RawData = ExtractRawData(m_MBus.RawDataHex, (byte)((i - 2) >> 1));
                     }
@@ -3576,13 +3576,13 @@ namespace VelnefenMB
             {
                 if (40 <= text.Length)
                 {
-                    Encoding ascii = Encoding.GetEncoding(850);
+                    Encoding cp850 = Encoding.GetEncoding(850);
                     Encoding unicode = Encoding.Unicode;
                     // Convert the string into a byte[].
                     byte[] unicodeBytes = unicode.GetBytes(text);
                     // Perform the conversion from one encoding to the other.
-                    byte[] asciiBytes = Encoding.Convert(unicode, ascii, unicodeBytes);
-                    ret = SetTextFeldHex(MBus.HexCode(asciiBytes, VelnefenMB.TextFeld.DataType, 0, 40));
+                    byte[] cp850Bytes = Encoding.Convert(unicode, cp850, unicodeBytes);
+                    ret = SetTextFeldHex(MBus.HexCode(cp850Bytes, VelnefenMB.TextFeld.DataType, 0, 40));
 
                 }
 
@@ -3628,13 +3628,13 @@ namespace VelnefenMB
             {
                 if (20 <= text.Length)
                 {
-                    Encoding ascii = Encoding.GetEncoding(850);
+                    Encoding cp850 = Encoding.GetEncoding(850);
                     Encoding unicode = Encoding.Unicode;
                     // Convert the string into a byte[].
                     byte[] unicodeBytes = unicode.GetBytes(text);
                     // Perform the conversion from one encoding to the other.
-                    byte[] asciiBytes = Encoding.Convert(unicode, ascii, unicodeBytes);
-                    ret = SetGeberTypHex(MBus.HexCode(asciiBytes, VelnefenMB.GeberTyp.DataType, 0, 20));
+                    byte[] cp850Bytes = Encoding.Convert(unicode, cp850, unicodeBytes);
+                    ret = SetGeberTypHex(MBus.HexCode(cp850Bytes, VelnefenMB.GeberTyp.DataType, 0, 20));
 
                 }
 

@@ -349,15 +349,15 @@ namespace Communication
             // reordering the enum changes which branch runs.
             if (((DataType.INT1 <= type) && (type <= DataType.INT8)) || (DataType.UnitPrecision == type))
             {
-                int yte = 0;
+                int shift = 0;
                 // The loop always emits at least one byte, least significant first. For
                 // UnitPrecision only one byte is written; for INTn it writes n bytes, so INT4
                 // gives four bytes. Example: 0x1234 as INT2 gives "3412".
                 int count = (DataType.UnitPrecision == type) ? 1 : (DataType.INT6 == type) ? 6 : (DataType.INT8 == type) ? 8 : ((int)type - (int)DataType.INT1 + 1);
                 for (int n = 0; n < count; n++)
                 {
-                    sRet += String.Format("{0:x02}", ((long)value >> yte) & 0xFF);
-                    yte += 8;
+                    sRet += String.Format("{0:x02}", ((long)value >> shift) & 0xFF);
+                    shift += 8;
                 }
             }
             else if ((DataType.Bin8 <= type) && (type <= DataType.Bin24))
@@ -537,7 +537,7 @@ namespace Communication
 
             // Code page 850 must be available to Encoding.GetEncoding, or this throws; nothing
             // here catches it.
-            Encoding Iso8859Encoding = Encoding.GetEncoding(850);
+            Encoding cp850Encoding = Encoding.GetEncoding(850);
             Encoding unicodeEncoding = Encoding.Unicode;
 
             int ByteCount = value.Length / 2;
@@ -555,7 +555,7 @@ namespace Communication
             }
 
             // convert byte-array
-            byte[] RetString = Encoding.Convert(Iso8859Encoding, unicodeEncoding, byteHexArray);
+            byte[] RetString = Encoding.Convert(cp850Encoding, unicodeEncoding, byteHexArray);
             CharHexArray = unicodeEncoding.GetChars(RetString);
 
             sRet = new string(CharHexArray);
