@@ -176,116 +176,116 @@ namespace VelnefenMB
 				m_Device.GetAttribute (ref VelnefenMB.SekundaerAdresse);
 				UpdateAddresses ();
 
-				List <Attribute> list0 = new List <Attribute> ();
-				List <Attribute> list1 = new List <Attribute> ();
-				List <Attribute> list2 = new List <Attribute> ();
-				List <Attribute> list3 = new List <Attribute> ();
-				List <Attribute> list4 = new List <Attribute> ();
-				List <Attribute> list5 = new List <Attribute> ();
-				List <Attribute> list6 = new List <Attribute> ();
-				List <Attribute> list7 = new List <Attribute> ();
-				List <Attribute> list8 = new List <Attribute> ();
-				List <Attribute> list9 = new List <Attribute> ();
-				List <Attribute> list10 = new List <Attribute> ();
-				List <Attribute> list11 = new List <Attribute> ();
+				List <Attribute> listZaehlerstaende = new List <Attribute> ();
+				List <Attribute> listZaehlerstaendeHR = new List <Attribute> ();
+				List <Attribute> listMomentanwerte = new List <Attribute> ();
+				List <Attribute> listStichtag1 = new List <Attribute> ();
+				List <Attribute> listStichtag2 = new List <Attribute> ();
+				List <Attribute> listLoggerWerte = new List <Attribute> ();
+				List <Attribute> listMBusSchnittstelle = new List <Attribute> ();
+				List <Attribute> listZeitEinstellungen = new List <Attribute> ();
+				List <Attribute> listEingang = new List <Attribute> ();
+				List <Attribute> listAlarm = new List <Attribute> ();
+				List <Attribute> listSystem = new List <Attribute> ();
+				List <Attribute> listTarif = new List <Attribute> ();
 
-				list0.Add (VelnefenMB.Energie1);
-				list0.Add (VelnefenMB.Energie2);
-				list0.Add (VelnefenMB.EnergiePos);
-				list0.Add (VelnefenMB.EnergieNeg);
-				list0.Add (VelnefenMB.Energie2_DTF);
-				list0.Add (VelnefenMB.Volumen1);
-				list0.Add (VelnefenMB.Volumen2);
-				list0.Add (VelnefenMB.VolumenPos);
-				list0.Add (VelnefenMB.VolumenNeg);
-				list0.Add (VelnefenMB.Volumen2_DTF);
+				listZaehlerstaende.Add (VelnefenMB.Energie1);
+				listZaehlerstaende.Add (VelnefenMB.Energie2);
+				listZaehlerstaende.Add (VelnefenMB.EnergiePos);
+				listZaehlerstaende.Add (VelnefenMB.EnergieNeg);
+				listZaehlerstaende.Add (VelnefenMB.Energie2_DTF);
+				listZaehlerstaende.Add (VelnefenMB.Volumen1);
+				listZaehlerstaende.Add (VelnefenMB.Volumen2);
+				listZaehlerstaende.Add (VelnefenMB.VolumenPos);
+				listZaehlerstaende.Add (VelnefenMB.VolumenNeg);
+				listZaehlerstaende.Add (VelnefenMB.Volumen2_DTF);
 
-				list1.Add (VelnefenMB.Energie1HR);
-				list1.Add (VelnefenMB.Energie2HR);
-				list1.Add (VelnefenMB.Energie1PosHR);
-				list1.Add (VelnefenMB.Energie2NegHR);
-				list1.Add (VelnefenMB.Energie2HR_DTF);
-				list1.Add (VelnefenMB.Volumen1HR);
-				list1.Add (VelnefenMB.Volumen2HR);
-				list1.Add (VelnefenMB.Volumen1PosHR);
-				list1.Add (VelnefenMB.Volumen2NegHR);
-				list1.Add (VelnefenMB.Volumen2HR_DTF);
+				listZaehlerstaendeHR.Add (VelnefenMB.Energie1HR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Energie2HR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Energie1PosHR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Energie2NegHR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Energie2HR_DTF);
+				listZaehlerstaendeHR.Add (VelnefenMB.Volumen1HR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Volumen2HR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Volumen1PosHR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Volumen2NegHR);
+				listZaehlerstaendeHR.Add (VelnefenMB.Volumen2HR_DTF);
 
-				list2.Add (VelnefenMB.Leistung);
-				list2.Add (VelnefenMB.Leistung2);
-				list2.Add (VelnefenMB.Durchfluss);
-				list2.Add (VelnefenMB.Durchfluss2);
-				list2.Add (VelnefenMB.TemperaturVorlauf);
-				list2.Add (VelnefenMB.TemperaturRuecklauf);
-				list2.Add (VelnefenMB.TemperaturDifferenz);
-				list2.Add (VelnefenMB.TemperaturVorlaufSpitze);
-				list2.Add (VelnefenMB.TemperaturRuecklaufSpitze);
-				list2.Add (VelnefenMB.TemperaturDifferenzSpitze);
-				list2.Add (VelnefenMB.K_Faktor);
+				listMomentanwerte.Add (VelnefenMB.Leistung);
+				listMomentanwerte.Add (VelnefenMB.Leistung2);
+				listMomentanwerte.Add (VelnefenMB.Durchfluss);
+				listMomentanwerte.Add (VelnefenMB.Durchfluss2);
+				listMomentanwerte.Add (VelnefenMB.TemperaturVorlauf);
+				listMomentanwerte.Add (VelnefenMB.TemperaturRuecklauf);
+				listMomentanwerte.Add (VelnefenMB.TemperaturDifferenz);
+				listMomentanwerte.Add (VelnefenMB.TemperaturVorlaufSpitze);
+				listMomentanwerte.Add (VelnefenMB.TemperaturRuecklaufSpitze);
+				listMomentanwerte.Add (VelnefenMB.TemperaturDifferenzSpitze);
+				listMomentanwerte.Add (VelnefenMB.K_Faktor);
 
-				list3.Add (VelnefenMB.Stichtag1);
-				list3.Add (VelnefenMB.Stichtag1Energie1);
-				list3.Add (VelnefenMB.Stichtag1EnergiePos);
-				list3.Add (VelnefenMB.Stichtag1Energie2);
-				list3.Add (VelnefenMB.Stichtag1EnergieNeg);
-				list3.Add (VelnefenMB.Stichtag1EnergieDTF);
-				list3.Add (VelnefenMB.Stichtag1Volumen2);
+				listStichtag1.Add (VelnefenMB.Stichtag1);
+				listStichtag1.Add (VelnefenMB.Stichtag1Energie1);
+				listStichtag1.Add (VelnefenMB.Stichtag1EnergiePos);
+				listStichtag1.Add (VelnefenMB.Stichtag1Energie2);
+				listStichtag1.Add (VelnefenMB.Stichtag1EnergieNeg);
+				listStichtag1.Add (VelnefenMB.Stichtag1EnergieDTF);
+				listStichtag1.Add (VelnefenMB.Stichtag1Volumen2);
 
-				list4.Add (VelnefenMB.Stichtag2);
-				list4.Add (VelnefenMB.Stichtag2Energie1);
-				list4.Add (VelnefenMB.Stichtag2EnergiePos);
-				list4.Add (VelnefenMB.Stichtag2Energie2);
-				list4.Add (VelnefenMB.Stichtag2EnergieNeg);
-				list4.Add (VelnefenMB.Stichtag2EnergieDTF);
-				list4.Add (VelnefenMB.Stichtag2Volumen2);
+				listStichtag2.Add (VelnefenMB.Stichtag2);
+				listStichtag2.Add (VelnefenMB.Stichtag2Energie1);
+				listStichtag2.Add (VelnefenMB.Stichtag2EnergiePos);
+				listStichtag2.Add (VelnefenMB.Stichtag2Energie2);
+				listStichtag2.Add (VelnefenMB.Stichtag2EnergieNeg);
+				listStichtag2.Add (VelnefenMB.Stichtag2EnergieDTF);
+				listStichtag2.Add (VelnefenMB.Stichtag2Volumen2);
 
-				list5.Add (VelnefenMB.Aufzeichnung1);
-				list5.Add (VelnefenMB.Aufzeichnung2);
-				list5.Add (VelnefenMB.Aufzeichnung3);
-				list5.Add (VelnefenMB.Aufzeichnung4);
-				list5.Add (VelnefenMB.Aufzeichnung5);
-				list5.Add (VelnefenMB.Aufzeichnung6);
-				list5.Add (VelnefenMB.Aufzeichnung7);
-				list5.Add (VelnefenMB.Aufzeichnung8);
-				list5.Add (VelnefenMB.Aufzeichnung9);
-				list5.Add (VelnefenMB.Aufzeichnung10);
-				list5.Add (VelnefenMB.Aufzeichnung11);
-				list5.Add (VelnefenMB.Aufzeichnung12);
-				list5.Add (VelnefenMB.Aufzeichnung13);
-				list5.Add (VelnefenMB.Aufzeichnung14);
-				list5.Add (VelnefenMB.Aufzeichnung15);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung1);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung2);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung3);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung4);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung5);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung6);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung7);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung8);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung9);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung10);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung11);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung12);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung13);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung14);
+				listLoggerWerte.Add (VelnefenMB.Aufzeichnung15);
 
-				list6.Add (VelnefenMB.PrimaerAdresse);
-				list6.Add (VelnefenMB.SekundaerAdresse);
-				list6.Add (VelnefenMB.TextFeld);
+				listMBusSchnittstelle.Add (VelnefenMB.PrimaerAdresse);
+				listMBusSchnittstelle.Add (VelnefenMB.SekundaerAdresse);
+				listMBusSchnittstelle.Add (VelnefenMB.TextFeld);
 
-				list7.Add (VelnefenMB.DatumZeit);
-				list7.Add (VelnefenMB.Betriebsstunden);
-				list7.Add (VelnefenMB.LoggerPeriode);
-				list7.Add (VelnefenMB.Integrationszeit);
+				listZeitEinstellungen.Add (VelnefenMB.DatumZeit);
+				listZeitEinstellungen.Add (VelnefenMB.Betriebsstunden);
+				listZeitEinstellungen.Add (VelnefenMB.LoggerPeriode);
+				listZeitEinstellungen.Add (VelnefenMB.Integrationszeit);
 
-				list8.Add (VelnefenMB.Einbauseite);
-				list8.Add (VelnefenMB.Impulswert1);
-				list8.Add (VelnefenMB.Impulswert2);
-				list8.Add (VelnefenMB.Waermetraeger);
-				list8.Add (VelnefenMB.NamurFilter);
-				list8.Add (VelnefenMB.GeberTyp);
+				listEingang.Add (VelnefenMB.Einbauseite);
+				listEingang.Add (VelnefenMB.Impulswert1);
+				listEingang.Add (VelnefenMB.Impulswert2);
+				listEingang.Add (VelnefenMB.Waermetraeger);
+				listEingang.Add (VelnefenMB.NamurFilter);
+				listEingang.Add (VelnefenMB.GeberTyp);
 
-				list9.Add (VelnefenMB.AlarmBytes);
-				list9.Add (VelnefenMB.AlarmMaske);
+				listAlarm.Add (VelnefenMB.AlarmBytes);
+				listAlarm.Add (VelnefenMB.AlarmMaske);
 
-				list10.Add (VelnefenMB.LockLevel);
-				list10.Add (VelnefenMB.VersionFW);
-				list10.Add (VelnefenMB.Herstellungsdatum);
-				list10.Add (VelnefenMB.Zugriffe);
+				listSystem.Add (VelnefenMB.LockLevel);
+				listSystem.Add (VelnefenMB.VersionFW);
+				listSystem.Add (VelnefenMB.Herstellungsdatum);
+				listSystem.Add (VelnefenMB.Zugriffe);
 
-				list11.Add (VelnefenMB.TarifeingangStatus);
-				list11.Add (VelnefenMB.TarifZeit);
+				listTarif.Add (VelnefenMB.TarifeingangStatus);
+				listTarif.Add (VelnefenMB.TarifZeit);
 
 				m_TVwExport.Nodes.Clear ();
 				TreeNode treeNode = m_TVwExport.Nodes.Add (T("Messwerte"));
 					TreeNode subNode = treeNode.Nodes.Add (T("Zählerstände"));
-					foreach (Attribute item in list0)
+					foreach (Attribute item in listZaehlerstaende)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -293,7 +293,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("ZählerständeHR"));
-					foreach (Attribute item in list1)
+					foreach (Attribute item in listZaehlerstaendeHR)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -301,7 +301,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("Momentanwerte"));
-					foreach (Attribute item in list2)
+					foreach (Attribute item in listMomentanwerte)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -309,7 +309,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("Stichtag1"));
-					foreach (Attribute item in list3)
+					foreach (Attribute item in listStichtag1)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -317,7 +317,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("Stichtag2"));
-					foreach (Attribute item in list4)
+					foreach (Attribute item in listStichtag2)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -325,7 +325,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("LoggerWerte"));
-					foreach (Attribute item in list5)
+					foreach (Attribute item in listLoggerWerte)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -334,7 +334,7 @@ namespace VelnefenMB
 					}
 				treeNode = m_TVwExport.Nodes.Add (T("Betriebseinstellungen"));
 					subNode = treeNode.Nodes.Add (T("ZeitEinstellungen"));
-					foreach (Attribute item in list7)
+					foreach (Attribute item in listZeitEinstellungen)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -342,7 +342,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("MBusSchnittstelle"));
-					foreach (Attribute item in list6)
+					foreach (Attribute item in listMBusSchnittstelle)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -352,7 +352,7 @@ namespace VelnefenMB
 
 				treeNode = m_TVwExport.Nodes.Add (T("Grundeinstellungen"));
 					subNode = treeNode.Nodes.Add (T("Eingang"));
-					foreach (Attribute item in list8)
+					foreach (Attribute item in listEingang)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -361,7 +361,7 @@ namespace VelnefenMB
 					}
 				treeNode = m_TVwExport.Nodes.Add (T("Tarif"));
 					subNode = treeNode;
-					foreach (Attribute item in list11)
+					foreach (Attribute item in listTarif)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -371,7 +371,7 @@ namespace VelnefenMB
 
 				treeNode = m_TVwExport.Nodes.Add (T("Diagnose"));
 					subNode = treeNode.Nodes.Add (T("Alarm"));
-					foreach (Attribute item in list9)
+					foreach (Attribute item in listAlarm)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
@@ -379,7 +379,7 @@ namespace VelnefenMB
 						}
 					}
 					subNode = treeNode.Nodes.Add (T("System"));
-					foreach (Attribute item in list10)
+					foreach (Attribute item in listSystem)
 					{
 						if (item.Available (m_Device.GetTyp ()))
 						{
