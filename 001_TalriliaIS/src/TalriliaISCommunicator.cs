@@ -212,8 +212,8 @@ namespace TalriliaIS
             }
             else
             {
-                // The 8 F's after the 4-byte address act as wildcards for manufacturer, version
-                // and medium.
+                // The 16 F's after the 4-byte address fill the rest of the 12-byte header: wildcards for
+                // manufacturer, version and medium, then access number, status and signature.
                 strTempTelegram = "51" + getSecondaryAddress(intSecondaryAddress) + "FFFFFFFFFFFFFFFF" + strTelegram;
             }
 
