@@ -550,9 +550,9 @@ namespace TALRILIAWinII
         if (_ipiActivePlugin != null)
         {
           _ipiActivePlugin.Host = this;
-          _ipiActivePlugin.MainInterface.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-            | System.Windows.Forms.AnchorStyles.Left)
-            | System.Windows.Forms.AnchorStyles.Right)));
+          _ipiActivePlugin.MainInterface.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom
+            | System.Windows.Forms.AnchorStyles.Left
+            | System.Windows.Forms.AnchorStyles.Right;
           // Sized to the panel at insertion so the four-side anchor keeps zero margins as the
           // panel resizes.
           _ipiActivePlugin.MainInterface.Size = new System.Drawing.Size(this.pnlLoadedDeviceDriver.Width, this.pnlLoadedDeviceDriver.Height);

@@ -45,7 +45,7 @@ namespace aquadataPlugin
                 {
                     // The 1000.0 literal forces floating-point division; with an integer divisor
                     // 12345 would truncate to 12.
-                    return (double)(_intVolume / 1000.0);
+                    return _intVolume / 1000.0;
                 }
             }
             /// <summary>
@@ -499,7 +499,7 @@ namespace aquadataPlugin
             }
             get
             {
-                return (double)(_lstDateVolumes[0].Volume / 1000.0);
+                return _lstDateVolumes[0].Volume / 1000.0;
             }
         }
 
@@ -524,7 +524,7 @@ namespace aquadataPlugin
         {
             get
             {
-                return (double)(_lstDateVolumes[1].Volume / 1000.0);
+                return _lstDateVolumes[1].Volume / 1000.0;
             }
         }
 

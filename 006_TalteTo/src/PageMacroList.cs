@@ -109,7 +109,7 @@ namespace TalteTo
                     mlbMacroloadResult.Refresh();
                     // Result marks are kept so the next Start can remove them. The progress bar
                     // needs no tracking, because it is removed right after the run.
-                    _arlMacroResultImage.Add((Control)mlbMacroloadResult);
+                    _arlMacroResultImage.Add(mlbMacroloadResult);
                     lvePageMacro.AddEmbeddedControl(mlbMacroloadResult, 2, i);
                     lvePageMacro.Refresh();
                 }

@@ -128,12 +128,12 @@ namespace Device
 
             for (int j = 0; j < polygon.Length; j++)
             {
-                int intX = (int) polygon[j].X;
-                int intY = (int) polygon[j].Y;
+                int intX = polygon[j].X;
+                int intY = polygon[j].Y;
                 // Standard 2D rotation about the origin. At 90 degrees, the point (-9, 25) becomes
                 // (-25, -9).
-                double dblX = ((double) intX)*rotCos - ((double) intY)*rotSin;
-                double dblY = ((double) intY)*rotCos + ((double) intX)*rotSin;
+                double dblX = intX*rotCos - intY*rotSin;
+                double dblY = intY*rotCos + intX*rotSin;
                 // The cast truncates toward zero before the point is moved to the centre.
                 polygon[j].X = (int) dblX + intMiddlePointX;
                 polygon[j].Y = (int) dblY + intMiddlePointY;

@@ -428,7 +428,7 @@ namespace GUIControls
                 string stringPath = "";
                 string[] extension;
 
-                ListView.SelectedListViewItemCollection coll = (ListView.SelectedListViewItemCollection)lvFiles.SelectedItems;
+                ListView.SelectedListViewItemCollection coll = lvFiles.SelectedItems;
 
                 for (int i = 0; i < coll.Count; i++)
                 {
