@@ -764,9 +764,7 @@ namespace TalriliaIS
         {
             // The device ID is BCD-coded, so its hex form reads as the decimal serial number:
             // 0x12345678 -> 12345678; non-BCD digits make Int32.Parse throw.
-            String intEncodedSerialnumber = mbsCommunicator.APPDeviceID.ToString("X");
-            int intSerialnumber = Int32.Parse(intEncodedSerialnumber);
-            return intSerialnumber;
+            return Int32.Parse(mbsCommunicator.APPDeviceID.ToString("X"));
         }
 
         private void getUnitAndDebounceFilter(TalriliaISContainer aicDeviceValues)

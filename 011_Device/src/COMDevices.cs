@@ -182,11 +182,9 @@ namespace Device
         /// </summary>
         private byte getNibbleAtPosition(int intIndex, int intNumber)
         {
-            byte byValue = 0;
             string strNumber = "00000000" + intNumber.ToString();
             strNumber = strNumber.Substring(strNumber.Length - 8 + intIndex, 1);
-            byValue = byte.Parse(strNumber);
-            return byValue;
+            return byte.Parse(strNumber);
         }
         #endregion
 

@@ -154,11 +154,9 @@ namespace GUIControls
                     {
                         PopulateFiles(nodeCurrent);
                         string[] arrstrDirectories = Directory.GetDirectories(getFullPath(nodeCurrent.FullPath));
-                        string stringDir = "";
                         string stringNode = "";
-                        foreach (string stringDir_loopVariable in arrstrDirectories)
+                        foreach (string stringDir in arrstrDirectories)
                         {
-                            stringDir = stringDir_loopVariable;
                             stringNode = this.GetPathName(stringDir);
                             dtNode = new TreeNode(stringNode.ToString(), intImgIdx, intSelImgIdx);
                             nodeCurrentCollection.Add(dtNode);
@@ -196,19 +194,18 @@ namespace GUIControls
                         System.Windows.Forms.ListViewItem LocListItem;
                         string[] arrstrDirectories = Directory.GetDirectories(getFullPath(nodeCurrent.FullPath));
                         string[] arrstrFiles = Directory.GetFiles(getFullPath(nodeCurrent.FullPath));
-                        string stringDir = "";
                         DateTime dtDate;
                         DateTime dtWriteDate;
                         long intSize=0;
 
                         // Folders come first in the list, with an empty size column. Their
                         // modified column shows the creation time without the hour shift.
-                        foreach (string stringDir_loopVariable in arrstrDirectories)
+                        foreach (string stringDir in arrstrDirectories)
                         {
                             //Verzeichnis: Create und LastEdit Time.
-                            DirectoryInfo drInf = new DirectoryInfo(stringDir_loopVariable);
+                            DirectoryInfo drInf = new DirectoryInfo(stringDir);
                             dtDate = drInf.CreationTime;
-                            LocListItem = lvFiles.Items.Add(GetPathName(stringDir_loopVariable), 2);
+                            LocListItem = lvFiles.Items.Add(GetPathName(stringDir), 2);
                             LocListItem.SubItems.Add("");
 
                             //Ausgabe für Falsche Zeit anzeigt.
@@ -228,9 +225,8 @@ namespace GUIControls
                         }
 
                         FileInfo fileinformation;
-                        foreach (string stringDir_loopVariable in arrstrFiles)
+                        foreach (string stringDir in arrstrFiles)
                         {
-                            stringDir = stringDir_loopVariable;
                             fileinformation = new FileInfo(stringDir);
                             
                             // Only ".pmf" files are listed. The comparison is case-sensitive, so
@@ -312,10 +308,8 @@ namespace GUIControls
         /// </summary>
         private string GetPathName(string stringPath)
         {
-            string stringPathParam = stringPath;
-            string[] words = stringPathParam.Split('\\', Path.DirectorySeparatorChar);
-            int index = words.Length;
-            return words[index - 1];
+            string[] words = stringPath.Split('\\', Path.DirectorySeparatorChar);
+            return words[words.Length - 1];
         }
 
         /// <summary>
@@ -372,8 +366,7 @@ namespace GUIControls
             try
             {
                 ManagementObjectSearcher querySearch = new ManagementObjectSearcher("SELECT * From Win32_LogicalDisk ");
-                ManagementObjectCollection queryCollection = querySearch.Get();
-                return queryCollection;
+                return querySearch.Get();
             }
             catch (Exception)
             {
@@ -383,9 +376,7 @@ namespace GUIControls
 
         private string formatDate(DateTime dtDate )
         {
-            string stringDate = "";
-            stringDate = dtDate.ToShortDateString().ToString() +" "+ dtDate.ToShortTimeString().ToString();    
-            return stringDate;
+            return dtDate.ToShortDateString().ToString() +" "+ dtDate.ToShortTimeString().ToString();
 
         }
 

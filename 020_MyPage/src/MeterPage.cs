@@ -168,8 +168,7 @@ namespace MyPage
 
 		private string checkDecimalPlaces(string strNumber)
 		{
-			string strDecimal = strNumber;
-			return strDecimal;
+			return strNumber;
 		}
 
 		/// <summary>
