@@ -355,7 +355,7 @@ namespace Device
         {
             // Index 1 is "IrDA". Disabled controls are still read on Accept, so their values are
             // saved unchanged.
-            if (cmbConnectionType.SelectedIndex == 1)
+            if (cmbConnectionType.SelectedIndex == (int)connCategory.catIrDADevices)
             {
                 cmbComPorts.Enabled = false;
                 cmbCommunicationSpeed.Enabled = false;

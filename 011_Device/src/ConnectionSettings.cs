@@ -59,7 +59,7 @@ namespace Device
 			// These defaults apply when no settings file exists or it fails to load. Values
 			// missing from a file also keep them, because the serializer runs this constructor
 			// first.
-			this._intConnectionCategory = 0;
+			this._intConnectionCategory = (int)connCategory.catCOMDevices;
 			this._intComPort = 1;
 			this._intBaudrate = 2400;
 			this._intTimeoutOffset = 50;

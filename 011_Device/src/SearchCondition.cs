@@ -133,7 +133,7 @@ namespace Device
                     this.nudSingleAddress.Enabled = false;
                     this.nudFrom.Enabled = false;
                     this.nudTo.Enabled = false;
-                    this._scsSettings.ConnectionType = 0;
+                    this._scsSettings.ConnectionType = (int)connCondition.complete;
                     break;
 
                 case 1:
@@ -159,7 +159,7 @@ namespace Device
                     {
                         this.nudSingleAddress.Enabled = true;
                     }
-                    this._scsSettings.ConnectionType = 1;
+                    this._scsSettings.ConnectionType = (int)connCondition.primary;
                     break;
 
                 case 2:
@@ -180,7 +180,7 @@ namespace Device
                     {
                         this.nudSingleAddress.Enabled = true;
                     }
-                    this._scsSettings.ConnectionType = 2;
+                    this._scsSettings.ConnectionType = (int)connCondition.secondary;
                     break;
 
                 // No selection (-1) is handled like direct addressing.
@@ -190,7 +190,7 @@ namespace Device
                     this.nudSingleAddress.Enabled = false;
                     this.nudFrom.Enabled = false;
                     this.nudTo.Enabled = false;
-                    this._scsSettings.ConnectionType = 0;
+                    this._scsSettings.ConnectionType = (int)connCondition.complete;
                     break;
             }
             this._bolIgnoreEvents = false;
@@ -391,7 +391,7 @@ namespace Device
                 this.robAllDevices.Checked = this._scsSettings.DeviceRange;
                 // Repeats the range and value load from the mode handler, which does not run when
                 // SelectedIndex is already this value.
-                if (this._scsSettings.ConnectionType == 2)
+                if (this._scsSettings.ConnectionType == (int)connCondition.secondary)
                 {
                     this.nudSingleAddress.Maximum = 99999999M;
                     this.nudFrom.Maximum = 99999999M;

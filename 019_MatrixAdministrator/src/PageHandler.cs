@@ -944,8 +944,8 @@ namespace MatrixAdministrator
       List<IPage> returnPages = new List<IPage>();
       // Row 11, columns 1 and 2, are the same pages GetTabellenText reads as type text and serial
       // number.
-      returnPages.Add(loadPage(0, 0, 11, 1));
-      returnPages.Add(loadPage(0, 0, 11, 2));
+      returnPages.Add(loadPage(0, 0, SYSTEMROW, 1));
+      returnPages.Add(loadPage(0, 0, SYSTEMROW, 2));
       return returnPages;
     }
 
@@ -1147,19 +1147,19 @@ namespace MatrixAdministrator
           text.klemmen = ((TextPage)page).AssistanceText.Trim();
         }
 
-        page = (ValidPage)loadPage(0, 0, 11, 1);
+        page = (ValidPage)loadPage(0, 0, SYSTEMROW, 1);
         if (page != null)
         {
           text.typ = ((TextPage)page).Text[0].Trim();
         }
 
-        page = (ValidPage)loadPage(0, 0, 11, 2);
+        page = (ValidPage)loadPage(0, 0, SYSTEMROW, 2);
         if (page != null)
         {
           text.FabNr = ((NumberPage)page).Value.ToString();
         }
 
-        page = (ValidPage)loadPage(0, 0, 11, 11);
+        page = (ValidPage)loadPage(0, 0, SYSTEMROW, 11);
         if (page != null)
         {
           // The language is the selected list index. GetKlemmenTxt maps 0 to German labels and 2
