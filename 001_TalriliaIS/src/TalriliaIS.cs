@@ -543,7 +543,7 @@ namespace TalriliaIS
             // Kept last so it overrides the enabling done by the unit branches above.
             if (ckbLocSet.Checked)
             {
-                //the pulse value can't be changed after the location bit is set
+                //the pulse value can't be changed after the lock bit is set
                 tbxPulseValue.Enabled = false;
             }
         }
@@ -833,7 +833,7 @@ namespace TalriliaIS
             aicContainer.Messtellenbezeichnung = tbxName.Text;
             //serial number is not changeable, so the device serial number can be used
             aicContainer.Seriennummer = _aicDeviceParameters.Seriennummer;
-            //location bit
+            //lock bit
             if (ckbLocSet.Checked)
             {
                 aicContainer.Sperrbit = true;
@@ -928,7 +928,7 @@ namespace TalriliaIS
             {
                 // Checking this raises ckbLoc_CheckedChanged, which disables the parameter fields.
                 ckbLocSet.Checked = true;
-                //disable the location bit if is was set, because it couldn't be deleted
+                //disable the lock bit if is was set, because it couldn't be deleted
                 ckbLocSet.Enabled = false;
                 ckbLocNotSet.Enabled = false;
             }

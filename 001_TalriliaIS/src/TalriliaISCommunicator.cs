@@ -362,7 +362,7 @@ namespace TalriliaIS
             }
             // Unit 2 always overrides the read factor with 0.001, so e.g. a value of 123456
             // becomes 123.
-            if (intEinheit == 2) //"kWh"
+            if (intEinheit == 2) //"m3"
             {
                 fltFaktor = (float)0.001;
             }
