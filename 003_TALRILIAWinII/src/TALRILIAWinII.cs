@@ -455,7 +455,7 @@ namespace TALRILIAWinII
       mnmMenu.MenuItems.Clear();
       CyteLor.ResourceFormatter formatLanguage = CyteLor.ResourceFormatter.CreateInstance();
 
-      System.IO.FileInfo dirinfo = null;
+      System.IO.FileInfo fileinfo = null;
       string language = "en\\";
 
       System.Windows.Forms.MenuItem mniApplication = new System.Windows.Forms.MenuItem(formatLanguage.getString("application"));
@@ -497,8 +497,8 @@ namespace TALRILIAWinII
       // open without it.
       foreach (string filepath in System.IO.Directory.GetFiles(DOCUPATH + language))
       {
-        dirinfo = new System.IO.FileInfo(filepath);
-        mniDocumentation.MenuItems.Add(dirinfo.Name, new System.EventHandler(this.mniDocumentationClick));
+        fileinfo = new System.IO.FileInfo(filepath);
+        mniDocumentation.MenuItems.Add(fileinfo.Name, new System.EventHandler(this.mniDocumentationClick));
       }
 
       mniHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[]{mniDocumentation, mniInfo});
