@@ -160,17 +160,17 @@ namespace Device
         private int getActualSecondaryAddress(byte[] btySecondaryAddress)
         {
             int ret = 0;
-            int intHelpHexOut2Device = 0;
+            int intDigitValue = 0;
             for (int i = btySecondaryAddress.Length - 1; i >= 0; i--)
             {
                 if (btySecondaryAddress[i] < 10)
                 {
-                    intHelpHexOut2Device = btySecondaryAddress[i];
+                    intDigitValue = btySecondaryAddress[i];
                     for (int j = 0; j < btySecondaryAddress.Length - 1 - i; j++)
                     {
-                        intHelpHexOut2Device *= 10;
+                        intDigitValue *= 10;
                     }
-                    ret += intHelpHexOut2Device;
+                    ret += intDigitValue;
                 }
             }
             return ret;

@@ -509,7 +509,7 @@ namespace Device
 	        // Starts as "-". It takes the DeviceName of any driver whose manufacturer code matches
 	        // and lists this version; if several match, the last one wins.
 	        mtrNewMeter.DeviceName = "-";
-	        bool blSearch = false;
+	        bool blListed = false;
 
 	        if(_arlAvailableDeviceDrivers != null)
 	        {
@@ -536,11 +536,11 @@ namespace Device
 	        {
 		        if(mtrNewMeter.Equals(mtrLoopMeter))
 		        {
-			        blSearch = true;
+			        blListed = true;
 		        }
 	        }
 
-	        if(blSearch == false)
+	        if(blListed == false)
 	        {
 		        this._arlDeviceList.Add(mtrNewMeter);
 
