@@ -514,43 +514,43 @@ namespace GUIControls
         {
             ResourceFormatter rfResources = ResourceFormatter.CreateInstance();
             List<TreeNode> researchedNode = new List<TreeNode>();
-            TreeNode templayer = tvFolders.SelectedNode;
-            TreeNode templayer3 = null;
-            TreeNode templayerSearch = null;
+            TreeNode nodeLevel = tvFolders.SelectedNode;
+            TreeNode nodeWorkspace = null;
+            TreeNode nodeSearch = null;
             bool foundIt = false;
             int nodeCounter=0;
             // Throws when the tree is empty, because Nodes[0] must exist.
-            TreeNodeCollection treenodetemp = tvFolders.Nodes[0].Nodes;
+            TreeNodeCollection oldWorkspaceNodes = tvFolders.Nodes[0].Nodes;
 
             tvFolders.Nodes.Clear();
-            templayer3 = new TreeNode(rfResources.getString("workspace"), 0, 0);
-            tvFolders.Nodes.Add(templayer3);
-            templayer3.Nodes.Add(new TreeNode(rfResources.getString("desktop"), 10, 10));
-            templayer3.Nodes.Add(new TreeNode(rfResources.getString("myfiles"), 9, 9));
+            nodeWorkspace = new TreeNode(rfResources.getString("workspace"), 0, 0);
+            tvFolders.Nodes.Add(nodeWorkspace);
+            nodeWorkspace.Nodes.Add(new TreeNode(rfResources.getString("desktop"), 10, 10));
+            nodeWorkspace.Nodes.Add(new TreeNode(rfResources.getString("myfiles"), 9, 9));
 
-            foreach (TreeNode TreeNode in treenodetemp)
+            foreach (TreeNode TreeNode in oldWorkspaceNodes)
             {
                 if (TreeNode.ImageIndex != 10 && TreeNode.ImageIndex != 9)
                 {
-                    templayer3.Nodes.Add(TreeNode);
+                    nodeWorkspace.Nodes.Add(TreeNode);
                 }
             }
 
-            if (templayer != null)
+            if (nodeLevel != null)
             {
                 // Stores the selected node and its ancestors, from the leaf up to the root. The
                 // root is last.
-                while(templayer.Parent != null)
+                while(nodeLevel.Parent != null)
                 {
-                    researchedNode.Add(templayer);
-                    templayer = templayer.Parent;
+                    researchedNode.Add(nodeLevel);
+                    nodeLevel = nodeLevel.Parent;
                 }
-                researchedNode.Add(templayer);
+                researchedNode.Add(nodeLevel);
             }
             // Takes the node at the top-left corner of the control. This is the root only while
             // the tree is not scrolled.
             tvFolders.SelectedNode = tvFolders.GetNodeAt(new Point(0,0));
-            templayerSearch = tvFolders.GetNodeAt(new Point(0,0));
+            nodeSearch = tvFolders.GetNodeAt(new Point(0,0));
             {
                 // Starts one below the root and goes down. Levels whose text is no longer found
                 // are skipped, and the search stays at the last matched node.
@@ -558,9 +558,9 @@ namespace GUIControls
                 {
                     nodeCounter = 0;
                     foundIt = false;
-                    while(foundIt == false && templayerSearch.Nodes.Count >nodeCounter)
+                    while(foundIt == false && nodeSearch.Nodes.Count >nodeCounter)
                     {
-                        if(templayerSearch.Nodes[nodeCounter].Text == researchedNode[i].Text)
+                        if(nodeSearch.Nodes[nodeCounter].Text == researchedNode[i].Text)
                         {
                             foundIt = true;
                         }
@@ -573,12 +573,12 @@ namespace GUIControls
                         // matching child.
                         nodeCounter -= 1;
 
-                        TreeViewEventArgs e = new TreeViewEventArgs(templayerSearch.Nodes[nodeCounter]);
+                        TreeViewEventArgs e = new TreeViewEventArgs(nodeSearch.Nodes[nodeCounter]);
                         tvFolders_AfterSelect(tvFolders, e);
-                        templayerSearch = templayerSearch.Nodes[nodeCounter];
+                        nodeSearch = nodeSearch.Nodes[nodeCounter];
                     }
                 }
-                tvFolders.SelectedNode = templayerSearch;
+                tvFolders.SelectedNode = nodeSearch;
             }
 
         }

@@ -5,9 +5,9 @@ using System.Runtime.CompilerServices;
 
 namespace GUIControls
 {
-    public delegate void RowChangedHandle(int intActiveRow, string stringActiveStepDesc);   
+    public delegate void RowChangedHandle(int intActiveRow, string stringActiveRowDesc);   
 
-    public delegate void MatrixChangedHandle(int intActiveMatrix, string stringActiveStaphDesc);
+    public delegate void MatrixChangedHandle(int intActiveMatrix, string stringActiveMatrixName);
 
     public partial class InfoPageViewer : UserControl
     {
@@ -87,15 +87,15 @@ namespace GUIControls
         /// </summary>
         private void addMatrices(string[] strMatrices)
         {
-            TreeNode treenodelocal = null;
+            TreeNode tnMatrix = null;
 
             _trvColumnNavigator.Nodes.Clear();
             _intActiveMatrix = -1;
             foreach (string strMatrix in strMatrices)
             {
  
-                treenodelocal = new TreeNode(strMatrix, 0, 0);
-                _trvColumnNavigator.Nodes.Add(treenodelocal);
+                tnMatrix = new TreeNode(strMatrix, 0, 0);
+                _trvColumnNavigator.Nodes.Add(tnMatrix);
             }
         } 
 
