@@ -115,7 +115,7 @@ namespace MatrixAdministrator
         //try/catch blocks are thrown back
         private List<WritePageData> loadMacroList(string strFilePath)
         {
-            List<WritePageData> _arlPageDataList = new List<WritePageData>(20);
+            List<WritePageData> arlPageDataList = new List<WritePageData>(20);
             Stream fsRead = null;
             StreamReader txtRead = null;
             XmlSerializer serializer = null;
@@ -128,7 +128,7 @@ namespace MatrixAdministrator
                 {
                     txtRead = new StreamReader(fsRead, Encoding.UTF8);
                     serializer = new XmlSerializer(typeof(List<WritePageData>));
-                    _arlPageDataList = (List<WritePageData>)serializer.Deserialize(txtRead);
+                    arlPageDataList = (List<WritePageData>)serializer.Deserialize(txtRead);
                 }
             }
             catch (Exception ex)
@@ -147,7 +147,7 @@ namespace MatrixAdministrator
                     fsRead.Close();
                 }
             }
-            return _arlPageDataList;
+            return arlPageDataList;
         }
 
         //execute a Macro

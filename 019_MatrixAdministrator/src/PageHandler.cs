@@ -1070,8 +1070,8 @@ namespace MatrixAdministrator
       // ypos ist die Variable für den y-Punkt an dem die nächste Textzeile 
       // ausgegeben werden soll
       float ypos = 0;
-      // Anzahl ( Line ) der auf dieser Seite ausgegebenen Textzeilen
-      int Line = 0;
+      // Anzahl ( count ) der auf dieser Seite ausgegebenen Textzeilen
+      int count = 0;
 
       // leftMargin/topMargin sind die Koordinaten des Punktes an dem 
       // der Text beginnen soll ( == linke obere Ecke des Druckbereichs ).
@@ -1091,17 +1091,17 @@ namespace MatrixAdministrator
 
 
                           // die nächste Zeile mit StreamReader-Methode ReadLine() einlesen:
-            while (Line < linesPerPage && ((line = m_streamToPrint.ReadLine()) != null))
+            while (count < linesPerPage && ((line = m_streamToPrint.ReadLine()) != null))
             {
                 // Für das Drucken der Textzeile die y-Koordinate bestimmen:
                 ypos = topMargin +
-                       (Line * m_printFont.GetHeight(ev.Graphics));
+                       (count * m_printFont.GetHeight(ev.Graphics));
                 // die Zeile drucken:
                 ev.Graphics.DrawString(line, m_printFont,
                                        Brushes.Black, leftMargin,
                                        ypos, new StringFormat());
                 // Zeilenzähler erhöhen:
-                Line++;
+                count++;
             }
 
             // weitere Seite drucken, solange noch Text vorhanden ist:
@@ -1230,7 +1230,7 @@ namespace MatrixAdministrator
         {
             string txt = "";
             string formatTxt = "";
-            string help = "";
+            string line = "";
             int grenze = 0;
 
             try
@@ -1255,7 +1255,7 @@ namespace MatrixAdministrator
                     // terminal column 16 to 34, a bar at 35, then the signal text. A line is
                     // padded to 60 characters first, so inserts never run past its end.
                     txt += "".PadLeft(60, '_') + "\r\n";
-                    help = "".PadRight(60, ' ') + "\r\n";
+                    line = "".PadRight(60, ' ') + "\r\n";
 
                     switch (text.sprache)
                     {
@@ -1274,44 +1274,44 @@ namespace MatrixAdministrator
 
                     // Centres the label in the first 15 characters. For example, "Modul 1" (7
                     // characters) starts at (15 - 7) / 2 = 4.
-                    help = help.Insert((15 - formatTxt.Length) / 2, formatTxt);
+                    line = line.Insert((15 - formatTxt.Length) / 2, formatTxt);
                     formatTxt = text.klemmen;
                     // Centres the terminal heading in the 20 characters after column 15. Headings
                     // longer than 20 characters start before column 15 and push the bars to the
                     // right.
-                    help = help.Insert((15 + ((20 - formatTxt.Length) / 2)), formatTxt);
-                    help = help.Insert(15, "|");
-                    help = help.Insert(35, "|");
+                    line = line.Insert((15 + ((20 - formatTxt.Length) / 2)), formatTxt);
+                    line = line.Insert(15, "|");
+                    line = line.Insert(35, "|");
                     // The cut drops the padding and the trailing line break so the type text can
                     // follow on the same line.
-                    help = help.Substring(0, 37);
+                    line = line.Substring(0, 37);
 
                     switch (hardware[i].typ)
                     {
                         case ModulTyp.Input:
-                            help += text.eingang;
+                            line += text.eingang;
                             break;
 
                         case ModulTyp.Output:
-                            help += text.ausgang;
+                            line += text.ausgang;
                             break;
 
                         case ModulTyp.Pt100:
-                            help += text.pt100;
+                            line += text.pt100;
                             break;
 
                         case ModulTyp.Bus:
-                            help += text.bus;
+                            line += text.bus;
                             break;
                     }
 
-                    txt += help + "\r\n";
-                    help = "".PadRight(60, ' ') + "\r\n";
-                    help = help.Insert(15, "|");
-                    help = help.Insert(35, "|");
-                    help = help.Substring(0, 37);
+                    txt += line + "\r\n";
+                    line = "".PadRight(60, ' ') + "\r\n";
+                    line = line.Insert(15, "|");
+                    line = line.Insert(35, "|");
+                    line = line.Substring(0, 37);
 
-                    txt += help + "\r\n";
+                    txt += line + "\r\n";
 
                     for (int j = 0; j < hardware[i].kanal.Length; j++)
                     {
@@ -1325,7 +1325,7 @@ namespace MatrixAdministrator
                                 // and printed last to first, one per line.
                                 for (int k = klemmen.Length - 1; 0 <= k; k--)
                                 {
-                                    help = "".PadRight(60, ' ') + "\r\n";
+                                    line = "".PadRight(60, ' ') + "\r\n";
 
                                     // Odd channels of non-bus modules put their terminal number at
                                     // column 29, and all others at column 18. This puts paired
@@ -1352,13 +1352,13 @@ namespace MatrixAdministrator
                                     {
                                     }
 
-                                    help = help.Insert(grenze, formatTxt);
-                                    help = help.Insert(15, "|");
-                                    help = help.Insert(35, "|");
-                                    help = help.Substring(0, 37);
-                                    help += hardware[i].kanal[j].signal;
+                                    line = line.Insert(grenze, formatTxt);
+                                    line = line.Insert(15, "|");
+                                    line = line.Insert(35, "|");
+                                    line = line.Substring(0, 37);
+                                    line += hardware[i].kanal[j].signal;
 
-                                    txt += help + "\r\n";
+                                    txt += line + "\r\n";
                                 }
                             }
                             else
@@ -1374,38 +1374,38 @@ namespace MatrixAdministrator
                                     grenze = 18;
                                 }
 
-                                help = "".PadRight(60, ' ') + "\r\n";
-                                help = help.Insert(grenze, "xx");
-                                help = help.Insert(15, "|");
-                                help = help.Insert(35, "|");
-                                help = help.Substring(0, 37);
-                                help += hardware[i].kanal[j].signal;
+                                line = "".PadRight(60, ' ') + "\r\n";
+                                line = line.Insert(grenze, "xx");
+                                line = line.Insert(15, "|");
+                                line = line.Insert(35, "|");
+                                line = line.Substring(0, 37);
+                                line += hardware[i].kanal[j].signal;
 
 
-                                txt += help + "\r\n";
+                                txt += line + "\r\n";
 
-                                help = "".PadRight(60, ' ') + "\r\n";
-                                help = help.Insert(grenze, "xx");
-                                help = help.Insert(15, "|");
-                                help = help.Insert(35, "|");
-                                help = help.Substring(0, 37);
+                                line = "".PadRight(60, ' ') + "\r\n";
+                                line = line.Insert(grenze, "xx");
+                                line = line.Insert(15, "|");
+                                line = line.Insert(35, "|");
+                                line = line.Substring(0, 37);
 
-                                txt += help + "\r\n";
+                                txt += line + "\r\n";
 
-                                help = "".PadRight(60, ' ') + "\r\n";
-                                help = help.Insert(grenze, "xx");
-                                help = help.Insert(15, "|");
-                                help = help.Insert(35, "|");
-                                help = help.Substring(0, 37);
+                                line = "".PadRight(60, ' ') + "\r\n";
+                                line = line.Insert(grenze, "xx");
+                                line = line.Insert(15, "|");
+                                line = line.Insert(35, "|");
+                                line = line.Substring(0, 37);
 
-                                txt += help + "\r\n";
+                                txt += line + "\r\n";
                             }
                         }
                     }
                 }
 
                 txt += "".PadLeft(60, '_') + "\r\n";
-                help = "".PadRight(60, ' ') + "\r\n";
+                line = "".PadRight(60, ' ') + "\r\n";
                 switch (text.sprache)
                 {
                     case 0:
@@ -1418,16 +1418,16 @@ namespace MatrixAdministrator
                         formatTxt = "Power Supply"; break;
                 }
 
-                help = help.Insert((15 - formatTxt.Length) / 2, formatTxt);
+                line = line.Insert((15 - formatTxt.Length) / 2, formatTxt);
                 formatTxt = text.klemmen;
 
-                help = help.Insert((15 + ((20 - formatTxt.Length) / 2)), formatTxt);
-                help = help.Insert(15, "|");
-                help = help.Insert(35, "|");
-                help = help.Substring(0, 37);
+                line = line.Insert((15 + ((20 - formatTxt.Length) / 2)), formatTxt);
+                line = line.Insert(15, "|");
+                line = line.Insert(35, "|");
+                line = line.Substring(0, 37);
 
 
-                txt += help + "\r\n";
+                txt += line + "\r\n";
                 // The power-supply block is fixed text with terminals x, N and L and no signal.
                 txt += "               |                   |\r\n" +
                        "               |    x              | ---\r\n" +
@@ -1757,7 +1757,7 @@ namespace MatrixAdministrator
 
       List<ValidPage> arlClonePages = new List<ValidPage>(200);
       int intNumberOfChannels = 1;
-      IPage pagDummyPage = null;
+      IPage pagPage = null;
       ValidPage vapValidPage = null;
 
 
@@ -1772,10 +1772,10 @@ namespace MatrixAdministrator
           {
             try
             {
-              pagDummyPage = loadPage(vapPage.Matrix, channel, vapPage.ReadRow, column);
+              pagPage = loadPage(vapPage.Matrix, channel, vapPage.ReadRow, column);
               // A NoPage fails this cast and never reaches the clone list. It is counted as a
               // failure only if it carries an exception.
-              vapValidPage = (ValidPage)pagDummyPage;
+              vapValidPage = (ValidPage)pagPage;
               if (intNumberOfChannels < vapValidPage.NumberOfChannels)
               {
                 intNumberOfChannels = vapValidPage.NumberOfChannels;
@@ -1786,10 +1786,10 @@ namespace MatrixAdministrator
             }
             catch (Exception ex)
             {
-              if (null != pagDummyPage &&
-                  pagDummyPage.GetType().Equals(typeof(NoPage)))
+              if (null != pagPage &&
+                  pagPage.GetType().Equals(typeof(NoPage)))
               {
-                NoPage npNoPage = (NoPage)pagDummyPage;
+                NoPage npNoPage = (NoPage)pagPage;
                 if (null != npNoPage.Exception)
                 {
                   intFailures++;
@@ -1836,7 +1836,7 @@ namespace MatrixAdministrator
     /// <param name="e">DoWorkEventArgs.</param>
     private void doWork_createCloneDevice(object sender, DoWorkEventArgs e)
     {
-      List<ValidPage> arlDevicePages = new List<ValidPage>(50);
+      List<ValidPage> arlErrorPages = new List<ValidPage>(50);
       BackgroundWorker worker = (BackgroundWorker)sender;
       object[] args = (object[])e.Argument;
       string strPath = (string)args[0];
@@ -1862,7 +1862,7 @@ namespace MatrixAdministrator
           {
             // The result lists the pages whose write failed after all retries. An empty list means
             // every selected page was written.
-            arlDevicePages.Add(vapValidPage);
+            arlErrorPages.Add(vapValidPage);
           }
 
           System.Threading.Thread.Sleep(intTimeout);
@@ -1872,7 +1872,7 @@ namespace MatrixAdministrator
           break;
         }
       }
-      e.Result = arlDevicePages;
+      e.Result = arlErrorPages;
     }
 
     #endregion
