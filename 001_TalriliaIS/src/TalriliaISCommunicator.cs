@@ -385,9 +385,9 @@ namespace TalriliaIS
          *  deletes all characters out of a string that are not wanted
          *  args:
          *  1. strSearchString: 	the string to be searched in
-         *  2. strReplaceChars: 	the characters to be kept
+         *  2. strWantedChars: 	the characters to be kept
          */
-        private String extractWantedChars(String strSearchString, String strReplaceChars)
+        private String extractWantedChars(String strSearchString, String strWantedChars)
         {
             String strReturn = strSearchString;
             bool bolDeleteChar = false;
@@ -397,9 +397,9 @@ namespace TalriliaIS
             for (int i = 0; i < strReturn.Length; i++)
             {
                 bolDeleteChar = true;
-                for (int j = 0; j < strReplaceChars.Length; j++)
+                for (int j = 0; j < strWantedChars.Length; j++)
                 {
-                    if (strReturn[i] == strReplaceChars[j])
+                    if (strReturn[i] == strWantedChars[j])
                     {
                         bolDeleteChar = false;
                     }
