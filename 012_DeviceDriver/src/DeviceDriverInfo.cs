@@ -207,7 +207,7 @@ namespace DeviceDriver {
 		private void lblActualStatus_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e) {
 			CyteLor.ResourceFormatter rs = CyteLor.ResourceFormatter.CreateInstance();
 			// rechte Maustaste gedrückt?
-			if(e.Button.Equals(MouseButtons.Right) && this._disState > 0) {
+			if(e.Button.Equals(MouseButtons.Right) && this._disState > DeviceDriverInfoState.NOT_CONNECTED) {
 
 				// ja, Kontextmenü anzeigen
 				this.ctmErrorDetails.MenuItems.Clear();
