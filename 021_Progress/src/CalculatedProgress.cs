@@ -200,7 +200,7 @@ namespace Progress
 		}
 		public void MainProgressNextStep()
 		{
-			int _Percentage= 100;
+			int intPercentage= 100;
 			// PerformStep clamps Value to the bar's range, so extra steps past the end leave the
 			// label at its last percentage.
 			_pgbMainProgress.PerformStep();
@@ -208,23 +208,23 @@ namespace Progress
 			// Maximum 200 gives 25 %, and 199 of 200 gives 99 %. With Maximum 0 the label shows
 			// 100 %.
 			if ( _pgbMainProgress.Maximum != 0)
-				_Percentage= (100 * _pgbMainProgress.Value) / _pgbMainProgress.Maximum;
+				intPercentage= (100 * _pgbMainProgress.Value) / _pgbMainProgress.Maximum;
 		
-			_lblMainProgress.Text= _Percentage.ToString()+" %";
+			_lblMainProgress.Text= intPercentage.ToString()+" %";
 			// Repaint now so the label updates even while a long task holds the UI thread.
 			_lblMainProgress.Refresh();
 		}
 	
 		public void SubProgressNextStep()
 		{
-			int _Percentage= 100;
+			int intPercentage= 100;
 			_pgbSubProgress.PerformStep();
 			// Same rule as the main bar: measured from zero, truncated, and 100 % when Maximum is
 			// 0.
 			if ( _pgbSubProgress.Maximum != 0)
-				_Percentage= (100 * _pgbSubProgress.Value) / _pgbSubProgress.Maximum;
+				intPercentage= (100 * _pgbSubProgress.Value) / _pgbSubProgress.Maximum;
 		
-			_lblSubProgress.Text= _Percentage.ToString()+" %";
+			_lblSubProgress.Text= intPercentage.ToString()+" %";
 			_lblSubProgress.Refresh();
 		}
 	
