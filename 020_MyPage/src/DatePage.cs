@@ -42,14 +42,14 @@ namespace MyPage
             // thrown below, reach the caller.
             try
             {
-                string[] strVisu = strAnswer.Split(";".ToCharArray());
+                string[] strAnswers = strAnswer.Split(";".ToCharArray());
                 // The answer needs at least 16 semicolon-separated fields. Field 13 holds the
                 // assistance text and field 14 holds the date and time.
-                if (strVisu.Length >= 16)
+                if (strAnswers.Length >= 16)
                 {
-                    _strAssistanceText = strVisu[13];
+                    _strAssistanceText = strAnswers[13];
 
-                    string[] strDateAndTime = strVisu[14].Split(" ".ToCharArray());
+                    string[] strDateAndTime = strAnswers[14].Split(" ".ToCharArray());
                     if (strDateAndTime.Length >= 1)
                     {
                         string[] strDate = strDateAndTime[0].Split(".".ToCharArray());
@@ -57,7 +57,7 @@ namespace MyPage
                         // If field 14 does not end in '-', it must read as day.month.yy, a space,
                         // then hour:minute. Without the space, the index on the next line throws,
                         // and that exception is not caught.
-                        if (strVisu[14][strVisu[14].Length-1] != '-')         //Datum wird nicht angezeigt
+                        if (strAnswers[14][strAnswers[14].Length-1] != '-')         //Datum wird nicht angezeigt
                         {
                             string[] strTime = strDateAndTime[1].Split(":".ToCharArray());
                             // A two-digit year yy becomes 2000 + yy, and seconds are always 0.

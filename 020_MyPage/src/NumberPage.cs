@@ -24,14 +24,14 @@ namespace MyPage
 			// The reply needs at least 19 fields. Fields 13 to 17 hold help text, lower limit,
 			// upper limit, value and unit. A non-integer in fields 14 to 16 makes Int32.Parse
 			// throw.
-			String[] vetstrStrings = strAnswer.Split(";".ToCharArray());
-			if (vetstrStrings.Length >= 19)
+			String[] strAnswers = strAnswer.Split(";".ToCharArray());
+			if (strAnswers.Length >= 19)
 			{
-				_strAssistanceText	= vetstrStrings[13];
-				_intLowerValue		= Int32.Parse(vetstrStrings[14]);
-				_intUpperValue		= Int32.Parse(vetstrStrings[15]);
-				_intValue			= Int32.Parse(vetstrStrings[16]);
-                _strUnit            = vetstrStrings[17];
+				_strAssistanceText	= strAnswers[13];
+				_intLowerValue		= Int32.Parse(strAnswers[14]);
+				_intUpperValue		= Int32.Parse(strAnswers[15]);
+				_intValue			= Int32.Parse(strAnswers[16]);
+                _strUnit            = strAnswers[17];
                 
 			}
 			else
