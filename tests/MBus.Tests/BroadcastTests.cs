@@ -1,4 +1,4 @@
-// Issue 3: Broadcast > Date, Billing date, Baud rate, App reset through DeviceManager / COMDevices to address 255.
+// Broadcast > Date, Billing date, Baud rate, App reset through DeviceManager / COMDevices to address 255.
 using System;
 using System.Collections.Generic;
 using System.Linq;

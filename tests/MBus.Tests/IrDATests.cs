@@ -1,4 +1,4 @@
-// Issue 5: search and broadcasts over the IrDA line (IrDADevices -> IrDASearch stand-in -> the meters).
+// Search and broadcasts over the IrDA line (IrDADevices -> IrDASearch stand-in -> the meters).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3: the device search in each mode, through DeviceManager / COMDevices against the meter stand-in.
+// The device search in each mode, through DeviceManager / COMDevices against the meter stand-in.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TalteTo.Tests
 {
-    /// <summary>Issue 8: the main program loads the plug-in from its installation for a matching device.</summary>
+    /// <summary>The main program loads the plug-in from its installation for a matching device.</summary>
     public class LoadTests
     {
         [Fact]

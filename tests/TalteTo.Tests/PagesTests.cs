@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TalteTo.Tests
 {
-    /// <summary>Issue 8: connect, browse, edit pages, main screen, language.</summary>
+    /// <summary>Connect, browse, edit pages, main screen, language.</summary>
     public class PagesTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TalteTo.Tests
 {
-    /// <summary>Issue 9: export, macros, connection schema, clone, verification.</summary>
+    /// <summary>Export, macros, connection schema, clone, verification.</summary>
     public class ToolbarTests
     {
         [Fact]
