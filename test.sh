@@ -8,10 +8,13 @@ dotnet build TALRILIA.proj -nologo -v q || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net462/xunit.console.exe)
 shim=$PWD/stubs/ptyshim/bin/libptyshim.so
 [ -f "$shim" ] && export LD_PRELOAD=$shim
-total=0; failed=0; rc=0
+total=0; failed=0; rc=0; n=100
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
-  out=$(timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -parallel none -noappdomain 2>&1)
+  # Each project starts its display search at a new number: the previous project's Xvfb may still be
+  # shutting down, and on the same number it takes the new server's socket with it.
+  n=$((n+1))
+  out=$(timeout 1200 xvfb-run -n $n -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -parallel none -noappdomain 2>&1)
   r=$?
   echo "$out"
   line=$(echo "$out" | grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" | tail -1)
