@@ -1329,7 +1329,7 @@ namespace Communication
         public String GetVersionByte()
         {
             // The low byte of the generation number is given as two hex digits.
-            return (this.m_RacDCOM.APPGenerationNo & 0xFF).ToString("X2").Substring(0, 2);
+            return (this.m_RacDCOM.APPGenerationNo & 0xFF).ToString("X2");
         }
 
         public int GetMedium()
