@@ -230,8 +230,8 @@ namespace MELVARA.Controls
 					}
 					else if (_eTypingValidation == enuValidationMode.HardValidation)
 					{
-						// in hard mode, we roll back the validation
-						if (Validate())
+						// in hard mode, we roll back the validation; a number still being typed is kept
+						if (Validate() || ValidatePartialNumber())
 						{
 							_strLastValidText = base.Text;
 							_iLastValidSelectionStart = SelectionStart;
@@ -453,6 +453,27 @@ namespace MELVARA.Controls
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// A number on its way into the range while it is typed: a lone minus sign, or a value that
+		/// more digits still bring into the range (below a positive minimum, above a negative
+		/// maximum). The lost-focus validation checks the whole value.
+		/// </summary>
+		private bool ValidatePartialNumber()
+		{
+			bool integer = _eValidationType == enuValidationType.Integer;
+			if (!integer && _eValidationType != enuValidationType.Decimal) return false;
+			double min = integer ? _intMin : _dblMin;
+			double max = integer ? _intMax : _dblMax;
+			int intNumber = 0;
+			double number = 0;
+			if (integer ? int.TryParse(Text, out intNumber) : double.TryParse(Text, out number))
+			{
+				if (integer) number = intNumber;
+				return (0 <= number && number < min) || (max < number && number <= 0);
+			}
+			return Text == Thread.CurrentThread.CurrentCulture.NumberFormat.NegativeSign && min < 0;
 		}
 
 		private bool ValidateText()

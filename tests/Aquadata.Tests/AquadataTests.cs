@@ -147,6 +147,27 @@ namespace Aquadata.Tests
         }
 
         [Fact]
+        public void Input_HardTypingKeepsANumberOnItsWayIntoTheRange()
+        {
+            Gui.Run(() =>
+            {
+                ValidatingTextbox box = new ValidatingTextbox();
+                box.TypingValidationMode = ValidatingTextbox.enuValidationMode.HardValidation;
+                box.ValidationType = ValidatingTextbox.enuValidationType.Integer;
+                box.IntegerMinimum = 10;
+                box.IntegerMaximum = 99;
+                // typed a character at a time: a first digit below the minimum, a minus sign
+                foreach (char c in "150") box.Text += c;
+                Assert.Equal("15", box.Text);
+                box.Text = "";
+                box.IntegerMinimum = -99;
+                box.IntegerMaximum = -10;
+                foreach (char c in "-12") box.Text += c;
+                Assert.Equal("-12", box.Text);
+            });
+        }
+
+        [Fact]
         public void SetClock_WritesPcTime_ReadBackShowsNoDeviation()
         {
             Gui.Run(() =>
