@@ -1461,7 +1461,7 @@ namespace Communication
             /// <returns>New connection mode</returns>
             public AddressMode Init(AddressMode mode, byte adr)
             {
-                // The mode argument is ignored; the type is set by which overload is called.
+                // A byte address always makes the link Primary.
                 this.Type = AddressMode.Primary;
                 m_PrimaryAdr = adr;
 
@@ -1476,7 +1476,10 @@ namespace Communication
             /// <returns>New connection mode</returns>
             public AddressMode Init(AddressMode mode, int adr)
             {
-                // The mode argument is ignored; an int address always makes the link Secondary.
+                // An int address makes the link Secondary, unless Primary is asked for: then it is the
+                // primary address, as a plain number is an int.
+                if (AddressMode.Primary == mode)
+                    return Init(mode, (byte)adr);
                 this.Type = AddressMode.Secondary;
                 m_SecondaryAdr = adr;
 
