@@ -53,11 +53,11 @@ namespace DRATAVIO
           lResult &= DeleteKey(Registry.LocalMachine, @"SOFTWARE\Classes\Installer\UpgradeCodes"                              , cUpgradeCode);  
           results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
 
-          lResult &= DeleteKey(Registry.ClassesRoot, @"SOFTWARE\Installer\Features"                                           , cProductCode);
+          lResult &= DeleteKey(Registry.ClassesRoot, @"Installer\Features"                                                    , cProductCode);
           results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
-          lResult &= DeleteKey(Registry.ClassesRoot, @"SOFTWARE\Installer\Products"                                           , cProductCode);        
+          lResult &= DeleteKey(Registry.ClassesRoot, @"Installer\Products"                                                    , cProductCode);        
           results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
-          lResult &= DeleteKey(Registry.ClassesRoot, @"SOFTWARE\Installer\UpgradeCodes"                                       , cUpgradeCode);
+          lResult &= DeleteKey(Registry.ClassesRoot, @"Installer\UpgradeCodes"                                                , cUpgradeCode);
           results = ASCIIEncoding.ASCII.GetString(ms.GetBuffer());
 
           lResult &= DeleteKey(Registry.LocalMachine, @"SOFTWARE\Dradatia\InstallationManager"                               , sProductCode);
