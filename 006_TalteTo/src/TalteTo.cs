@@ -333,139 +333,151 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Only these exact values are matched. A combined value such as 3 or 12 falls through
-            // to the default branch and is handled as a normal write.
-            switch (intControlByte)
+            try
             {
-                case 0:
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh page in column/row navigator
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                case 1:
-                    // Calibration violation
-
-                    // Get instance of ResourceFormatter
-                    TalteToLanguage.ResourceFormatter rfrMessage = TalteToLanguage.ResourceFormatter.CreateInstance();
-                    string strCalibrationViolation = rfrMessage.getString("calibrationviolationshort");
-                    string strCalibrationViolationMessag = rfrMessage.getString("calibrationviolationlong");
-                    string strContinue = rfrMessage.getString("continueaction");
-
-                    // The page is written only on Yes. On No the device stays unchanged and the
-                    // panel is not refreshed.
-                    if (MessageBox.Show(strCalibrationViolationMessag + "\n\n" + strContinue, strCalibrationViolation, MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    {
+                // Only these exact values are matched. A combined value such as 3 or 12 falls through
+                // to the default branch and is handled as a normal write.
+                switch (intControlByte)
+                {
+                    case 0:
                         // Write page
                         _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
                         // Refresh page in column/row navigator
-                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    }
-                    break;
-                case 2:
-                    // Replace device
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    case 1:
+                        // Calibration violation
 
-                    try
-                    {
+                        // Get instance of ResourceFormatter
+                        TalteToLanguage.ResourceFormatter rfrMessage = TalteToLanguage.ResourceFormatter.CreateInstance();
+                        string strCalibrationViolation = rfrMessage.getString("calibrationviolationshort");
+                        string strCalibrationViolationMessag = rfrMessage.getString("calibrationviolationlong");
+                        string strContinue = rfrMessage.getString("continueaction");
+
+                        // The page is written only on Yes. On No the device stays unchanged and the
+                        // panel is not refreshed.
+                        if (MessageBox.Show(strCalibrationViolationMessag + "\n\n" + strContinue, strCalibrationViolation, MessageBoxButtons.YesNo) == DialogResult.Yes)
+                        {
+                            // Write page
+                            _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+
+                            // Refresh page in column/row navigator
+                            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        }
+                        break;
+                    case 2:
+                        // Replace device
+
+                        try
+                        {
+                            // Write page
+                            _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+
+                            // Get data
+                            MatrixAdministrator.RW rwOldRW = new MatrixAdministrator.RW();
+                            MatrixAdministrator.RW rwNewRW = new MatrixAdministrator.RW();
+                            _pghPageHandler.getRWDatas(intChannel, intWriteRow, intWriteColumn, ref rwOldRW, ref rwNewRW, strMBusTelegram);
+
+                            // Notify regarder
+                            _iphHost.MeterChanged(rwOldRW.PrimaryAddress, rwOldRW.SecondaryAddress, rwOldRW.ManufacturerCode, rwOldRW.VersionByte, rwNewRW.PrimaryAddress, rwNewRW.SecondaryAddress, rwNewRW.ManufacturerCode, rwNewRW.VersionByte);
+
+                            // We have to reconnect if the active device changed
+                            if (_pghPageHandler.PrimaryAddress == rwOldRW.PrimaryAddress && _pghPageHandler.SecondaryAddress == rwOldRW.SecondaryAddress)
+                            {
+                                // Update pagehandler set to be prepared for the next connect
+                                _pghPageHandler.PrimaryAddress = rwNewRW.PrimaryAddress;
+                                _pghPageHandler.SecondaryAddress = rwNewRW.SecondaryAddress;
+                                _pghPageHandler.disconnect();
+                                _pghPageHandler.connect();
+                            }
+
+                            // Update rw so that the next information it uses are correct
+                            rwOldRW.PrimaryAddress = rwNewRW.PrimaryAddress;
+                            rwOldRW.SecondaryAddress = rwNewRW.SecondaryAddress;
+                        }
+                        catch (Exception e)
+                        {
+                            // Pass it back to the Regarder
+                            this.TalteToError(intControlByte, e.ToString());
+                        }
+
+                        break;
+                    case 4:
+                        // Change page structure
+                    
                         // Write page
                         _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                        // Get data
-                        MatrixAdministrator.RW rwOldRW = new MatrixAdministrator.RW();
-                        MatrixAdministrator.RW rwNewRW = new MatrixAdministrator.RW();
-                        _pghPageHandler.getRWDatas(intChannel, intWriteRow, intWriteColumn, ref rwOldRW, ref rwNewRW, strMBusTelegram);
+                        // Refresh column/row, info page by collecting information again from the CPUFW
+                        _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
+                        _ipvRowNavigator.Matrices = _strMartrices;
 
-                        // Notify regarder
-                        _iphHost.MeterChanged(rwOldRW.PrimaryAddress, rwOldRW.SecondaryAddress, rwOldRW.ManufacturerCode, rwOldRW.VersionByte, rwNewRW.PrimaryAddress, rwNewRW.SecondaryAddress, rwNewRW.ManufacturerCode, rwNewRW.VersionByte);
+                        // Reset subprogress
+                        cpgProgressWindow.resetSubProgress();
 
-                        // We have to reconnect if the active device changed
-                        if (_pghPageHandler.PrimaryAddress == rwOldRW.PrimaryAddress && _pghPageHandler.SecondaryAddress == rwOldRW.SecondaryAddress)
-                        {
-                            // Update pagehandler set to be prepared for the next connect
-                            _pghPageHandler.PrimaryAddress = rwNewRW.PrimaryAddress;
-                            _pghPageHandler.SecondaryAddress = rwNewRW.SecondaryAddress;
-                            _pghPageHandler.disconnect();
-                            _pghPageHandler.connect();
-                        }
+                        // Clear forms
+                        _rpvColumnNavigator.clearPanel();
+                        _rpvColumnNavigator.clearChannel();
+                        _rpvColumnNavigator.Caption = "";
+                        break;
+                    case 8:
+                        // Confirm change page structure
 
-                        // Update rw so that the next information it uses are correct
-                        rwOldRW.PrimaryAddress = rwNewRW.PrimaryAddress;
-                        rwOldRW.SecondaryAddress = rwNewRW.SecondaryAddress;
-                    }
-                    catch (Exception e)
-                    {
-                        // Pass it back to the Regarder
-                        this.TalteToError(intControlByte, e.ToString());
-                    }
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                    break;
-                case 4:
-                    // Change page structure
+                        // Refresh column/row, info page by collecting information again from the CPUFW
+                        _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
+                        _ipvRowNavigator.Matrices = _strMartrices;
+
+                        // Reset subprogress
+                        cpgProgressWindow.resetSubProgress();
+
+                        // Clear forms
+                        _rpvColumnNavigator.clearPanel();
+                        _rpvColumnNavigator.clearChannel();
+                        _rpvColumnNavigator.Caption = "";
+                        break;
+                    case 16:
+                        // No answer | Reload Right Column
+
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        // The channel data is loaded between the write and the read-back, so the
+                        // reloaded columns are read after it.
+                        _pghPageHandler.loadRWData(intChannel);
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    case 32:
+                        // Reload
                     
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        // Reload all columns after current one
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    default:
+                        // Normal write
 
-                    // Refresh column/row, info page by collecting information again from the CPUFW
-                    _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
-                    _ipvRowNavigator.Matrices = _strMartrices;
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                    // Reset subprogress
-                    cpgProgressWindow.resetSubProgress();
-
-                    // Clear forms
-                    _rpvColumnNavigator.clearPanel();
-                    _rpvColumnNavigator.clearChannel();
-                    _rpvColumnNavigator.Caption = "";
-                    break;
-                case 8:
-                    // Confirm change page structure
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh column/row, info page by collecting information again from the CPUFW
-                    _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
-                    _ipvRowNavigator.Matrices = _strMartrices;
-
-                    // Reset subprogress
-                    cpgProgressWindow.resetSubProgress();
-
-                    // Clear forms
-                    _rpvColumnNavigator.clearPanel();
-                    _rpvColumnNavigator.clearChannel();
-                    _rpvColumnNavigator.Caption = "";
-                    break;
-                case 16:
-                    // No answer | Reload Right Column
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-                    // The channel data is loaded between the write and the read-back, so the
-                    // reloaded columns are read after it.
-                    _pghPageHandler.loadRWData(intChannel);
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                case 32:
-                    // Reload
-                    
-                    // Reload all columns after current one
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                default:
-                    // Normal write
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh page in column/row navigator
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
-                    break;
+                        // Refresh page in column/row navigator
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                }
             }
-
-            cpgProgressWindow.Close();
+            catch (Exception ex)
+            {
+                // A read that fails, such as the matrix information of cases 4 and 8, throws. Pass
+                // it back to the Regarder as case 2 does.
+                this.TalteToError(intControlByte, ex.ToString());
+            }
+            finally
+            {
+                // Also runs after an error, so no progress window is left open.
+                cpgProgressWindow.Close();
+            }
         }
 
         /// <summary>

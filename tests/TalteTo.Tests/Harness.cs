@@ -109,6 +109,23 @@ namespace TalteTo.Tests
             return ipg.getMBusData();
         }
 
+        /// <summary>
+        /// The device stops answering: the stand-in's connection drops under the page handler, which
+        /// still counts itself connected (its connect() makes the device answer again).
+        /// </summary>
+        public void DeviceStopsAnswering()
+        {
+            typeof(MatrixAdministrator.PageHandler).Assembly.GetType("MatrixAdministrator.DeviceAdministrator").GetMethod("closeConnection").Invoke(null, new object[] { 0 });
+        }
+
+        /// <summary>The progress windows open in the application.</summary>
+        public static int ProgressWindows()
+        {
+            int intCount = 0;
+            foreach (Form f in Application.OpenForms) if (f is MatrixAdministrator.CalculatedProgress) intCount++;
+            return intCount;
+        }
+
         public void Dispose()
         {
             try { Control.disconnect(); } catch (Exception) { }

@@ -156,6 +156,20 @@ namespace TalteTo.Tests
         }
 
         [Fact]
+        public void Edit_StructureChangeWhileTheDeviceFailsToAnswerIsReportedAndClosesTheProgressWindow()
+        {
+            using (Plugin p = new Plugin())
+            {
+                p.Select(0, 1);
+                p.DeviceStopsAnswering();
+                // 4: the write fails and the matrix information read again fails
+                Edit(p, 3, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
+                Assert.Contains(p.Host.Errors, s => s.StartsWith("4: "));
+                Assert.Equal(0, Plugin.ProgressWindows());
+            }
+        }
+
+        [Fact]
         public void Edit_ValueOutsideLimitsIsRefusedAndLockedPageHasNoEdit()
         {
             using (Plugin p = new Plugin())
