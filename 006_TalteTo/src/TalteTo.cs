@@ -279,26 +279,38 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Remember the input focus matrix number (the row's own matrix)
-            _intActiveMatrixNumber = _ipvRowNavigator.ActiveMatrix - 1;
+            try
+            {
+                // Remember the input focus matrix number (the row's own matrix)
+                _intActiveMatrixNumber = _ipvRowNavigator.ActiveMatrix - 1;
 
-            // Clear panel
-            _rpvColumnNavigator.clearPanel();
-            _rpvColumnNavigator.clearChannel();
+                // Clear panel
+                _rpvColumnNavigator.clearPanel();
+                _rpvColumnNavigator.clearChannel();
 
-            // Set caption
-            _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": " + strDescription;
+                // Set caption
+                _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": " + strDescription;
 
-            // Set active channel to 0
-            _rpvColumnNavigator.ActiveChannel = 0;
+                // Set active channel to 0
+                _rpvColumnNavigator.ActiveChannel = 0;
 
-            // Refresh
-            _rpvColumnNavigator.Refresh();
+                // Refresh
+                _rpvColumnNavigator.Refresh();
 
-            // Set new matrix out of this row
-            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, 0, intRowNumber, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
-
-            cpgProgressWindow.Close();
+                // Set new matrix out of this row
+                _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, 0, intRowNumber, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the matrix names are null and the
+                // counts -1, so the reads here throw. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                // Also runs after an error, so no progress window is left open.
+                cpgProgressWindow.Close();
+            }
         }
 
 
@@ -312,20 +324,32 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Remember the input focus matrix number
-            _intActiveMatrixNumber = intMatrixNumber - 1;
+            try
+            {
+                // Remember the input focus matrix number
+                _intActiveMatrixNumber = intMatrixNumber - 1;
 
-            // Clear panel
-            _rpvColumnNavigator.clearPanel();
-            _rpvColumnNavigator.clearChannel();
+                // Clear panel
+                _rpvColumnNavigator.clearPanel();
+                _rpvColumnNavigator.clearChannel();
 
-            // Set caption
-            _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": ";
+                // Set caption
+                _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": ";
 
-            // Set new infopage out of this matrix
-            _ipvRowNavigator.InfoPageList = _pghPageHandler.getColumnPages(intMatrixNumber, 0, 0, 0, _intMaxRows - 1, cpgProgressWindow);
-
-            cpgProgressWindow.Close();
+                // Set new infopage out of this matrix
+                _ipvRowNavigator.InfoPageList = _pghPageHandler.getColumnPages(intMatrixNumber, 0, 0, 0, _intMaxRows - 1, cpgProgressWindow);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the matrix names are null and the
+                // counts -1, so the reads here throw. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                // Also runs after an error, so no progress window is left open.
+                cpgProgressWindow.Close();
+            }
         }
 
         private void _rpvColumnNavigator_PageWrite(int intControlByte, int intMatrix, int intChannel, int intReadRow, int intReadColumn, int intWriteRow, int intWriteColumn, string strMBusTelegram)
@@ -489,13 +513,25 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Clear Page
-            _rpvColumnNavigator.clearPanel();
+            try
+            {
+                // Clear Page
+                _rpvColumnNavigator.clearPanel();
 
-            // Set new matrix out of this row
-            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, intChannel, _ipvRowNavigator.ActiveRow, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
-
-            cpgProgressWindow.Close();
+                // Set new matrix out of this row
+                _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, intChannel, _ipvRowNavigator.ActiveRow, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the column count is -1, so the
+                // read here throws. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                // Also runs after an error, so no progress window is left open.
+                cpgProgressWindow.Close();
+            }
         }
 
         /// <summary>

@@ -70,6 +70,31 @@ namespace TalteTo.Tests
         }
 
         [Fact]
+        public void Browse_AfterAFailedStructureChangeIsReportedAndClosesTheProgressWindow()
+        {
+            using (Plugin p = new Plugin())
+            {
+                p.Select(0, 1);
+                p.DeviceStopsAnswering();
+                Edit(p, 3, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
+                // The device answers again; the navigators still show what was read before the failure.
+                p.Field<PageHandler>("_pghPageHandler").connect();
+                int intErrors = p.Host.Errors.Count;
+                TabControl tct = Plugin.Get<TabControl>(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "_tctChannel");
+                TreeView trv = Plugin.Get<TreeView>(p.Field<GUIControls.InfoPageViewer>("_ipvRowNavigator"), "_trvColumnNavigator");
+                foreach (Action actChange in new Action[] {
+                    () => { tct.SelectedIndex = 1; Plugin.Call(p.Field<GUIControls.RowPageViewer>("_rpvColumnNavigator"), "_tctChannel_Clicked", tct, EventArgs.Empty); },
+                    () => trv.SelectedNode = trv.Nodes[0].Nodes[0],
+                    () => trv.SelectedNode = trv.Nodes[1] })
+                {
+                    actChange();
+                    Assert.Equal(++intErrors, p.Host.Errors.Count);
+                    Assert.Equal(0, Plugin.ProgressWindows());
+                }
+            }
+        }
+
+        [Fact]
         public void Edit_EachPageTypeWritesTheDeviceAndShowsTheNewValue()
         {
             using (Plugin p = new Plugin())
