@@ -308,7 +308,6 @@ namespace TalteTo
             }
             finally
             {
-                // Also runs after an error, so no progress window is left open.
                 cpgProgressWindow.Close();
             }
         }
@@ -347,7 +346,6 @@ namespace TalteTo
             }
             finally
             {
-                // Also runs after an error, so no progress window is left open.
                 cpgProgressWindow.Close();
             }
         }
@@ -499,7 +497,6 @@ namespace TalteTo
             }
             finally
             {
-                // Also runs after an error, so no progress window is left open.
                 cpgProgressWindow.Close();
             }
         }
@@ -529,7 +526,6 @@ namespace TalteTo
             }
             finally
             {
-                // Also runs after an error, so no progress window is left open.
                 cpgProgressWindow.Close();
             }
         }
