@@ -279,26 +279,37 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Remember the input focus matrix number (the row's own matrix)
-            _intActiveMatrixNumber = _ipvRowNavigator.ActiveMatrix - 1;
+            try
+            {
+                // Remember the input focus matrix number (the row's own matrix)
+                _intActiveMatrixNumber = _ipvRowNavigator.ActiveMatrix - 1;
 
-            // Clear panel
-            _rpvColumnNavigator.clearPanel();
-            _rpvColumnNavigator.clearChannel();
+                // Clear panel
+                _rpvColumnNavigator.clearPanel();
+                _rpvColumnNavigator.clearChannel();
 
-            // Set caption
-            _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": " + strDescription;
+                // Set caption
+                _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": " + strDescription;
 
-            // Set active channel to 0
-            _rpvColumnNavigator.ActiveChannel = 0;
+                // Set active channel to 0
+                _rpvColumnNavigator.ActiveChannel = 0;
 
-            // Refresh
-            _rpvColumnNavigator.Refresh();
+                // Refresh
+                _rpvColumnNavigator.Refresh();
 
-            // Set new matrix out of this row
-            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, 0, intRowNumber, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
-
-            cpgProgressWindow.Close();
+                // Set new matrix out of this row
+                _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, 0, intRowNumber, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the matrix names are null and the
+                // counts -1, so the reads here throw. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                cpgProgressWindow.Close();
+            }
         }
 
 
@@ -312,20 +323,31 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Remember the input focus matrix number
-            _intActiveMatrixNumber = intMatrixNumber - 1;
+            try
+            {
+                // Remember the input focus matrix number
+                _intActiveMatrixNumber = intMatrixNumber - 1;
 
-            // Clear panel
-            _rpvColumnNavigator.clearPanel();
-            _rpvColumnNavigator.clearChannel();
+                // Clear panel
+                _rpvColumnNavigator.clearPanel();
+                _rpvColumnNavigator.clearChannel();
 
-            // Set caption
-            _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": ";
+                // Set caption
+                _rpvColumnNavigator.Caption = _strMartrices[_intActiveMatrixNumber] + ": ";
 
-            // Set new infopage out of this matrix
-            _ipvRowNavigator.InfoPageList = _pghPageHandler.getColumnPages(intMatrixNumber, 0, 0, 0, _intMaxRows - 1, cpgProgressWindow);
-
-            cpgProgressWindow.Close();
+                // Set new infopage out of this matrix
+                _ipvRowNavigator.InfoPageList = _pghPageHandler.getColumnPages(intMatrixNumber, 0, 0, 0, _intMaxRows - 1, cpgProgressWindow);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the matrix names are null and the
+                // counts -1, so the reads here throw. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                cpgProgressWindow.Close();
+            }
         }
 
         private void _rpvColumnNavigator_PageWrite(int intControlByte, int intMatrix, int intChannel, int intReadRow, int intReadColumn, int intWriteRow, int intWriteColumn, string strMBusTelegram)
@@ -333,139 +355,150 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Only these exact values are matched. A combined value such as 3 or 12 falls through
-            // to the default branch and is handled as a normal write.
-            switch (intControlByte)
+            try
             {
-                case 0:
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh page in column/row navigator
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                case 1:
-                    // Calibration violation
-
-                    // Get instance of ResourceFormatter
-                    TalteToLanguage.ResourceFormatter rfrMessage = TalteToLanguage.ResourceFormatter.CreateInstance();
-                    string strCalibrationViolation = rfrMessage.getString("calibrationviolationshort");
-                    string strCalibrationViolationMessag = rfrMessage.getString("calibrationviolationlong");
-                    string strContinue = rfrMessage.getString("continueaction");
-
-                    // The page is written only on Yes. On No the device stays unchanged and the
-                    // panel is not refreshed.
-                    if (MessageBox.Show(strCalibrationViolationMessag + "\n\n" + strContinue, strCalibrationViolation, MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    {
+                // Only these exact values are matched. A combined value such as 3 or 12 falls through
+                // to the default branch and is handled as a normal write.
+                switch (intControlByte)
+                {
+                    case 0:
                         // Write page
                         _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
                         // Refresh page in column/row navigator
-                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    }
-                    break;
-                case 2:
-                    // Replace device
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    case 1:
+                        // Calibration violation
 
-                    try
-                    {
+                        // Get instance of ResourceFormatter
+                        TalteToLanguage.ResourceFormatter rfrMessage = TalteToLanguage.ResourceFormatter.CreateInstance();
+                        string strCalibrationViolation = rfrMessage.getString("calibrationviolationshort");
+                        string strCalibrationViolationMessag = rfrMessage.getString("calibrationviolationlong");
+                        string strContinue = rfrMessage.getString("continueaction");
+
+                        // The page is written only on Yes. On No the device stays unchanged and the
+                        // panel is not refreshed.
+                        if (MessageBox.Show(strCalibrationViolationMessag + "\n\n" + strContinue, strCalibrationViolation, MessageBoxButtons.YesNo) == DialogResult.Yes)
+                        {
+                            // Write page
+                            _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+
+                            // Refresh page in column/row navigator
+                            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        }
+                        break;
+                    case 2:
+                        // Replace device
+
+                        try
+                        {
+                            // Write page
+                            _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+
+                            // Get data
+                            MatrixAdministrator.RW rwOldRW = new MatrixAdministrator.RW();
+                            MatrixAdministrator.RW rwNewRW = new MatrixAdministrator.RW();
+                            _pghPageHandler.getRWDatas(intChannel, intWriteRow, intWriteColumn, ref rwOldRW, ref rwNewRW, strMBusTelegram);
+
+                            // Notify regarder
+                            _iphHost.MeterChanged(rwOldRW.PrimaryAddress, rwOldRW.SecondaryAddress, rwOldRW.ManufacturerCode, rwOldRW.VersionByte, rwNewRW.PrimaryAddress, rwNewRW.SecondaryAddress, rwNewRW.ManufacturerCode, rwNewRW.VersionByte);
+
+                            // We have to reconnect if the active device changed
+                            if (_pghPageHandler.PrimaryAddress == rwOldRW.PrimaryAddress && _pghPageHandler.SecondaryAddress == rwOldRW.SecondaryAddress)
+                            {
+                                // Update pagehandler set to be prepared for the next connect
+                                _pghPageHandler.PrimaryAddress = rwNewRW.PrimaryAddress;
+                                _pghPageHandler.SecondaryAddress = rwNewRW.SecondaryAddress;
+                                _pghPageHandler.disconnect();
+                                _pghPageHandler.connect();
+                            }
+
+                            // Update rw so that the next information it uses are correct
+                            rwOldRW.PrimaryAddress = rwNewRW.PrimaryAddress;
+                            rwOldRW.SecondaryAddress = rwNewRW.SecondaryAddress;
+                        }
+                        catch (Exception e)
+                        {
+                            // Pass it back to the Regarder
+                            this.TalteToError(intControlByte, e.ToString());
+                        }
+
+                        break;
+                    case 4:
+                        // Change page structure
+                    
                         // Write page
                         _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                        // Get data
-                        MatrixAdministrator.RW rwOldRW = new MatrixAdministrator.RW();
-                        MatrixAdministrator.RW rwNewRW = new MatrixAdministrator.RW();
-                        _pghPageHandler.getRWDatas(intChannel, intWriteRow, intWriteColumn, ref rwOldRW, ref rwNewRW, strMBusTelegram);
+                        // Refresh column/row, info page by collecting information again from the CPUFW
+                        _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
+                        _ipvRowNavigator.Matrices = _strMartrices;
 
-                        // Notify regarder
-                        _iphHost.MeterChanged(rwOldRW.PrimaryAddress, rwOldRW.SecondaryAddress, rwOldRW.ManufacturerCode, rwOldRW.VersionByte, rwNewRW.PrimaryAddress, rwNewRW.SecondaryAddress, rwNewRW.ManufacturerCode, rwNewRW.VersionByte);
+                        // Reset subprogress
+                        cpgProgressWindow.resetSubProgress();
 
-                        // We have to reconnect if the active device changed
-                        if (_pghPageHandler.PrimaryAddress == rwOldRW.PrimaryAddress && _pghPageHandler.SecondaryAddress == rwOldRW.SecondaryAddress)
-                        {
-                            // Update pagehandler set to be prepared for the next connect
-                            _pghPageHandler.PrimaryAddress = rwNewRW.PrimaryAddress;
-                            _pghPageHandler.SecondaryAddress = rwNewRW.SecondaryAddress;
-                            _pghPageHandler.disconnect();
-                            _pghPageHandler.connect();
-                        }
+                        // Clear forms
+                        _rpvColumnNavigator.clearPanel();
+                        _rpvColumnNavigator.clearChannel();
+                        _rpvColumnNavigator.Caption = "";
+                        break;
+                    case 8:
+                        // Confirm change page structure
 
-                        // Update rw so that the next information it uses are correct
-                        rwOldRW.PrimaryAddress = rwNewRW.PrimaryAddress;
-                        rwOldRW.SecondaryAddress = rwNewRW.SecondaryAddress;
-                    }
-                    catch (Exception e)
-                    {
-                        // Pass it back to the Regarder
-                        this.TalteToError(intControlByte, e.ToString());
-                    }
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                    break;
-                case 4:
-                    // Change page structure
+                        // Refresh column/row, info page by collecting information again from the CPUFW
+                        _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
+                        _ipvRowNavigator.Matrices = _strMartrices;
+
+                        // Reset subprogress
+                        cpgProgressWindow.resetSubProgress();
+
+                        // Clear forms
+                        _rpvColumnNavigator.clearPanel();
+                        _rpvColumnNavigator.clearChannel();
+                        _rpvColumnNavigator.Caption = "";
+                        break;
+                    case 16:
+                        // No answer | Reload Right Column
+
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        // The channel data is loaded between the write and the read-back, so the
+                        // reloaded columns are read after it.
+                        _pghPageHandler.loadRWData(intChannel);
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    case 32:
+                        // Reload
                     
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        // Reload all columns after current one
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                    default:
+                        // Normal write
 
-                    // Refresh column/row, info page by collecting information again from the CPUFW
-                    _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
-                    _ipvRowNavigator.Matrices = _strMartrices;
+                        // Write page
+                        _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
 
-                    // Reset subprogress
-                    cpgProgressWindow.resetSubProgress();
-
-                    // Clear forms
-                    _rpvColumnNavigator.clearPanel();
-                    _rpvColumnNavigator.clearChannel();
-                    _rpvColumnNavigator.Caption = "";
-                    break;
-                case 8:
-                    // Confirm change page structure
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh column/row, info page by collecting information again from the CPUFW
-                    _pghPageHandler.getMatrixInformation(ref _intMaxColumns, ref _intMaxRows, ref _strMartrices, ref _vsnCPUFWVersion, cpgProgressWindow);
-                    _ipvRowNavigator.Matrices = _strMartrices;
-
-                    // Reset subprogress
-                    cpgProgressWindow.resetSubProgress();
-
-                    // Clear forms
-                    _rpvColumnNavigator.clearPanel();
-                    _rpvColumnNavigator.clearChannel();
-                    _rpvColumnNavigator.Caption = "";
-                    break;
-                case 16:
-                    // No answer | Reload Right Column
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-                    // The channel data is loaded between the write and the read-back, so the
-                    // reloaded columns are read after it.
-                    _pghPageHandler.loadRWData(intChannel);
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                case 32:
-                    // Reload
-                    
-                    // Reload all columns after current one
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, _intMaxColumns - 1, cpgProgressWindow), intReadColumn - 1);
-                    break;
-                default:
-                    // Normal write
-
-                    // Write page
-                    _pghPageHandler.writePage(intChannel, intWriteRow, intWriteColumn, strMBusTelegram);
-
-                    // Refresh page in column/row navigator
-                    _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
-                    break;
+                        // Refresh page in column/row navigator
+                        _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(intMatrix, intChannel, intReadRow, intReadColumn, intReadColumn, cpgProgressWindow), intReadColumn - 1);
+                        break;
+                }
             }
-
-            cpgProgressWindow.Close();
+            catch (Exception ex)
+            {
+                // A read that fails, such as the matrix information of cases 4 and 8, throws. Pass
+                // it back to the Regarder as case 2 does.
+                this.TalteToError(intControlByte, ex.ToString());
+            }
+            finally
+            {
+                cpgProgressWindow.Close();
+            }
         }
 
         /// <summary>
@@ -477,13 +510,24 @@ namespace TalteTo
             MatrixAdministrator.CalculatedProgress cpgProgressWindow = this.getCalculatedProgress();
             cpgProgressWindow.Show();
 
-            // Clear Page
-            _rpvColumnNavigator.clearPanel();
+            try
+            {
+                // Clear Page
+                _rpvColumnNavigator.clearPanel();
 
-            // Set new matrix out of this row
-            _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, intChannel, _ipvRowNavigator.ActiveRow, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
-
-            cpgProgressWindow.Close();
+                // Set new matrix out of this row
+                _rpvColumnNavigator.setRowPageList(_pghPageHandler.getRowPages(_ipvRowNavigator.ActiveMatrix, intChannel, _ipvRowNavigator.ActiveRow, 1, _intMaxColumns - 1, cpgProgressWindow), 0);
+            }
+            catch (Exception ex)
+            {
+                // After a failed read of the matrix information the column count is -1, so the
+                // read here throws. Pass it back to the Regarder.
+                this.TalteToError(3000, ex.ToString());
+            }
+            finally
+            {
+                cpgProgressWindow.Close();
+            }
         }
 
         /// <summary>
