@@ -341,11 +341,11 @@ namespace VelnefenMB
                 {
                     m_BtnDump.Enabled = false;
                     m_Device.DumpMemory(from, to, fs);
-                    m_BtnDump.Enabled = true;
                 }
                 catch (Exception) { }
                 finally
                 {
+                    m_BtnDump.Enabled = true;
                     if (null != fs) { fs.Close(); }
                 }
             }

@@ -321,5 +321,28 @@ namespace Velnefen.Tests
                 finally { File.Delete(file); }
             });
         }
+
+        [Fact]
+        public void DumpButtonEnabledAgainWhenTheFileCannotBeOpened()
+        {
+            Plugin.Run(p =>
+            {
+                p.Call("DisplayTabDebug");
+                p.Get<TextBox>("m_EBxDumpFrom").Text = "24";
+                p.Get<TextBox>("m_EBxDumpTo").Text = "24";
+                // a file that can't be created: Cancel on the retry prompt
+                Plugin.AnswerFileDialog("/proc/velnefen-dump.csv");
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                    if (box != null) { timer.Stop(); box.DialogResult = DialogResult.Cancel; }
+                };
+                timer.Start();
+                p.Call("m_BtnDump_Click", null, EventArgs.Empty);
+                timer.Stop();
+                Assert.True(p.Get<Button>("m_BtnDump").Enabled);
+            });
+        }
     }
 }
