@@ -1955,14 +1955,14 @@ namespace VelnefenMB
                 MessageBox.Show("Der Port ist vermutlich belegt.", "Keine Verbindung");
                 return;
             }
-            for (; from <= to; ++from)
+            for (int page = from; page <= to; ++page)
             {
                 start = 0;
                 do
                 {
                     ds = "0F00";
                     ds += string.Format("{0:X02}", start);
-                    ds += string.Format("{0:X02}", from);
+                    ds += string.Format("{0:X02}", page);
                     ds += string.Format("{0:X02}", offset);
                     m_MBus.SendRawDataHex(m_Connection, ds);
                     res = m_MBus.ReceiveRawDataHex();

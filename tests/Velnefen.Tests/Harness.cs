@@ -61,6 +61,7 @@ namespace Velnefen.Tests
                 catch (Exception ex) { error = ex; if (p != null) LastLog = p.LastError + "\n" + p.Line.Log; }
             });
             t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true; // a hung test can't keep the run from ending
             t.Start();
             if (!t.Join(timeoutMs)) throw new TimeoutException("plug-in test did not finish");
             if (error != null) throw new Exception(error.Message + "\n" + LastLog, error);

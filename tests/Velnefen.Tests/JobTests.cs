@@ -323,6 +323,28 @@ namespace Velnefen.Tests
         }
 
         [Fact]
+        public void DumpOfTheLastBlockEnds()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-dump-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                // a dump that does not end fails after a minute
+                Plugin.Run(p =>
+                {
+                    p.Call("DisplayTabDebug");
+                    p.Get<TextBox>("m_EBxDumpFrom").Text = "FF";
+                    p.Get<TextBox>("m_EBxDumpTo").Text = "FF";
+                    Plugin.AnswerFileDialog(file);
+                    p.Call("m_BtnDump_Click", null, EventArgs.Empty);
+                }, 60000);
+                string[] lines = File.ReadAllLines(file).Where(l => l.Length > 0).ToArray();
+                Assert.Equal(16, lines.Length);
+                Assert.All(lines, l => Assert.Contains("\tFF\t", l));
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
         public void DumpButtonEnabledAgainWhenTheFileCannotBeOpened()
         {
             Plugin.Run(p =>
