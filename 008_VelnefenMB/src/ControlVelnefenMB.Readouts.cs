@@ -242,6 +242,7 @@ namespace VelnefenMB
 
                 UpdateAddresses();
 
+                m_LVwService.Items.Clear();
                 NewListViewItem(m_LVwService, read, i_ServiceE1RollOver, "Service1");
                 NewListViewItem(m_LVwService, read, i_ServiceV1RollOver, "Service2");
                 NewListViewItem(m_LVwService, read, i_ServiceE2RollOver, "Service3");

@@ -178,6 +178,17 @@ namespace Velnefen.Tests
         }
 
         [Fact]
+        public void ServiceEventsListedOnceWhenShownAgain()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Service);
+                p.Tab(Page.Service);
+                Assert.Equal(2, p.Get<ListView>("m_LVwService").Items.Count);
+            });
+        }
+
+        [Fact]
         public void ReqUd2ReadoutSelections()
         {
             Plugin.Run(p =>
