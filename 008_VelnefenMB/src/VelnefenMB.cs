@@ -2588,7 +2588,7 @@ namespace VelnefenMB
 			{
                 ausgang.Funktion = VelnefenMB.EnumFunktionAusgang.Eingang1;
 			}
-			else if ((nByte & 0xF8) == 0x54)
+			else if ((nByte & 0xF8) == 0x58)
 			{
                 ausgang.Funktion = VelnefenMB.EnumFunktionAusgang.Eingang2;
 			}

@@ -37,9 +37,10 @@ namespace Velnefen.Tests
         public readonly ControlVelnefenMB Control;
 
         /// <param name="type">the host's address type as Initialize gets it (0 primary, 1 secondary)</param>
-        public Plugin(int type = 0, int primary = 5)
+        /// <param name="data">the meters' data file (null: stubs/MeterSim/meters.xml)</param>
+        public Plugin(int type = 0, int primary = 5, string data = null)
         {
-            Line = new MeterLine(null, Com);
+            Line = new MeterLine(data, Com);
             Host = new TestHost();
             Control = new ControlVelnefenMB();
             Control.Host = Host;
@@ -51,13 +52,13 @@ namespace Velnefen.Tests
         }
 
         /// <summary>Runs body on an STA thread (WinForms), fails after the timeout.</summary>
-        public static void Run(Action<Plugin> body, int timeoutMs = 120000, int type = 0, int primary = 5)
+        public static void Run(Action<Plugin> body, int timeoutMs = 120000, int type = 0, int primary = 5, string data = null)
         {
             Exception error = null;
             Thread t = new Thread(() =>
             {
                 Plugin p = null;
-                try { using (p = new Plugin(type, primary)) body(p); }
+                try { using (p = new Plugin(type, primary, data)) body(p); }
                 catch (Exception ex) { error = ex; if (p != null) LastLog = p.LastError + "\n" + p.Line.Log; }
             });
             t.SetApartmentState(ApartmentState.STA);

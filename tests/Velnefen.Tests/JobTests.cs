@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using VelnefenMB;
 using Xunit;
 using Page = VelnefenMB.ControlVelnefenMB.EnumTabPage;
@@ -14,6 +15,20 @@ namespace Velnefen.Tests
         private static string Cell(ListView v, int row, int col)
         {
             return v.Items[row].SubItems[col].Text;
+        }
+
+        /// <summary>A copy of stubs/MeterSim/meters.xml whose VELNEFEN MB has more records and memory sets (xml).</summary>
+        private static string Meters(string xml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(TestShared.MeterLine.RepoRoot, "stubs/MeterSim/meters.xml"));
+            XmlElement meter = (XmlElement)doc.SelectSingleNode("//meter[@kind='Velnefen']");
+            XmlDocumentFragment more = doc.CreateDocumentFragment();
+            more.InnerXml = xml;
+            foreach (XmlElement e in more.ChildNodes.OfType<XmlElement>().ToList()) (e.Name == "set" ? meter["memory"] : meter).AppendChild(e);
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-meters-" + Guid.NewGuid().ToString("N") + ".xml");
+            doc.Save(file);
+            return file;
         }
 
         [Fact]
@@ -129,6 +144,23 @@ namespace Velnefen.Tests
                 limit = outputs.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Grenzwert");
                 Assert.Equal("75 kW", limit.SubItems[4].Text);
             });
+        }
+
+        [Fact]
+        public void OutputMirroringInput2Read()
+        {
+            // output 0 mirrors input 2: its function byte (2400) 58, as SetAusgang writes it
+            string data = Meters("<set at=\"2400\" hex=\"58\"/>");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Karten);
+                    object output = p.Get<ListView>("m_LVwKarten").Items[0].Tag;
+                    Assert.Equal(VelnefenMB.VelnefenMB.EnumFunktionAusgang.Eingang2, ((VelnefenMB.VelnefenMB.FunktionAusgang)output).Funktion);
+                }, data: data);
+            }
+            finally { File.Delete(data); }
         }
 
         [Fact]
