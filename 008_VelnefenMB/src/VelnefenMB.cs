@@ -275,7 +275,7 @@ namespace VelnefenMB
         
         internal static Attribute Stichtag1Energie2 = new Attribute(AttributeId.Stichtag1Energie2, "C840xx", "00", "0F", "C44006", "0F030A2A", MBus.DataType.TypA);
         
-        internal static Attribute Stichtag1EnergieNeg = new Attribute(AttributeId.Stichtag1EnergieNeg, "48xx3C", "00", "0F", "44863C", "0F030A2A", MBus.DataType.TypA);
+        internal static Attribute Stichtag1EnergieNeg = new Attribute(AttributeId.Stichtag1EnergieNeg, "48xx3C", "80", "8F", "44863C", "0F030A2A", MBus.DataType.TypA);
         
         internal static Attribute Stichtag1EnergieDTF = new Attribute(AttributeId.Stichtag1EnergieDTF, "C810xx", "00", "0F", "C41006", "0F03022A", MBus.DataType.TypA);
 
@@ -293,7 +293,7 @@ namespace VelnefenMB
         
         internal static Attribute Stichtag2Energie2 = new Attribute(AttributeId.Stichtag2Energie2, "8841xx", "00", "0F", "844106", "0F031C2A", MBus.DataType.TypA);
         
-        internal static Attribute Stichtag2EnergieNeg = new Attribute(AttributeId.Stichtag2EnergieNeg, "8801xx3C", "00", "0F", "8401863C", "0F031C2A", MBus.DataType.TypA);
+        internal static Attribute Stichtag2EnergieNeg = new Attribute(AttributeId.Stichtag2EnergieNeg, "8801xx3C", "80", "8F", "8401863C", "0F031C2A", MBus.DataType.TypA);
         
         internal static Attribute Stichtag2EnergieDTF = new Attribute(AttributeId.Stichtag2EnergieDTF, "8811xx", "00", "0F", "841106", "0F03142A", MBus.DataType.TypA);
 
