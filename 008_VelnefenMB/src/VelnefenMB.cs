@@ -4318,13 +4318,14 @@ namespace VelnefenMB
                     pos = sOld.IndexOf('.');
                     if (0 <= pos)
                     {
-                        if (0 < digits - pos)
+                        if (0 <= digits - pos)
                         {
-                            ret = ret.Insert(0, new string('0', digits - pos));
+                            ret = ret.Insert(0, new string('0', 1 + digits - pos));
+                            pos = digits + 1;
                         }
                         sOld = ret.Substring(0, pos);
                         sOld += ret.Substring(pos + 1, ret.Length - pos - 1);
-                        sOld.Insert(pos + digits, ".");
+                        sOld = sOld.Insert(pos - digits, ".");
                         ret = sOld;
                     }
                     else

@@ -17,7 +17,7 @@ namespace Velnefen.Tests
             return v.Items[row].SubItems[col].Text;
         }
 
-        /// <summary>A copy of stubs/MeterSim/meters.xml whose VELNEFEN MB has more records and memory sets (xml).</summary>
+        /// <summary>A copy of stubs/MeterSim/meters.xml whose VELNEFEN MB has more records (before its own) and memory sets (xml).</summary>
         private static string Meters(string xml)
         {
             XmlDocument doc = new XmlDocument();
@@ -25,7 +25,7 @@ namespace Velnefen.Tests
             XmlElement meter = (XmlElement)doc.SelectSingleNode("//meter[@kind='Velnefen']");
             XmlDocumentFragment more = doc.CreateDocumentFragment();
             more.InnerXml = xml;
-            foreach (XmlElement e in more.ChildNodes.OfType<XmlElement>().ToList()) (e.Name == "set" ? meter["memory"] : meter).AppendChild(e);
+            foreach (XmlElement e in more.ChildNodes.OfType<XmlElement>().ToList()) if (e.Name == "set") meter["memory"].AppendChild(e); else meter.PrependChild(e);
             string file = Path.Combine(Path.GetTempPath(), "velnefen-meters-" + Guid.NewGuid().ToString("N") + ".xml");
             doc.Save(file);
             return file;
@@ -258,6 +258,26 @@ namespace Velnefen.Tests
                 Assert.Contains("Aufzeichnung 1\t30.11.2025\t10000 kWh", text.Replace(',', '.'));
             }
             finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ExportOfPowerConvertedToKilowatts()
+        {
+            // the power register in W with decimals
+            string data = Meters("<record head=\"052B\" value=\"1234.5\"/>");
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Export);
+                    p.Get<TreeView>("m_TVwExport").Nodes[0].Checked = true;
+                    Plugin.AnswerFileDialog(file);
+                    p.Write();
+                }, data: data);
+                Assert.Contains("Leistung Eingang 1\t1.2345 kW", File.ReadAllText(file).Replace(',', '.'));
+            }
+            finally { File.Delete(file); File.Delete(data); }
         }
 
         [Fact]
