@@ -172,6 +172,8 @@ namespace VelnefenMB
             }
             else
             {
+                m_RBtnFunktionImpuls.Enabled = m_RBtnFunktionAnalog.Enabled = m_RBtnFunktionAlarm.Enabled =
+                    m_RBtnFunktionGrenzwert.Enabled = m_RBtnFunktionBereich.Enabled = m_RBtnFunktionHysterese.Enabled = false;
                 DisplayFunktionInaktiv();
                 m_RBtnFunktionInaktiv.Select();
             }
