@@ -261,30 +261,10 @@ namespace Velnefen.Tests
         }
 
         [Fact]
-        public void ExportOfPowerConvertedToKilowatts()
+        public void ExportOfPowerInKilowattsAndNegativeEnergyAtTheReferenceDates()
         {
-            // the power register in W with decimals
-            string data = Meters("<record head=\"052B\" value=\"1234.5\"/>");
-            string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
-            try
-            {
-                Plugin.Run(p =>
-                {
-                    p.Tab(Page.Export);
-                    p.Get<TreeView>("m_TVwExport").Nodes[0].Checked = true;
-                    Plugin.AnswerFileDialog(file);
-                    p.Write();
-                }, data: data);
-                Assert.Contains("Leistung Eingang 1\t1.2345 kW", File.ReadAllText(file).Replace(',', '.'));
-            }
-            finally { File.Delete(file); File.Delete(data); }
-        }
-
-        [Fact]
-        public void ExportOfNegativeEnergyAtTheReferenceDates()
-        {
-            // negative energy (VIF 86 3C) at reference date 1 (storage 1) and 2 (storage 2)
-            string data = Meters("<record head=\"44863C\" value=\"2222\"/><record head=\"8401863C\" value=\"3333\"/>");
+            // the power register in W with decimals; negative energy (VIF 86 3C) at reference date 1 (storage 1) and 2 (storage 2)
+            string data = Meters("<record head=\"052B\" value=\"1234.5\"/><record head=\"44863C\" value=\"2222\"/><record head=\"8401863C\" value=\"3333\"/>");
             string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
             try
             {
@@ -296,6 +276,7 @@ namespace Velnefen.Tests
                     p.Write();
                 }, data: data);
                 string text = File.ReadAllText(file);
+                Assert.Contains("Leistung Eingang 1\t1.2345 kW", text.Replace(',', '.'));
                 Assert.Contains("Stichtag 1 Energie Neg.\t2222", text);
                 Assert.Contains("Stichtag 2 Energie Neg.\t3333", text);
             }
