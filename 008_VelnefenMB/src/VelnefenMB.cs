@@ -275,7 +275,7 @@ namespace VelnefenMB
         
         internal static Attribute Stichtag1Energie2 = new Attribute(AttributeId.Stichtag1Energie2, "C840xx", "00", "0F", "C44006", "0F030A2A", MBus.DataType.TypA);
         
-        internal static Attribute Stichtag1EnergieNeg = new Attribute(AttributeId.Stichtag1EnergieNeg, "48xx3C", "00", "0F", "44863C", "0F030A2A", MBus.DataType.TypA);
+        internal static Attribute Stichtag1EnergieNeg = new Attribute(AttributeId.Stichtag1EnergieNeg, "48xx3C", "80", "8F", "44863C", "0F030A2A", MBus.DataType.TypA);
         
         internal static Attribute Stichtag1EnergieDTF = new Attribute(AttributeId.Stichtag1EnergieDTF, "C810xx", "00", "0F", "C41006", "0F03022A", MBus.DataType.TypA);
 
@@ -293,7 +293,7 @@ namespace VelnefenMB
         
         internal static Attribute Stichtag2Energie2 = new Attribute(AttributeId.Stichtag2Energie2, "8841xx", "00", "0F", "844106", "0F031C2A", MBus.DataType.TypA);
         
-        internal static Attribute Stichtag2EnergieNeg = new Attribute(AttributeId.Stichtag2EnergieNeg, "8801xx3C", "00", "0F", "8401863C", "0F031C2A", MBus.DataType.TypA);
+        internal static Attribute Stichtag2EnergieNeg = new Attribute(AttributeId.Stichtag2EnergieNeg, "8801xx3C", "80", "8F", "8401863C", "0F031C2A", MBus.DataType.TypA);
         
         internal static Attribute Stichtag2EnergieDTF = new Attribute(AttributeId.Stichtag2EnergieDTF, "8811xx", "00", "0F", "841106", "0F03142A", MBus.DataType.TypA);
 
@@ -1955,14 +1955,14 @@ namespace VelnefenMB
                 MessageBox.Show("Der Port ist vermutlich belegt.", "Keine Verbindung");
                 return;
             }
-            for (; from <= to; ++from)
+            for (int page = from; page <= to; ++page)
             {
                 start = 0;
                 do
                 {
                     ds = "0F00";
                     ds += string.Format("{0:X02}", start);
-                    ds += string.Format("{0:X02}", from);
+                    ds += string.Format("{0:X02}", page);
                     ds += string.Format("{0:X02}", offset);
                     m_MBus.SendRawDataHex(m_Connection, ds);
                     res = m_MBus.ReceiveRawDataHex();
@@ -2588,7 +2588,7 @@ namespace VelnefenMB
 			{
                 ausgang.Funktion = VelnefenMB.EnumFunktionAusgang.Eingang1;
 			}
-			else if ((nByte & 0xF8) == 0x54)
+			else if ((nByte & 0xF8) == 0x58)
 			{
                 ausgang.Funktion = VelnefenMB.EnumFunktionAusgang.Eingang2;
 			}
@@ -4318,13 +4318,14 @@ namespace VelnefenMB
                     pos = sOld.IndexOf('.');
                     if (0 <= pos)
                     {
-                        if (0 < digits - pos)
+                        if (0 <= digits - pos)
                         {
-                            ret = ret.Insert(0, new string('0', digits - pos));
+                            ret = ret.Insert(0, new string('0', 1 + digits - pos));
+                            pos = digits + 1;
                         }
                         sOld = ret.Substring(0, pos);
                         sOld += ret.Substring(pos + 1, ret.Length - pos - 1);
-                        sOld.Insert(pos + digits, ".");
+                        sOld = sOld.Insert(pos - digits, ".");
                         ret = sOld;
                     }
                     else

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using VelnefenMB;
 using Xunit;
 using Page = VelnefenMB.ControlVelnefenMB.EnumTabPage;
@@ -14,6 +15,20 @@ namespace Velnefen.Tests
         private static string Cell(ListView v, int row, int col)
         {
             return v.Items[row].SubItems[col].Text;
+        }
+
+        /// <summary>A copy of stubs/MeterSim/meters.xml whose VELNEFEN MB has more records (before its own) and memory sets (xml).</summary>
+        private static string Meters(string xml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(TestShared.MeterLine.RepoRoot, "stubs/MeterSim/meters.xml"));
+            XmlElement meter = (XmlElement)doc.SelectSingleNode("//meter[@kind='Velnefen']");
+            XmlDocumentFragment more = doc.CreateDocumentFragment();
+            more.InnerXml = xml;
+            foreach (XmlElement e in more.ChildNodes.OfType<XmlElement>().ToList()) if (e.Name == "set") meter["memory"].AppendChild(e); else meter.PrependChild(e);
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-meters-" + Guid.NewGuid().ToString("N") + ".xml");
+            doc.Save(file);
+            return file;
         }
 
         [Fact]
@@ -132,6 +147,23 @@ namespace Velnefen.Tests
         }
 
         [Fact]
+        public void OutputMirroringInput2Read()
+        {
+            // output 0 mirrors input 2: its function byte (2400) 58, as SetAusgang writes it
+            string data = Meters("<set at=\"2400\" hex=\"58\"/>");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Karten);
+                    object output = p.Get<ListView>("m_LVwKarten").Items[0].Tag;
+                    Assert.Equal(VelnefenMB.VelnefenMB.EnumFunktionAusgang.Eingang2, ((VelnefenMB.VelnefenMB.FunktionAusgang)output).Funktion);
+                }, data: data);
+            }
+            finally { File.Delete(data); }
+        }
+
+        [Fact]
         public void LoggerReadAndSettingsWritten()
         {
             Plugin.Run(p =>
@@ -178,6 +210,17 @@ namespace Velnefen.Tests
         }
 
         [Fact]
+        public void ServiceEventsListedOnceWhenShownAgain()
+        {
+            Plugin.Run(p =>
+            {
+                p.Tab(Page.Service);
+                p.Tab(Page.Service);
+                Assert.Equal(2, p.Get<ListView>("m_LVwService").Items.Count);
+            });
+        }
+
+        [Fact]
         public void ReqUd2ReadoutSelections()
         {
             Plugin.Run(p =>
@@ -215,6 +258,29 @@ namespace Velnefen.Tests
                 Assert.Contains("Aufzeichnung 1\t30.11.2025\t10000 kWh", text.Replace(',', '.'));
             }
             finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ExportOfPowerInKilowattsAndNegativeEnergyAtTheReferenceDates()
+        {
+            // the power register in W with decimals; negative energy (VIF 86 3C) at reference date 1 (storage 1) and 2 (storage 2)
+            string data = Meters("<record head=\"052B\" value=\"1234.5\"/><record head=\"44863C\" value=\"2222\"/><record head=\"8401863C\" value=\"3333\"/>");
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                Plugin.Run(p =>
+                {
+                    p.Tab(Page.Export);
+                    p.Get<TreeView>("m_TVwExport").Nodes[0].Checked = true;
+                    Plugin.AnswerFileDialog(file);
+                    p.Write();
+                }, data: data);
+                string text = File.ReadAllText(file);
+                Assert.Contains("Leistung Eingang 1\t1.2345 kW", text.Replace(',', '.'));
+                Assert.Contains("Stichtag 1 Energie Neg.\t2222", text);
+                Assert.Contains("Stichtag 2 Energie Neg.\t3333", text);
+            }
+            finally { File.Delete(file); File.Delete(data); }
         }
 
         [Fact]
@@ -319,6 +385,51 @@ namespace Velnefen.Tests
                     Assert.Equal("00\t24\t00 00 00 00 48 42 80 00 00 00 00 00 00 80 3F 20", lines[0].TrimEnd());
                 }
                 finally { File.Delete(file); }
+            });
+        }
+
+        [Fact]
+        public void DumpOfTheLastBlockEnds()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "velnefen-dump-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                // a dump that does not end fails after a minute
+                Plugin.Run(p =>
+                {
+                    p.Call("DisplayTabDebug");
+                    p.Get<TextBox>("m_EBxDumpFrom").Text = "FF";
+                    p.Get<TextBox>("m_EBxDumpTo").Text = "FF";
+                    Plugin.AnswerFileDialog(file);
+                    p.Call("m_BtnDump_Click", null, EventArgs.Empty);
+                }, 60000);
+                string[] lines = File.ReadAllLines(file).Where(l => l.Length > 0).ToArray();
+                Assert.Equal(16, lines.Length);
+                Assert.All(lines, l => Assert.Contains("\tFF\t", l));
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void DumpButtonEnabledAgainWhenTheFileCannotBeOpened()
+        {
+            Plugin.Run(p =>
+            {
+                p.Call("DisplayTabDebug");
+                p.Get<TextBox>("m_EBxDumpFrom").Text = "24";
+                p.Get<TextBox>("m_EBxDumpTo").Text = "24";
+                // a file that can't be created: Cancel on the retry prompt
+                Plugin.AnswerFileDialog("/proc/velnefen-dump.csv");
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                    if (box != null) { timer.Stop(); box.DialogResult = DialogResult.Cancel; }
+                };
+                timer.Start();
+                p.Call("m_BtnDump_Click", null, EventArgs.Empty);
+                timer.Stop();
+                Assert.True(p.Get<Button>("m_BtnDump").Enabled);
             });
         }
     }
