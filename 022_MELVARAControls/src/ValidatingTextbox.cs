@@ -241,7 +241,7 @@ namespace MELVARA.Controls
 						else
 						{
 							// In hard mode a rejected edit is replaced by the last text that
-							// passed Validate, and the caret is put back where it was then.
+							// was kept, and the caret is put back where it was then.
 							// Nothing guards this through the empty string, so the field starts
 							// from "".
 							base.Text = _strLastValidText;
