@@ -206,17 +206,9 @@ namespace Velnefen.Tests
                 Assert.Equal("02.03.25 10:15", Cell(events, 0, 0));
                 Assert.Equal("Überlauf Energie 1", Cell(events, 0, 1));
                 Assert.Equal("Einschalten", Cell(events, 1, 1));
-            });
-        }
-
-        [Fact]
-        public void ServiceEventsListedOnceWhenShownAgain()
-        {
-            Plugin.Run(p =>
-            {
+                // shown again: listed once
                 p.Tab(Page.Service);
-                p.Tab(Page.Service);
-                Assert.Equal(2, p.Get<ListView>("m_LVwService").Items.Count);
+                Assert.Equal(2, events.Items.Count);
             });
         }
 
