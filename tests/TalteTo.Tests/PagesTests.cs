@@ -70,13 +70,16 @@ namespace TalteTo.Tests
         }
 
         [Fact]
-        public void Browse_AfterAFailedStructureChangeIsReportedAndClosesTheProgressWindow()
+        public void StructureChangeWhileTheDeviceFailsToAnswer_ItAndTheBrowsingAfterItAreReportedAndCloseTheProgressWindow()
         {
             using (Plugin p = new Plugin())
             {
                 p.Select(0, 1);
                 p.DeviceStopsAnswering();
+                // 4: the write fails and the matrix information read again fails
                 Edit(p, 3, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
+                Assert.Contains(p.Host.Errors, s => s.StartsWith("4: "));
+                Assert.Equal(0, Plugin.ProgressWindows());
                 // The device answers again; the navigators still show what was read before the failure.
                 p.Field<PageHandler>("_pghPageHandler").connect();
                 int intErrors = p.Host.Errors.Count;
@@ -177,20 +180,6 @@ namespace TalteTo.Tests
                 TreeView trv = Plugin.Get<TreeView>(p.Field<GUIControls.InfoPageViewer>("_ipvRowNavigator"), "_trvColumnNavigator");
                 Assert.Equal(3, trv.Nodes[0].Nodes.Count);
                 Assert.Empty(p.Host.Errors);
-            }
-        }
-
-        [Fact]
-        public void Edit_StructureChangeWhileTheDeviceFailsToAnswerIsReportedAndClosesTheProgressWindow()
-        {
-            using (Plugin p = new Plugin())
-            {
-                p.Select(0, 1);
-                p.DeviceStopsAnswering();
-                // 4: the write fails and the matrix information read again fails
-                Edit(p, 3, f => Dialogs.Find<TextBox>(f, "tbxValue").Text = "3");
-                Assert.Contains(p.Host.Errors, s => s.StartsWith("4: "));
-                Assert.Equal(0, Plugin.ProgressWindows());
             }
         }
 

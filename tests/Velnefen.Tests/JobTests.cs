@@ -231,32 +231,9 @@ namespace Velnefen.Tests
             });
         }
 
-        [Fact]
-        public void ExportToFile()
+        /// <summary>Exports the first node of the Export tab to a file (the meter's data: data, or stubs/MeterSim/meters.xml) and returns the file's text.</summary>
+        private static string Export(string data = null)
         {
-            string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
-            try
-            {
-                Plugin.Run(p =>
-                {
-                    p.Tab(Page.Export);
-                    p.Get<TreeView>("m_TVwExport").Nodes[0].Checked = true;
-                    Plugin.AnswerFileDialog(file);
-                    p.Write();
-                });
-                string text = File.ReadAllText(file);
-                Assert.Contains("Energie Eingang 1\t12345 kWh", text.Replace(',', '.'));
-                Assert.Contains("Temperatur Vorlauf\t70.5 C", text.Replace(',', '.'));
-                Assert.Contains("Aufzeichnung 1\t30.11.2025\t10000 kWh", text.Replace(',', '.'));
-            }
-            finally { File.Delete(file); }
-        }
-
-        [Fact]
-        public void ExportOfPowerInKilowattsAndNegativeEnergyAtTheReferenceDates()
-        {
-            // the power register in W with decimals; negative energy (VIF 86 3C) at reference date 1 (storage 1) and 2 (storage 2)
-            string data = Meters("<record head=\"052B\" value=\"1234.5\"/><record head=\"44863C\" value=\"2222\"/><record head=\"8401863C\" value=\"3333\"/>");
             string file = Path.Combine(Path.GetTempPath(), "velnefen-export-" + Guid.NewGuid().ToString("N") + ".csv");
             try
             {
@@ -267,12 +244,33 @@ namespace Velnefen.Tests
                     Plugin.AnswerFileDialog(file);
                     p.Write();
                 }, data: data);
-                string text = File.ReadAllText(file);
+                return File.ReadAllText(file);
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ExportToFile()
+        {
+            string text = Export();
+            Assert.Contains("Energie Eingang 1\t12345 kWh", text.Replace(',', '.'));
+            Assert.Contains("Temperatur Vorlauf\t70.5 C", text.Replace(',', '.'));
+            Assert.Contains("Aufzeichnung 1\t30.11.2025\t10000 kWh", text.Replace(',', '.'));
+        }
+
+        [Fact]
+        public void ExportOfPowerInKilowattsAndNegativeEnergyAtTheReferenceDates()
+        {
+            // the power register in W with decimals; negative energy (VIF 86 3C) at reference date 1 (storage 1) and 2 (storage 2)
+            string data = Meters("<record head=\"052B\" value=\"1234.5\"/><record head=\"44863C\" value=\"2222\"/><record head=\"8401863C\" value=\"3333\"/>");
+            try
+            {
+                string text = Export(data);
                 Assert.Contains("Leistung Eingang 1\t1.2345 kW", text.Replace(',', '.'));
                 Assert.Contains("Stichtag 1 Energie Neg.\t2222", text);
                 Assert.Contains("Stichtag 2 Energie Neg.\t3333", text);
             }
-            finally { File.Delete(file); File.Delete(data); }
+            finally { File.Delete(data); }
         }
 
         [Fact]
